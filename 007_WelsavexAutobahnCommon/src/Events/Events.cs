@@ -1,0 +1,4 @@
+namespace Welsavex.Autobahn.Common.Events
+{
+	public delegate void FileChangeEvent(object sender, FileChangeEventArgs args);
+}

@@ -1,0 +1,4 @@
+namespace Welsavex.Autobahn.Common
+{
+	public delegate void ModuleEnable(string value);
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Text;
+using System.IO.Pipes;
+using Welsavex.Communications;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+
+namespace PipeMessaging
+{
+    static class Utility
+    {
+
+        /// <summary>
+        /// Serialize PipeMessage object and send it as a message over the pipe
+        /// </summary>
+        /// <param name="messageStream"></param>
+        /// <param name="pipeMessage"></param>
+        public static void SendMessage(PipeStream messageStream, PipeMessage pipeMessage)
+        {
+            if (messageStream.CanWrite)
+            {
+                MemoryStream buffer = new MemoryStream();
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Serialize(buffer, pipeMessage);
+
+                messageStream.Write(BitConverter.GetBytes((int)buffer.Length), 0, 4);
+                messageStream.Write(buffer.GetBuffer(), 0, (int)buffer.Length);
+                messageStream.Flush();
+            }
+        }
+
+        /// <summary>
+        /// get actual message represented by a stream as PipeMessage object
+        /// </summary>
+        /// <param name="messageStream"></param>
+        /// <returns></returns>
+        public static PipeMessage RetrieveMessage(PipeStream messageStream)
+        {
+            PipeMessage messageObj = null;
+            byte[] headerBytes = new byte[4];
+            try
+            {
+                messageStream.Read(headerBytes, 0, 4);
+                int bufferLength = BitConverter.ToInt32(headerBytes, 0);
+                MemoryStream buffer = new MemoryStream();
+                buffer.SetLength(bufferLength);
+                messageStream.Read(buffer.GetBuffer(), 0, bufferLength);     
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                messageObj = (PipeMessage)binaryFormatter.Deserialize(buffer);
+            }
+            catch (Exception)
+            {
+            }
+            return messageObj;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Welsavex.Pdf.Document
+{
+    /// <summary>
+    /// Placeholder with no state; documents may carry null here.
+    /// </summary>
+    public class StandardsCompliance
+    {
+        public StandardsCompliance()
+        {
+        }
+    }
+}
