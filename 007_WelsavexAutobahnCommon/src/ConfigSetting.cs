@@ -17,7 +17,7 @@ namespace Welsavex.Autobahn.Common
 
 		public static string GetConfigFilePath()
 		{
-			return @"..\config\Autobahn.config";
+			return Path.Combine(Directory.GetParent(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)).FullName, Path.Combine("config", "Autobahn.config"));
 		}
 
 		public static string GetSetting(string settingName)
@@ -32,8 +32,9 @@ namespace Welsavex.Autobahn.Common
 				try 
 				{
 					//try to reload setting
-					AppDomain.CurrentDomain.SetData("APP_CONFIG_FILE", GetConfigFilePath());
-					result = ConfigurationManager.AppSettings[settingName].ToString();
+					ExeConfigurationFileMap fileMap = new ExeConfigurationFileMap();
+					fileMap.ExeConfigFilename = GetConfigFilePath();
+					result = ConfigurationManager.OpenMappedExeConfiguration(fileMap, ConfigurationUserLevel.None).AppSettings.Settings[settingName].Value;
 				}
 				catch(Exception)
 				{

@@ -146,7 +146,7 @@ int Count = 0;
                                 if (CheckMergeFlag(logFile, subDirs[j], jobDef))
                                 {
                                     dirName = subDirs[j].Substring(sourceDir.Length);
-                                    dirName = dirName.TrimStart('\\');
+                                    dirName = dirName.TrimStart('\\', '/');
 
                                     dirName = Path.Combine(destDir, dirName);
 
@@ -222,7 +222,7 @@ int Count = 0;
                                     try
                                     {
                                         dirSubName = subSubDirs[i2].Substring(subDirs[j].Length);
-                                        dirSubName = dirSubName.TrimStart('\\');
+                                        dirSubName = dirSubName.TrimStart('\\', '/');
 
                                         dirSubName = Path.Combine(dirName, dirSubName);
 
@@ -266,7 +266,7 @@ int Count = 0;
             string mergeFlag = string.Empty;
             foreach (JobStep step in jobSteps)
             {
-            op = step.StepDetails[global::Welsavex.Autobahn.Common.Constants.JobStepDetails.TagOperation];
+            op = step.StepDetails[global::Welsavex.Autobahn.Common.JobStepDetails.TagOperation];
             if (op.ToLower().Contains("merge"))
             {
                 mergeFlag = ConfigSetting.GetMergeFlag();
@@ -352,7 +352,7 @@ int Count = 0;
                         for (int j = 0; j < subDirs.Length; j++)
                         {
                             dirName = subDirs[j].Substring(sourceDir.Length);
-                            dirName = dirName.TrimStart('\\');
+                            dirName = dirName.TrimStart('\\', '/');
                             dirName = Path.Combine(destDir, dirName);
 
                             if (Directory.Exists(dirName))
@@ -658,7 +658,7 @@ int Count = 0;
                                 Console.WriteLine("[Job Execution State]");
                                 Console.WriteLine("\t"+subDirs[j]);
                                 dirName = subDirs[j].Substring(sourceDir.Length);
-                                dirName = dirName.TrimStart('\\');
+                                dirName = dirName.TrimStart('\\', '/');
                                 dirName = Path.Combine(destDir, dirName);
                                 Directory.CreateDirectory(dirName);
                                 CopyTargetDirectory(subDirs[j], dirName, includeSubDirs);
@@ -668,7 +668,7 @@ int Count = 0;
                                 for (int i = 0; i < directories_files.Length; i++)
                                 {
                                     dirName = directories_files[i].Substring(sourceDir.Length);
-                                    dirName = dirName.TrimStart('\\');
+                                    dirName = dirName.TrimStart('\\', '/');
                                     dirName = Path.Combine(destDir, dirName);
                                     path = new System.IO.FileInfo(dirName);
                                     if (!path.Directory.Exists)

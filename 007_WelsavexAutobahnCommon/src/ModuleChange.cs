@@ -132,6 +132,19 @@ namespace Welsavex.Autobahn.Common
         }
 
 
+        private string transmitter_enabled = string.Empty;
+        public string Transmitter_Enabled
+        {
+            get { return transmitter_enabled; }
+            set { transmitter_enabled = value; }
+        }
+        private string transmitter_license_key = string.Empty;
+        public string Transmitter_License_Key
+        {
+            get { return transmitter_license_key; }
+            set { transmitter_license_key = value; }
+        }
+
         private bool irisEnabled = false;
         public bool IrisEnabled
         {

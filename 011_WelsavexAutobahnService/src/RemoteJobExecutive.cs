@@ -125,7 +125,7 @@ namespace Welsavex.Autobahn.Service
             Console.WriteLine("[Job Execution State]");
             Console.WriteLine("\tPrepare to execute ad-hoc job:" + jobID);
 
-            JobDefinition jobDef = JobDefinitionSet.Get(jobID);
+            Autobahn.Common.JobDefinition jobDef = JobDefinitionSet.Get(jobID);
             if (null == jobDef)
             {
                 string eMsg = String.Format("The job to be executed does not exist. Job ID:{0}", jobID);
@@ -160,7 +160,7 @@ namespace Welsavex.Autobahn.Service
         /// </returns>
         public bool ExecuteTemporaryJob(string jobDef, string runModel)
         {
-            JobDefinition tempJobDef = new JobDefinition();
+            Autobahn.Common.JobDefinition tempJobDef = new Autobahn.Common.JobDefinition();
             System.Diagnostics.Debug.Assert(null != tempJobDef);
 
             if (!tempJobDef.Load(jobDef))
@@ -211,7 +211,7 @@ namespace Welsavex.Autobahn.Service
         /// <returns>
         /// True if the job status file is created successfully
         /// </returns>
-        private bool CreateJobStatusFile(JobDefinition jobDef)
+        private bool CreateJobStatusFile(Autobahn.Common.JobDefinition jobDef)
         {
             bool successful = true;
 
@@ -255,7 +255,7 @@ namespace Welsavex.Autobahn.Service
         /// <param name="jobDef">
         /// The definition of the job to be started
         /// </param>
-        private void StartJob(JobDefinition jobDef, string runModel)
+        private void StartJob(Autobahn.Common.JobDefinition jobDef, string runModel)
         {
             JobExecutionStateSet.Lock();
 

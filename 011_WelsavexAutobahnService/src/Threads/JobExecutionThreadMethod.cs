@@ -296,7 +296,7 @@ namespace Welsavex.Autobahn.Service.Threads
 				Autobahn.JobDefinition.JobDefinitionLoader loader = new JobDefinitionLoader();
 				String jobid;
 				jobid = mJobDefinition.JobId;
-				string definitionString = loader.LoadJobDefinition(ConfigSetting.GetJobDefineDir(),jobid);
+				string definitionString = File.Exists(Path.Combine(ConfigSetting.GetJobDefineDir(), jobid + ".xml")) ? loader.LoadJobDefinition(ConfigSetting.GetJobDefineDir(),jobid) : mJobDefinition.ToString();
 
 				mJobDefinition = new JobDefinition();
 				Debug.Assert(null != mJobDefinition);
@@ -348,7 +348,7 @@ namespace Welsavex.Autobahn.Service.Threads
                                 Directory.Delete(li, true);
                         }
 
-                        string[] filesArray = Directory.GetFiles(mJobDefinition.JobWork, SearchOption.TopDirectoryOnly.ToString());
+                        string[] filesArray = Directory.GetFiles(mJobDefinition.JobWork, "*", SearchOption.TopDirectoryOnly);
                         foreach (string li in filesArray)
                         {
                             File.Delete(li);
@@ -1467,7 +1467,7 @@ namespace Welsavex.Autobahn.Service.Threads
 					// Removing the work1 prefix and a leading backslash gives the relative folder
 					// name. For example, "C:\w\sub" under "C:\w" becomes "sub".
 					directorysName = directoryName[i].Substring(work1.Length);
-					directorysName = directorysName.TrimStart(new char[]{'\\'});
+					directorysName = directorysName.TrimStart(new char[]{'\\', '/'});
 					DeleteMatch(Path.Combine(src, directorysName), Path.Combine(work1, directorysName));
 				}
 			}
@@ -2861,7 +2861,7 @@ namespace Welsavex.Autobahn.Service.Threads
 						Console.WriteLine("[Job Execution State]");
 						Console.WriteLine("\t" + subDirList[i]);
 						subDir = subDirList[i].Substring(sourceDir.Length);
-						subDir = subDir.TrimStart(new char[]{'\\'});
+						subDir = subDir.TrimStart(new char[]{'\\', '/'});
 						subDir = Path.Combine(destDir, subDir);
 						Directory.CreateDirectory(subDir);
 
@@ -3018,6 +3018,8 @@ namespace Welsavex.Autobahn.Service.Threads
 		/// </summary>
 		private void KillProcessAndChildren(int pid)
 		{    
+			try
+			{
 			ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ParentProcessID=" + pid);      
 			ManagementObjectCollection moc = searcher.Get();    
 
@@ -3026,6 +3028,14 @@ namespace Welsavex.Autobahn.Service.Threads
 			{        
 				KillProcessAndChildren(Convert.ToInt32(mo["ProcessID"]));    
 			}    
+			}
+			catch (NotImplementedException)
+			{
+				// No WMI (Mono): the kernel lists each thread's children.
+				foreach (string task in Directory.GetDirectories("/proc/" + pid + "/task"))
+					foreach (string child in File.ReadAllText(Path.Combine(task, "children")).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+						KillProcessAndChildren(int.Parse(child));
+			}
 			try
 			{    
 				Process proc = Process.GetProcessById(pid);

@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Program.Tests
+{
+    /// <summary>Where the build put the suite (dist/), and how a test starts one of its programs.</summary>
+    public static class Dist
+    {
+        public static readonly string Root = FindRoot();
+
+        static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "Program.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return Path.Combine(dir, "dist");
+        }
+
+        public static string PathOf(params string[] parts)
+        {
+            return Path.Combine(Root, Path.Combine(parts));
+        }
+
+        public static string NewTempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pt_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>Runs a .exe of dist/ under mono (MONO_IOMAP=all), returns exit code and output.</summary>
+        public static int Run(string exe, string args, out string output, int timeoutMs = 120000, string stdin = null)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + exe + "\" " + args);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.RedirectStandardError = true;
+            psi.RedirectStandardInput = stdin != null;
+            psi.WorkingDirectory = Path.GetDirectoryName(exe);
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process p = Process.Start(psi))
+            {
+                if (stdin != null) { p.StandardInput.Write(stdin); p.StandardInput.Close(); }
+                var err = p.StandardError.ReadToEndAsync();
+                string o = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(timeoutMs)) { try { p.Kill(); } catch { } throw new TimeoutException(exe + " " + args); }
+                output = o + err.Result;
+                return p.ExitCode;
+            }
+        }
+    }
+}
