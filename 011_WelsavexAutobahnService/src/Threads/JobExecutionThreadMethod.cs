@@ -1965,9 +1965,11 @@ namespace Welsavex.Autobahn.Service.Threads
 
 						// Make sure the error thread exity normally
 						errorThread.Join();
+						mProcess.WaitForExit();
 						
-						// Any nonzero exit code fails the step, whatever the output said.
-						if(0 != mProcess.ExitCode)
+						// Any nonzero exit code fails the step, whatever the output said, unless StopJob
+						// ended the process.
+						if(0 != mProcess.ExitCode && !mStopFlag)
 						{
 							exitCode = JobStatus.Jobstatus.FinishedWithErrors.ToString();
 							AppendToFile(mLogFile, "Error Exit Code : " + mProcess.ExitCode);

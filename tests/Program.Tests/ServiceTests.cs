@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Welsavex.Autobahn.Common;
+using Welsavex.Autobahn.Common.ShareObjects;
+using Welsavex.Autobahn.JobDefinition;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The built service (dist/bin/Autobahn.Service.exe) run by mono-service on its own install root (a copy of dist's bin,
+    /// config, step types and licence state), with a step type "copyfiles" whose program copies its source to its target,
+    /// and "sleepstep" that only waits.
+    /// </summary>
+    public class ServiceHost : IDisposable
+    {
+        public readonly string Root = Dist.NewTempDir();
+        public readonly int Port = FreePort(), SmtpPort = FreePort();
+        public readonly StringBuilder Output = new StringBuilder();
+        public Process Service;
+        public readonly List<JobExecutionStatusEventArgs> Events = new List<JobExecutionStatusEventArgs>();
+        public readonly SmtpSink Smtp;
+
+        public ServiceHost()
+        {
+            foreach (string dir in new[] { "bin", "steptype", "license", "config" })
+                Copy(Dist.PathOf(dir), Path.Combine(Root, dir));
+            foreach (string dir in new[] { "jobdef", "jobstatus", "temp", "work", "logs" })
+                Directory.CreateDirectory(Path.Combine(Root, dir));
+            string config = Path.Combine(Root, "config", "Autobahn.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace(Dist.Root, Root)
+                .Replace("\"remote.port\" value=\"51234\"", "\"remote.port\" value=\"" + Port + "\"")
+                .Replace("\"smtpport\" value=\"25\"", "\"smtpport\" value=\"" + SmtpPort + "\""));
+            File.WriteAllText(Path.Combine(Root, "copystep.sh"), "f=\"$1\"; src=$(sed -n 's:.*<source>\\(.*\\)</source>.*:\\1:p' \"$f\"); "
+                + "tgt=$(sed -n 's:.*<target>\\(.*\\)</target>.*:\\1:p' \"$f\"); echo copying; cp -r \"$src\"/. \"$tgt\"/\n");
+            StepType("copyfiles", "/bin/sh " + Root + "/copystep.sh %AUTOBAHNTEMP%/%TEMPJOBFILE%");
+            StepType("sleepstep", "/bin/sh -c \"sleep 120\"");
+            StepType("failstep", "/bin/sh -c \"exit 3\"");
+            Smtp = new SmtpSink(SmtpPort);
+            Service = Start(Root, Output);
+            RemoteJobExecutiveAgent.ConfigureAgent("127.0.0.1", Port, "AutobahnRemoteObject");
+            new RemoteJobExecutiveAgent().RegisterEventHandler((s, e) => { lock (Events) Events.Add(e); });
+        }
+
+        void StepType(string id, string command)
+        {
+            File.WriteAllText(Path.Combine(Root, "steptype", id + ".xml"), "<steptypedefinition><steptype>" + id + "</steptype><stepname>" + id
+                + "</stepname><command>" + command + "</command><operation>" + id + "</operation><wrapper>autobahnjob</wrapper>"
+                + "<multithread>yes</multithread><validinputtype>*</validinputtype><outputtype>*</outputtype><attributes/></steptypedefinition>");
+        }
+
+        public static Process Start(string root, StringBuilder output)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("mono-service", "--no-daemon -l:" + root + "/service.lock Autobahn.Service.exe");
+            psi.WorkingDirectory = Path.Combine(root, "bin");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = psi.RedirectStandardError = true;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process p = Process.Start(psi);
+            p.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            p.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            Wait(() => { lock (output) return output.ToString().Contains("Service started."); }, 60);
+            return p;
+        }
+
+        public static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public static bool Wait(Func<bool> done, int seconds)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(250))
+                if (done()) return true;
+            return done();
+        }
+
+        static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+            foreach (string d in Directory.GetDirectories(from)) Copy(d, Path.Combine(to, Path.GetFileName(d)));
+        }
+
+        /// <summary>A job of one step as the administration program writes it, with its status file.</summary>
+        public string JobXml(string id, string stepType, string extra = "", string source = null)
+        {
+            string w = Root + "/work/" + id;
+            return "<autobahnjob><jobid>" + id + "</jobid><jobname>Job " + id + "</jobname>" + (extra.Contains("<scheduletype>") ? "" : "<scheduletype>ad-hoc</scheduletype>")
+                + "<stopprocessingonerror>true</stopprocessingonerror>" + extra + "<jobsteps>1</jobsteps><jobsourcetype>folder</jobsourcetype>"
+                + "<jobsource>" + (source ?? Root + "/in" + id) + "</jobsource><jobtarget>" + Root + "/out" + id + "</jobtarget><jobwork>" + w
+                + "</jobwork><jobarchive>" + Root + "/work/Archive/" + id + "</jobarchive><inputfilesrename>%FILENAME%.%EXT%</inputfilesrename>"
+                + "<joberrors>" + w + "/errors</joberrors><joblogfile>" + Root + "/logs/" + id + "/%TIMESTAMP%.txt</joblogfile><jobCSVlogfile>"
+                + Root + "/logs/" + id + "/%TIMESTAMP%.csv</jobCSVlogfile><jobtemp>" + w + "/temp</jobtemp><JobUseWorkFolder>true</JobUseWorkFolder>"
+                + "<inputfileprocessing>archive</inputfileprocessing><jobstep><stepsequence>1</stepsequence><steptype>" + stepType
+                + "</steptype><stepdetails><operation>" + stepType + "</operation><sourcetype>folder</sourcetype><source>" + w + "/work1</source><target>"
+                + w + "/work2</target><errors>" + w + "/errors</errors></stepdetails><attributevalues></attributevalues></jobstep></autobahnjob>";
+        }
+
+        public void CreateJob(string id, string stepType, string extra = "", string source = null)
+        {
+            Directory.CreateDirectory(Root + "/in" + id);
+            File.WriteAllText(Root + "/in" + id + "/doc.txt", "hello " + id);
+            Assert.True(new JobDefinitionCreator().CreateJobDefinition(Root + "/jobdef", JobXml(id, stepType, extra, source), Root + "/jobstatus"));
+            Thread.Sleep(3000);
+        }
+
+        public JobStatus Status(string id)
+        {
+            JobStatus status = new JobStatus();
+            status.Load(Path.Combine(Root, "jobstatus", "job_status_" + id + ".xml"));
+            return status;
+        }
+
+        public string Log(string id)
+        {
+            string dir = Path.Combine(Root, "logs", id);
+            StringBuilder all = new StringBuilder();
+            if (Directory.Exists(dir)) foreach (string f in Directory.GetFiles(dir, "*.txt")) all.Append(File.ReadAllText(f));
+            return all.ToString();
+        }
+
+        public bool Finished(string id, int seconds)
+        {
+            return Wait(() => { lock (Events) return Events.Exists(e => e.JobID == id && e.JobFinished); }, seconds);
+        }
+
+        public void Dispose()
+        {
+            try { Process.Start("kill", Service.Id.ToString()).WaitForExit(); Service.WaitForExit(20000); } catch { }
+            try { if (!Service.HasExited) Service.Kill(); } catch { }
+            Smtp.Dispose();
+            lock (Output) File.WriteAllText(Path.Combine(Root, "service-output.txt"), Output.ToString());
+        }
+    }
+
+    /// <summary>A loopback SMTP listener that keeps the messages it is sent.</summary>
+    public class SmtpSink : IDisposable
+    {
+        readonly TcpListener listener;
+        public readonly List<string> Messages = new List<string>();
+
+        public SmtpSink(int port)
+        {
+            listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    using (StreamReader r = new StreamReader(client.GetStream()))
+                    using (StreamWriter w = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                    {
+                        w.WriteLine("220 localhost");
+                        StringBuilder message = new StringBuilder();
+                        for (string line; (line = r.ReadLine()) != null;)
+                        {
+                            string cmd = line.ToUpperInvariant();
+                            if (cmd.StartsWith("DATA")) { w.WriteLine("354 go on"); for (string d; (d = r.ReadLine()) != null && d != ".";) message.AppendLine(d); lock (Messages) Messages.Add(message.ToString()); w.WriteLine("250 ok"); }
+                            else if (cmd.StartsWith("QUIT")) { w.WriteLine("221 bye"); break; }
+                            else if (cmd.StartsWith("EHLO")) w.WriteLine("250 localhost");
+                            else w.WriteLine("250 ok");
+                        }
+                    }
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public void Dispose() { listener.Stop(); }
+    }
+
+    public class ServiceTests : IClassFixture<ServiceHost>
+    {
+        const string Continuous = "<scheduletype>continuous</scheduletype><scheduleevery>2</scheduleevery><scheduleeveryunits>seconds</scheduleeveryunits>"
+            + "<schedulefrom>00:00:00</schedulefrom><scheduleto>23:59:59</scheduleto>";
+        readonly ServiceHost host;
+        readonly RemoteJobExecutiveAgent agent = new RemoteJobExecutiveAgent();
+
+        public ServiceTests(ServiceHost host) { this.host = host; }
+
+        bool Exists(string path, int seconds) { return ServiceHost.Wait(() => File.Exists(path), seconds); }
+
+        [Fact]
+        public void StartsWithItsSettingsAnswersAndStopsCleanly()
+        {
+            string output;
+            lock (host.Output) output = host.Output.ToString();
+            Assert.Contains("remote.port:" + host.Port, output);
+            Assert.Contains("\tRead Mailbox", output);
+            using (TcpClient client = new TcpClient("127.0.0.1", host.Port)) Assert.True(client.Connected);
+
+            Process.Start("kill", host.Service.Id.ToString()).WaitForExit();
+            Assert.True(host.Service.WaitForExit(30000));
+            lock (host.Output) Assert.Contains("[OnStop]", host.Output.ToString());
+            host.Service = ServiceHost.Start(host.Root, host.Output);
+        }
+
+        [Fact]
+        public void RunsAJobNow()
+        {
+            host.CreateJob("10", "copyfiles");
+            Assert.True(agent.ExecuteJob("10", ""));
+            Assert.True(host.Finished("10", 60));
+            Assert.Equal("hello 10", File.ReadAllText(host.Root + "/out10/doc.txt"));
+            Assert.Single(Directory.GetFiles(host.Root + "/logs/10", "*.csv"));
+            Assert.Contains("doc.txt", host.Log("10"));
+            Assert.Equal(JobStateValue.Stopped, host.Status("10").JobState);
+            lock (host.Events) Assert.Contains(host.Events, e => e.JobID == "10" && e.ExitCode == JobStatus.Jobstatus.FinishedOK.ToString());
+        }
+
+        [Fact]
+        public void ScheduledJobsStartByThemselves()
+        {
+            host.CreateJob("11", "copyfiles", Continuous);
+            host.CreateJob("12", "copyfiles", "<scheduletype>onceperday</scheduletype><scheduleat>00:00:00</scheduleat>");
+            Assert.True(Exists(host.Root + "/out11/doc.txt", 90));
+            Assert.True(Exists(host.Root + "/out12/doc.txt", 90));
+        }
+
+        [Fact]
+        public void ChangedAndRemovedDefinitionsAreTakenUp()
+        {
+            host.CreateJob("13", "copyfiles");
+            Thread.Sleep(3000);
+            File.WriteAllText(host.Root + "/jobdef/13.xml", host.JobXml("13", "copyfiles").Replace("/out13<", "/changed13<"));
+            Thread.Sleep(3000);
+            Assert.True(agent.ExecuteJob("13", ""));
+            Assert.True(Exists(host.Root + "/changed13/doc.txt", 60));
+
+            File.Delete(host.Root + "/jobdef/13.xml");
+            Assert.True(ServiceHost.Wait(() => !agent.ExecuteJob("13", ""), 20));
+        }
+
+        [Fact]
+        public void RunsATemporaryJob()
+        {
+            Directory.CreateDirectory(host.Root + "/in20");
+            File.WriteAllText(host.Root + "/in20/doc.txt", "temp");
+            Assert.True(agent.ExecuteTemporaryJob(host.JobXml("20", "copyfiles"), ""));
+            Assert.True(Exists(host.Root + "/out20/doc.txt", 60));
+        }
+
+        [Fact]
+        public void StopJobEndsTheStepProgram()
+        {
+            host.CreateJob("14", "sleepstep");
+            Assert.True(agent.ExecuteJob("14", ""));
+            Assert.True(ServiceHost.Wait(() => Sleepers() > 0, 30));
+            Assert.True(agent.StopJob("14"));
+            Assert.True(ServiceHost.Wait(() => Sleepers() == 0, 30));
+            Assert.True(ServiceHost.Wait(() => host.Status("14").JobState == JobStateValue.Stopped, 30));
+        }
+
+        static int Sleepers()
+        {
+            Process p = Process.Start(new ProcessStartInfo("pgrep", "-f \"sleep 120\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string o = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return o.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length;
+        }
+
+        [Fact]
+        public void FailingStepSendsTheErrorMail()
+        {
+            host.CreateJob("15", "failstep", "<sendemailonerror>true</sendemailonerror><sendemailonerrorfromaddress>adx@example.org</sendemailonerrorfromaddress>"
+                + "<sendemailonerrortoaddress>ops@example.org;lead@example.org</sendemailonerrortoaddress><sendemailonerrortitle>Job %JOBID% failed</sendemailonerrortitle>"
+                + "<sendemailonerrormessage>See %LOGFILE%</sendemailonerrormessage>");
+            Assert.True(agent.ExecuteJob("15", ""));
+            Assert.True(ServiceHost.Wait(() => { lock (host.Smtp.Messages) return host.Smtp.Messages.Count > 0; }, 60));
+            lock (host.Smtp.Messages) Assert.Contains("Job 15 failed", host.Smtp.Messages[0]);
+            Assert.True(ServiceHost.Wait(() => host.Status("15").JobState == JobStateValue.Error, 30));
+        }
+
+        [Fact]
+        public void MissingSourceOrUnknownStepTypeEndsInError()
+        {
+            host.CreateJob("16", "copyfiles", "", host.Root + "/nosuchfolder");
+            host.CreateJob("17", "nosuchtype");
+            Assert.True(agent.ExecuteJob("16", ""));
+            Assert.True(agent.ExecuteJob("17", ""));
+            Assert.True(ServiceHost.Wait(() => host.Status("16").JobState == JobStateValue.Error && host.Status("17").JobState == JobStateValue.Error, 60));
+            Assert.Contains("nosuchfolder", host.Log("16"));
+            Assert.Contains("Missing StepType", host.Log("17"));
+        }
+    }
+}
