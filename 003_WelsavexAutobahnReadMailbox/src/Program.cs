@@ -88,9 +88,9 @@ namespace Welsavex.Autobahn.ReadMailbox
             // name the read-mailbox step type, or this returns null.
             doc.Load(xmlFilePath);
             XmlNode node = doc.DocumentElement;
-            if (GetNodeInnerText(node, JobStepDetails.TagOperation).ToLower() != StepTypeEnum._readmailbox.ToString().ToLower())
+            if (GetNodeInnerText(node, JobStepDetails.TagOperation).ToLower() != StepTypeEnum.ReadMailbox.ToString().ToLower())
             {
-                Console.WriteLine("The operation should be " + StepTypeEnum._readmailbox.ToString() + ".");
+                Console.WriteLine("The operation should be " + StepTypeEnum.ReadMailbox.ToString() + ".");
                 return null;
             }
             // GetNodeInnerText throws when a tag is missing, so every tag here must exist, even

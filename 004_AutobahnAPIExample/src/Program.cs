@@ -21,7 +21,7 @@ namespace AutobahnAPIExample
                 // A limit of zero or less, including unparseable input, means wait with no time
                 // limit; only that branch prints the finished flag and status.
                 if (nMaxWaitTimeInMins > 0)
-                    oJob.WaitForExit(nMaxWaitTimeInMins);
+                    oJob.WaitForExit(nMaxWaitTimeInMins * 60000);
                 else
                 {
                     oJob.WaitForExit();

@@ -89,7 +89,7 @@ namespace TorsaNia.Core
 
             //Set the timeouts from the XML if they exist
 
-            var properties = new Shared.ConfigurationData.PropertiesXml();
+            var properties = new Welsavex.Shared.ConfigurationData.PropertiesXml();
             // Configuration is read before the command line, so a /timeout argument overrides the
             // OcrTimeout setting.
             var temp = properties.GetInt("PreProcessingTimeout");
@@ -226,8 +226,8 @@ namespace TorsaNia.Core
             // later pipe message therefore use that path, not the one the controller sent.
             _imageSource = _tempfolder + pageNoToProcess + ".bmp";
 
-            TIFFPageBPP(_sourceFilePath, pageNoToProcess); // always call this prior to call for actual bbp (works like ReadTiffFile)
-            int retBpp = TIFFPageBPP(_sourceFilePath, pageNoToProcess);
+            TIFFPageBPP(_sourceFilePath, pageNoToProcess - 1); // always call this prior to call for actual bbp (works like ReadTiffFile)
+            int retBpp = TIFFPageBPP(_sourceFilePath, pageNoToProcess - 1);
             // This clears earlier outputs for this page name before preprocessing, so a stale file
             // from an earlier run cannot pass the CheckFileExists test below.
             DeleteTemporaryFiles(_imageSource);

@@ -10,6 +10,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Diagnostics;
+using ServiceController = ServiceManager.ServiceController;
 
 namespace InstallClassLibrary
 {
@@ -50,6 +51,7 @@ namespace InstallClassLibrary
                 // Runs after the service has been registered and before it is started, so the
                 // service reads a config file that already contains the default settings.
                 ConfigureApplication();
+                ConfigureRegistry();
                 // Looks the service up again, because the controller fetched before the install is
                 // null whenever the service was only just registered.
                 autobahnService = GetAutobahnService();
@@ -66,7 +68,7 @@ namespace InstallClassLibrary
                 // The product root is the parent of the folder holding this assembly. Templates
                 // come from root\template and are copied into root itself.
                 string rootPath = Directory.GetParent(binPath).FullName;
-                string copyPath = Path.Combine(rootPath, "template\\");
+                string copyPath = Path.Combine(rootPath, "template/");
                 CopyDir(copyPath, rootPath);
             }
             catch (Exception ex)
@@ -136,7 +138,7 @@ namespace InstallClassLibrary
                 Assembly assem = Assembly.GetExecutingAssembly();
                 string binPath = Directory.GetParent(assem.Location).FullName;
 
-                string installerPath = Path.Combine(GetNetFrameworkDirectory(), "InstallUtil.exe");
+                string installerPath = Path.Combine(GetNetFrameworkDirectory(), "installutil.exe");
 
                 Process proc = new Process();
                 System.Diagnostics.Debug.Assert(null != proc);
@@ -215,7 +217,7 @@ namespace InstallClassLibrary
                     Assembly assem = Assembly.GetExecutingAssembly();
                     string binPath = Directory.GetParent(assem.Location).FullName;
 
-                    string installerPath = Path.Combine(GetNetFrameworkDirectory(), "InstallUtil.exe");
+                    string installerPath = Path.Combine(GetNetFrameworkDirectory(), "installutil.exe");
 
                     Process proc = new Process();
                     System.Diagnostics.Debug.Assert(null != proc);
@@ -275,7 +277,7 @@ namespace InstallClassLibrary
             string binPath = Directory.GetParent(assem.Location).FullName;
             string rootPath = Directory.GetParent(binPath).FullName;
 
-            string filename = Path.Combine(rootPath, "config\\Autobahn.config");
+            string filename = Path.Combine(rootPath, "config/Autobahn.config");
 
             XmlDocument doc = new XmlDocument();
             System.Diagnostics.Debug.Assert(null != doc);
@@ -299,8 +301,8 @@ namespace InstallClassLibrary
             AddSettings(ref doc, ref appSettings, "imgdir", Path.Combine(welsavexrootNew, @"img"));
             AddSettings(ref doc, ref appSettings, "inputdelay", "0");
             AddSettings(ref doc, ref appSettings, "logsdir", Path.Combine(welsavexrootNew, @"logs"));
-            AddSettings(ref doc, ref appSettings, "referencefile", Path.Combine(welsavexrootNew, @"docs\Autobahn.pdf"));
-            AddSettings(ref doc, ref appSettings, "licensefile", Path.Combine(welsavexrootNew, @"license\key.txt"));
+            AddSettings(ref doc, ref appSettings, "referencefile", Path.Combine(welsavexrootNew, @"docs/Autobahn.pdf"));
+            AddSettings(ref doc, ref appSettings, "licensefile", Path.Combine(welsavexrootNew, @"license/key.txt"));
 
             AddSettings(ref doc, ref appSettings, "remote.host", "localhost");
             // getADXPort runs on every install, even when remote.port is already present and the
@@ -314,7 +316,7 @@ namespace InstallClassLibrary
             AddSettings(ref doc, ref appSettings, "password", "");
             AddSettings(ref doc, ref appSettings, "authentication", "false");
             AddSettings(ref doc, ref appSettings, "version", "3.03.130201.01");
-            AddSettings(ref doc, ref appSettings, "licensexmlfile", Path.Combine(welsavexrootNew, @"license\LicenseConfig.xml"));
+            AddSettings(ref doc, ref appSettings, "licensexmlfile", Path.Combine(welsavexrootNew, @"license/LicenseConfig.xml"));
             
             AddSettings(ref doc, ref appSettings, "mergeflag", "");
             
@@ -371,9 +373,8 @@ namespace InstallClassLibrary
             }
 
             // Set Root
-            Microsoft.Win32.RegistryKey oKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Welsavex\\Autobahn", true);
-            // oKey is null when the key does not exist or cannot be opened for writing, and the
-            // call then throws. If the path lookup failed, an empty Root value is written.
+            Microsoft.Win32.RegistryKey oKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Welsavex\\Autobahn");
+            // If the path lookup failed, an empty Root value is written.
             oKey.SetValue("Root", rootPath);
             oKey.Close();
         }

@@ -60,7 +60,7 @@ namespace Welsavex.PdfHandler
             // Offscreen surface used only as a measuring context for TextRenderer in GetFontSize.
             _bitmap = new Bitmap( 1000, 1000);
             _graphics = Graphics.FromImage( (System.Drawing.Image) _bitmap);
-            System.Drawing.Font f = new System.Drawing.Font( "Times-Roman" , _defaultFontSize);
+            _sizingFont = new System.Drawing.Font( "Times-Roman" , _defaultFontSize);
 
             _multiPageDocument = new Document();
 

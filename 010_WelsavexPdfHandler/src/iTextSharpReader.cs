@@ -1,4 +1,4 @@
-using System.Collections;
+using System.Collections.Generic;
 
 using iTextSharp.text.pdf;
 using Welsavex.Pdf;
@@ -33,7 +33,7 @@ namespace Welsavex.PdfHandler
 
             // Every key is visited; keys not matched below are ignored, and fields with no
             // matching key keep their defaults.
-            foreach (DictionaryEntry dictionaryEntry in pdfReader.Info)
+            foreach (KeyValuePair<string, string> dictionaryEntry in pdfReader.Info)
             {
                 SetInfoFieldFromDictionaryEntry(ref info, dictionaryEntry);
             }
@@ -44,7 +44,7 @@ namespace Welsavex.PdfHandler
         /// <summary>
         /// Info is passed by ref so assignments reach the caller even if Info is a struct.
         /// </summary>
-        private static void SetInfoFieldFromDictionaryEntry(ref Info info, DictionaryEntry dictionaryEntry)
+        private static void SetInfoFieldFromDictionaryEntry(ref Info info, KeyValuePair<string, string> dictionaryEntry)
         {
             // Matching is exact and case-sensitive on the standard Info dictionary key names.
             if (dictionaryEntry.Key.Equals("Author"))

@@ -10,7 +10,6 @@ namespace Welsavex.Autobahn.Administration
 
 	using Common;
 
-	using Welsavex.Autobahn.Administration.Configuration;
 	using Welsavex.Autobahn.Administration.Events;
 	using Welsavex.Autobahn.Administration.Globals;
 	using Welsavex.Autobahn.Administration.UserControls;

@@ -14,7 +14,6 @@ using Welsavex.Autobahn.Administration.UserControls;
 using Welsavex.Autobahn.Common;
 using Welsavex.Autobahn.Common.Events;
 using Welsavex.Autobahn.Common.Exceptions;
-using Welsavex.Autobahn.Common.Logging;
 using Welsavex.Autobahn.JobDefinition;
 using Welsavex.Autobahn.IO;
 #endregion
@@ -317,11 +316,12 @@ namespace Welsavex.Autobahn.Administration
                         // Only the exact string "logfilepath" opens the plain log; any other value
                         // opens the CSV log.
                         if (logFilePath == "logfilepath")
-                        { procViewLog.StartInfo.FileName = jobStatus.LogFilePath; }
-                        else { procViewLog.StartInfo.FileName = jobStatus.CSVLogFilePath; }
+                        { procViewLog.StartInfo.Arguments = jobStatus.LogFilePath; }
+                        else { procViewLog.StartInfo.Arguments = jobStatus.CSVLogFilePath; }
 
                         // open the log file with its associated application
                         procViewLog.StartInfo.Verb = "open";
+                        procViewLog.StartInfo.FileName = "explorer.exe";
 
                         procViewLog.Start();
                     }

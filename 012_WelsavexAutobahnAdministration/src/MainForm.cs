@@ -49,7 +49,7 @@ namespace Welsavex.Autobahn.Administration
 			if(args.Length > 0) 
 			{
 				// Slashes are stripped, so "/test" and "test" give the same mode value.
-				ShareObjects.JobExecutionStatusEventArgs.mTestModel = args[0].Replace("/","");
+				Common.ShareObjects.JobExecutionStatusEventArgs.mTestModel = args[0].Replace("/","");
 			}
 			// set up the controls
 

@@ -245,8 +245,9 @@ namespace Welsavex.Autobahn.Administration
                 using (Process process = new Process())
                 {
                     Debug.Assert(null != process);
-                    process.StartInfo.FileName = logFilePath;
+                    process.StartInfo.Arguments = logFilePath;
                     process.StartInfo.Verb = "open";
+                    process.StartInfo.FileName = "explorer.exe";
                     process.Start();
                 }//end using process
             }

@@ -4,6 +4,7 @@ using System.Collections ;
 using System.ComponentModel.Design;
 
 using System.Diagnostics;
+using PropertyGridEx;
 
 namespace Welsavex.Autobahn.Administration
 {

@@ -46,8 +46,9 @@ namespace Welsavex.Autobahn.Administration
 					using(Process p = new Process())
 					{
 						Debug.Assert( null != p );
-						p.StartInfo.FileName = filePath;
+						p.StartInfo.Arguments = filePath;
 						p.StartInfo.Verb = "open";
+						p.StartInfo.FileName = "explorer.exe";
 						p.Start();
 					}
 				}
@@ -69,8 +70,9 @@ namespace Welsavex.Autobahn.Administration
 					using(Process p = new Process())
 					{
 						Debug.Assert( null != p );
-						p.StartInfo.FileName = filePath;
+						p.StartInfo.Arguments = filePath;
 						p.StartInfo.Verb = "open";
+						p.StartInfo.FileName = "explorer.exe";
 						p.Start();
 					}
 				}

@@ -9,9 +9,11 @@ namespace RunCommandLineApp
         {
             bool outputOutput = true;
             bool outputError = true;
-            string fileName = @"C:\Welsavex\Autobahn DX 2.50\bin\autobahndx.exe";
-            string arguments = "/Operation=\"tifftopdf\" /SourceType=\"file\"  /PDFA=\"false\" /Target=\"C:\\Welsavex\\Autobahn DX 2.50\\samples\\tiff\" /Output=\"%FILENAME.pdf\" /Language=\"0\" /Source=\"C:\\Welsavex\\Autobahn DX 2.50\\samples\\tiff\\sample.tif\" /OCR=\"true\" /GraphicsProc=\"Remove Lines in OCR Processing\"";
+            string root = System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+            string fileName = System.IO.Path.Combine(root, "bin", "autobahndx.exe");
+            string arguments = "/Operation=\"tifftopdf\" /SourceType=\"file\"  /PDFA=\"false\" /Target=\"" + root + "/samples/tiff\" /Output=\"%FILENAME.pdf\" /Language=\"0\" /Source=\"" + root + "/samples/tiff/sample.tif\" /OCR=\"true\" /GraphicsProc=\"Remove Lines in OCR Processing\"";
             int res = RunProcess(fileName, arguments, outputOutput, outputError);
+            Console.WriteLine("autobahndx exit code: " + res);
         }
 
         static int RunProcess(string fileName, string args, bool captureStandardError, bool captureStandardOut)

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using OcrDefinitions = Definitions.Interfaces;
-using OcrStructs = Definitions.Structs;
-using iTextSharpPdfHandler;
+using OcrDefinitions = Welsavex.Shared.Definitions.Interfaces;
+using OcrStructs = Welsavex.Shared.Definitions.Structs;
+using Welsavex.PdfHandler;
 
 namespace Cuneiform
 {

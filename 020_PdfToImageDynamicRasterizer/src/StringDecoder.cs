@@ -155,8 +155,8 @@ internal sealed class StringDecoder
         return number.IntValue;
     }
 
-    internal static ArrayList ParseArray<T0, T1>(T1 parser, T0 list, char keyA, int keyB)
-        where T0 : ArrayList
+    internal static System.Collections.Generic.IList<iTextSharp.text.pdf.PdfObject> ParseArray<T0, T1>(T1 parser, T0 list, char keyA, int keyB)
+        where T0 : System.Collections.Generic.List<iTextSharp.text.pdf.PdfObject>
         where T1 : iTextSharp.text.pdf.PdfContentParser
     {
         if ((keyA ^ keyB) - 47 != 0)
@@ -168,7 +168,7 @@ internal sealed class StringDecoder
     }
 
     internal static int GetFilePointer<T0>(T0 tokeniser, short keyA, int keyB)
-        where T0 : iTextSharp.text.pdf.PRTokeniser
+        where T0 : iTextSharp.text.pdf.PrTokeniser
     {
         if ((keyB ^ keyA) - 36 != 0)
         {

@@ -100,9 +100,9 @@ namespace Welsavex.Autobahn.SendFiles
 
             // This lookup sits outside the try below. A missing operation tag throws and reaches
             // the handler in Main.
-            if (GetNodeInnerText(rootNode, JobStepDetails.TagOperation).ToLower() != StepTypeEnum.senddocs.ToString().ToLower())
+            if (GetNodeInnerText(rootNode, JobStepDetails.TagOperation).ToLower() != StepTypeEnum.SendDocs.ToString().ToLower())
             {
-                Console.WriteLine("The operation should be " + StepTypeEnum.senddocs.ToString() + ".");
+                Console.WriteLine("The operation should be " + StepTypeEnum.SendDocs.ToString() + ".");
                 return null;
             }
 

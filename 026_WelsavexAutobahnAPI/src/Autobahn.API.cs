@@ -94,9 +94,9 @@ namespace Welsavex.Autobahn.API
                     if (!mAgent.ExecuteTemporaryJob(mJobDef, mRunModel))
                     {
                         mFinished = false;
-                        mJobStatus = JobStatus.Jobstatus.Failure.ToString();
+                        mJobStatus = JobStateValue.Error;
                         // This exception and any other non-network failure are caught below and
-                        // only printed, so callers see Failure through Jobstatus rather than an
+                        // only printed, so callers see Error through Jobstatus rather than an
                         // exception.
                         throw new Exception("Cannot start the job");
                     }
@@ -106,7 +106,7 @@ namespace Welsavex.Autobahn.API
                     if (!mAgent.ExecuteJob(mJobID, mRunModel))
                     {
                         mFinished = false;
-                        mJobStatus = JobStatus.Jobstatus.Failure.ToString();
+                        mJobStatus = JobStateValue.Error;
                         throw new Exception("Cannot start the job");
                     }
                 }
@@ -120,22 +120,22 @@ namespace Welsavex.Autobahn.API
         }
 
         /// <summary>
-        /// Waits for a status newer than Start, then up to ms milliseconds for Success or Failure;
+        /// Waits for a status newer than Start, then up to ms milliseconds for Stopped or Error;
         /// on timeout it asks the service to stop and waits without limit for a final state.
         /// </summary>
         public void WaitForExit(int ms)
         {
             int timeSlice = 500;
             double timeUsed = 0;
-            while (true)
+            while (mJobStatus != JobStateValue.Error)
             {
                 // Until the status file changes this loop never times out, so a job whose status
                 // is never written blocks here forever.
                 if (lastWriteTime < CurrentWriteTime())
                 {
                     GetJobStatus();
-                    while ((mJobStatus != JobStatus.Jobstatus.Failure.ToString()) &&
-                        (mJobStatus != JobStatus.Jobstatus.Success.ToString()) &&
+                    while ((mJobStatus != JobStateValue.Error) &&
+                        (mJobStatus != JobStateValue.Stopped) &&
                         (timeUsed <= ms))
                     {
                         // Time is counted in 500 ms slices rather than measured, so status read
@@ -152,8 +152,8 @@ namespace Welsavex.Autobahn.API
                         {
                             lock (this)
                             {
-                                if ((mJobStatus == JobStatus.Jobstatus.Success.ToString()) ||
-                                    (mJobStatus == JobStatus.Jobstatus.Failure.ToString()))
+                                if ((mJobStatus == JobStateValue.Stopped) ||
+                                    (mJobStatus == JobStateValue.Error))
                                 {
                                     // A timed-out job reports not finished even if it ended in
                                     // Success.
@@ -174,15 +174,15 @@ namespace Welsavex.Autobahn.API
 
         public void WaitForExit()
         {
-            while (true)
+            while (mJobStatus != JobStateValue.Error)
             {
                 // Same wait as the timed overload but without any limit once the status file has
                 // changed.
                 if (lastWriteTime < CurrentWriteTime())
                 {
                     GetJobStatus();
-                    while ((mJobStatus != JobStatus.Jobstatus.Failure.ToString()) &&
-                        (mJobStatus != JobStatus.Jobstatus.Success.ToString()))
+                    while ((mJobStatus != JobStateValue.Error) &&
+                        (mJobStatus != JobStateValue.Stopped))
                     {
                         mFinished = false;
                         System.Threading.Thread.Sleep(300);
@@ -213,15 +213,15 @@ namespace Welsavex.Autobahn.API
         {
             try
             {
-                // Stop polls every 10 ms with no limit until the status file shows Success or
-                // Failure; any exception, including a failed read, marks the job Failure.
+                // Stop polls every 10 ms with no limit until the status file shows Stopped or
+                // Error; any exception, including a failed read, marks the job Error.
                 mAgent.StopJob(mJobID);
 
                 while (true)
                 {
                     GetJobStatus();
-                    if ((mJobStatus == JobStatus.Jobstatus.Failure.ToString()) ||
-                        (mJobStatus == JobStatus.Jobstatus.Success.ToString()))
+                    if ((mJobStatus == JobStateValue.Error) ||
+                        (mJobStatus == JobStateValue.Stopped))
                     { break; }
 
                     System.Threading.Thread.Sleep(10);
@@ -230,18 +230,18 @@ namespace Welsavex.Autobahn.API
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                mJobStatus = JobStatus.Jobstatus.Failure.ToString();
+                mJobStatus = JobStateValue.Error;
             }
         }
 
         /// <summary>
-        /// Reads the status file afresh; a Failure state always reports "False" regardless of
+        /// Reads the status file afresh; an Error state always reports "False" regardless of
         /// earlier waits.
         /// </summary>
         public string JobFinished()
         {
             GetJobStatus();
-            if (mJobStatus == JobStatus.Jobstatus.Failure.ToString())
+            if (mJobStatus == JobStateValue.Error)
             {
                 mFinished = false;
             }
@@ -309,7 +309,7 @@ namespace Welsavex.Autobahn.API
                 throw new System.Configuration.ConfigurationException("Cannot find the location of Welsavex Autobahn");
             }
 
-            configFile = Path.Combine(baseDir, @"config\Autobahn.config");
+            configFile = Path.Combine(baseDir, @"config/Autobahn.config");
             XmlDocument doc = new XmlDocument();
             Debug.Assert(null != doc);
 
@@ -404,7 +404,7 @@ namespace Welsavex.Autobahn.API
         {
             XmlDocument root = new XmlDocument();
             root.LoadXml(xmlText);
-            XmlNode jobDefnNode = root.FirstChild;
+            XmlNode jobDefnNode = root.DocumentElement;
             return (jobDefnNode.ChildNodes[0].InnerText);
         }
     }

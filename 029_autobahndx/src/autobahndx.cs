@@ -286,7 +286,7 @@ namespace autobahndx
                     s += " " + arg;
                 }
 
-                oSourFile = s.Substring(s.IndexOf("{||A/?/?A?A??AA?A/A*||}") + "{||A/?/?A?A??AA?A/A*||}".Length);
+                if (s.Contains("{||A/?/?A?A??AA?A/A*||}")) oSourFile = s.Substring(s.IndexOf("{||A/?/?A?A??AA?A/A*||}") + "{||A/?/?A?A??AA?A/A*||}".Length);
                
                 autobahndx ObjVal = new autobahndx();
                 if (ObjVal.ValidateLicense()) IsLicensed = true;
@@ -1985,13 +1985,13 @@ namespace autobahndx
             string FileName = Output;
             if (Output == null)
             {
-                OutputFile = TargetFolder + "\\" + Path.GetFileNameWithoutExtension(f.FullName) + ".pdf";
+                OutputFile = TargetFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(f.FullName) + ".pdf";
             }
             else
             {
                 FileName = Output.Replace("%FILENAME", Path.GetFileNameWithoutExtension(f.FullName));
                 FileName = FileName.Replace("%EXT", Path.GetExtension(f.FullName));
-                OutputFile = TargetFolder + "\\" + FileName;
+                OutputFile = TargetFolder + Path.DirectorySeparatorChar + FileName;
             }
             WriteMessage(MessageTypes.INFORMATION, "Generating PDF File" + " : " + OutputFile, "", "");
             return OutputFile;
@@ -2154,7 +2154,7 @@ namespace autobahndx
 
             
             string ExePath = System.Reflection.Assembly.GetAssembly(GetType()).CodeBase.ToString();
-            string s = ExePath.Substring(ExePath.IndexOf("file:///") + "file:///".Length);
+            string s = new Uri(ExePath).LocalPath;
             s = s.Substring(0, s.IndexOf("/bin/"));
 
             TIFFJunction = s + "/tj/bin/tiffjunction.exe";
@@ -2298,7 +2298,7 @@ namespace autobahndx
 
             string ExePath = System.Reflection.Assembly.GetAssembly(GetType()).CodeBase.ToString();
 
-            string s = ExePath.Substring(ExePath.IndexOf("file:///") + "file:///".Length);
+            string s = new Uri(ExePath).LocalPath;
             s = s.Substring(0, s.IndexOf("/bin/"));
             LicenseCheck = "PDF Junction Professional " + "Version " + ProductVersion + " ";
             string sLicenseKeyFile = s + "/../license/key.txt";
@@ -3000,7 +3000,7 @@ namespace autobahndx
             FileName = FileName.Replace("%EXT", Path.GetExtension(fi.FullName));
 
             flags = "/source=\"" + f + "\"";
-            flags += " /output=\"" + Target + "\\" + FileName + "\"";
+            flags += " /output=\"" + Target + Path.DirectorySeparatorChar + FileName + "\"";
             flags += " /sourcepassword=\"" + Password + "\"";
             flags += " /ownerpassword=\"" + OwnerPassword + "\"";
             flags += " /userpassword=\"" + UserPassword + "\"";
@@ -3414,7 +3414,7 @@ namespace autobahndx
 
             flags = flags + quotationmarks + f + quotationmarks + blank;
 
-            flags = flags + quotationmarks + Target + "\\" + FileName + quotationmarks + blank;
+            flags = flags + quotationmarks + Target + Path.DirectorySeparatorChar + FileName + quotationmarks + blank;
             if (Target != null)
             {
                 DirectoryInfo exefolder = new DirectoryInfo(Target);
@@ -3435,7 +3435,7 @@ namespace autobahndx
             flags = string.Empty;
             string FileName = Output.Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
             FileName = FileName.Replace("%EXT", Path.GetExtension(fi.FullName));
-            flags = flags + "/destination=" + quotationmarks + Target + "\\" + FileName + quotationmarks + blank;
+            flags = flags + "/destination=" + quotationmarks + Target + Path.DirectorySeparatorChar + FileName + quotationmarks + blank;
             flags = flags + " /source=" + quotationmarks + infile + quotationmarks + blank;
             flags += " /compressiontype=3 ";
             if (mrcf != "")
@@ -3630,6 +3630,7 @@ namespace autobahndx
                             }
                         }
                     }
+                    process.WaitForExit();
                     processExitCode = process.ExitCode;
                     System.Console.WriteLine("Exit Code : " + processExitCode + "\r\n");
                 }
@@ -3678,6 +3679,7 @@ namespace autobahndx
                             }
                         }
                     }
+                    process.WaitForExit();
                     processExitCode = process.ExitCode;
                 }
             }
@@ -3743,6 +3745,7 @@ namespace autobahndx
                         }
                     }
                    
+                    process.WaitForExit();
                     processExitCode = process.ExitCode;
                     System.Console.WriteLine("Exit Code : " + processExitCode + "\r\n");
                 }
@@ -4014,7 +4017,7 @@ namespace autobahndx
                         }
                         else
                         {
-                            destpath += "\\" + FileName;
+                            destpath += Path.DirectorySeparatorChar + FileName;
                         }
 
                         if (File.Exists(SourceFile))
@@ -4153,6 +4156,7 @@ namespace autobahndx
                     }
                 }
 
+                process.WaitForExit();
                 processExitCode = process.ExitCode;
                 System.Console.WriteLine("Exit Code : " + processExitCode + "\n");
                 Exit1 = processExitCode;

@@ -12,11 +12,21 @@ namespace iris14
     class IDRSErrors
     {
         /// <summary>
-        /// The method only writes to the console and returns nothing. Callers cannot get the text
-        /// or learn whether the code was recognised. A case label may appear only once in the
-        /// switch, so a new code has to be an unused number.
+        /// Prints the message for the code and returns it. A case label may appear only once in
+        /// the switch, so a new code has to be an unused number.
         /// </summary>
-        public static void GetErrorMessage(int errorCode)
+        public static string GetErrorMessage(int errorCode)
+        {
+            TextWriter console = Console.Out;
+            StringWriter message = new StringWriter();
+            Console.SetOut(message);
+            try { PrintErrorMessage(errorCode); }
+            finally { Console.SetOut(console); }
+            Console.Write(message);
+            return message.ToString().Trim();
+        }
+
+        private static void PrintErrorMessage(int errorCode)
         {
             switch (errorCode)
             {

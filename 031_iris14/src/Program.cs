@@ -27,6 +27,7 @@ using O2S.Components.PDF4NET.Graphics.Shapes;
 using O2S.Components.PDF4NET.Graphics.Pens;
 using O2S.Components.PDF4NET.PDFFormFilling;
 using System.Windows.Forms;
+using ImageFormat = System.Drawing.Imaging.ImageFormat;
 
 namespace iris14
 {
@@ -159,7 +160,7 @@ namespace iris14
                 Console.SetError(Console.Out);
 
                 string appDir = System.Reflection.Assembly.GetAssembly(program.GetType()).CodeBase.ToString();
-                string appPath = appDir.Substring(appDir.IndexOf("file:///") + 8);
+                string appPath = new Uri(appDir).LocalPath;
 
                 // The resources folder is expected next to the executable, and the name
                 // "extendedocr.exe" must match exactly for the replace to work.
@@ -545,7 +546,7 @@ namespace iris14
             // Pages are rasterised one at a time into source_tiff and then sent through the image
             // path as single-page files.
             Generator dynamicRasterizer = new Generator(Source, fromPage, toPage, extractWidth, extractHeight, forceJPEG);
-            dynamicRasterizer.TempFolder = TempFolder + "extract\\";
+            dynamicRasterizer.TempFolder = Path.Combine(TempFolder, "extract");
             dynamicRasterizer.DebugOutput = 0;
             dynamicRasterizer.RemoveExistingText = false;
 
@@ -3153,7 +3154,7 @@ namespace iris14
             System.IO.StreamReader objReader;
 
             string appDir = System.Reflection.Assembly.GetAssembly(this.GetType()).CodeBase.ToString();
-            string appPath = appDir.Substring(appDir.IndexOf("file:///") + 8); //+ 8 - length of "file:///"
+            string appPath = new Uri(appDir).LocalPath;
             // The executable must sit inside a folder named "extendedocr"; the licence key is read
             // from license/key.txt beside that folder.
             appPath = appPath.Substring(0, appPath.IndexOf("/extendedocr/"));

@@ -354,6 +354,7 @@ namespace topdf
 					Converthyperlinks = Convert.ToBoolean(CommandLine["Converthyperlinks"]);
 				if(CommandLine["Documentpassword"]!=null)
 					Documentpassword = CommandLine["Documentpassword"];
+				if(CommandLine["p"]!=null) Documentpassword = CommandLine["p"];
 				if(CommandLine["IncludeDocumentMarkups"]!=null)
 					IncludeDocumentMarkups = Convert.ToBoolean(CommandLine["IncludeDocumentMarkups"]);
 				if(CommandLine["PrintAllSheets"]!=null)
@@ -374,6 +375,8 @@ namespace topdf
 					Footer = CommandLine["Footer"];
 				if(CommandLine["Header"]!=null)
 					Header = CommandLine["Header"];
+				if(CommandLine["IEFooter"]!=null) Footer = CommandLine["IEFooter"];
+				if(CommandLine["IEHeader"]!=null) Header = CommandLine["IEHeader"];
 
 				if(CommandLine["ImageDownsizeResolution"]!=null)
 					ImageDownsizeResolution = Convert.ToInt32(CommandLine["ImageDownsizeResolution"]);
@@ -454,10 +457,10 @@ namespace topdf
       			// because di.Exists was just checked.
       			if(TargetFolder == null) TargetFolder=di.FullName;
      			SourceFiles = di.GetFiles(fileMask);
-      			// No matching files is reported as FATAL_ERROR, but the process then exits with 0.
+      			// No matching files is reported as a warning, and the process exits with 0.
       			if(SourceFiles.GetLength(0)==0)
       			{
-			   		WriteMessage(MessageTypes.FATAL_ERROR,"No source files to process.","","");
+			   		WriteMessage(MessageTypes.WARNING,"No source files to process.","","");
 			 		Environment.Exit(0);
       			}
 				
@@ -1372,6 +1375,34 @@ namespace topdf
 
 		}
 
+		static void PDFSetting(PrintJob p)
+		{
+			p.PDFSetting.Reset();
+			if (ImageCompressionIsSet) p.PDFSetting.ImageCompression = ImageCompression;
+			if (ImageJPEGQuality > 0) p.PDFSetting.ImageJPEGQuality = ImageJPEGQuality;
+			p.PDFSetting.ImageDownsizing = ImageDownsizing;
+			if (ImageDownsizeResolution > 0) p.PDFSetting.ImageDownsizeResolution = ImageDownsizeResolution;
+			if (FontEmbeddingIsSet) p.PDFSetting.FontEmbedding = FontEmbedding;
+			if (FontSubstitutionIsSet) p.PDFSetting.FontSubstitution = FontSubstitution;
+			p.PDFSetting.FontEmbedAsType0 = FontEmbedAsType0;
+			if (FileConversionTimeout > -1)
+			{
+				p.FileConversionTimeout = FileConversionTimeout;
+				p.PageConversionTimeout = FileConversionTimeout;
+			}
+			if (!IsLicensed)
+			{
+				p.PDFSetting.set_Watermark(0, true);
+				p.PDFSetting.set_WatermarkAngle(0, 60);
+				p.PDFSetting.set_WatermarkFirstPageOnly(0, false);
+				p.PDFSetting.set_WatermarkFontName(0, "Arial");
+				p.PDFSetting.set_WatermarkFontSize(0, 72);
+				p.PDFSetting.set_WatermarkOutlineOnly(0, true);
+				p.PDFSetting.set_WatermarkText(0, "Welsavex Evaluation");
+				p.PDFSetting.set_WatermarkZOrder(0, prnWmarkZOrder.PRN_WATERMARK_ZORDER_BACK);
+			}
+		}
+
 		private static void enum1()
 		{
 			Type type = typeof(prnMsoPaperSize);
@@ -1507,7 +1538,7 @@ namespace topdf
 
 			// 1 verify install directory based on location of the parent file (.exe)
 			String assembly = System.Reflection.Assembly.GetAssembly(this.GetType()).CodeBase.ToString();
-			String installdir = assembly.Substring(assembly.IndexOf("file:///")+8);
+			String installdir = new Uri(assembly).LocalPath;
 			installdir = installdir.Substring(0,installdir.IndexOf("/bin/"));
 			LicenseCheck = "PDF Junction Professional Version " + ProductVersion + " ";	
 			LicenseCheck = LicenseCheck + "Installation Directory : " + installdir + " ";
@@ -1586,7 +1617,7 @@ namespace topdf
 
 			// 1 verify install directory based on location of the parent file (.exe)
 			String assembly = System.Reflection.Assembly.GetAssembly(this.GetType()).CodeBase.ToString();
-			String installdir = assembly.Substring(assembly.IndexOf("file:///")+8);
+			String installdir = new Uri(assembly).LocalPath;
 			installdir = installdir.Substring(0,installdir.IndexOf("/bin/"));
 			LicenseCheck = "PDF Junction Professional Version " + ProductVersion + " ";	
 			LicenseCheck = LicenseCheck + "Installation Directory : " + installdir + " ";

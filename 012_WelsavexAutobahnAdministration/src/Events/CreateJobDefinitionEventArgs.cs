@@ -17,4 +17,11 @@ namespace Welsavex.Autobahn.Administration.Events
 	public delegate void UserRequestEvent(object sender, UserRequestEventArgs args);
 	public delegate void StepSelectedEvent(object sender, StepSelectedEventArgs args);
 	public delegate void JobLogChanged(string logText);
+
+	public class CreateJobDefinitionEventArgs : System.EventArgs
+	{
+		public CreateJobDefinitionEventArgs()
+		{
+		}
+	}
 }

@@ -3,7 +3,6 @@ namespace Welsavex.Autobahn.Administration.UserControls
 	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using Welsavex.IO;
 	using Welsavex.Autobahn.Common;
 	using Welsavex.Autobahn.Common.Exceptions;
 

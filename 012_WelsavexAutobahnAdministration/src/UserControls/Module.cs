@@ -155,17 +155,17 @@ namespace Welsavex.Autobahn.Administration.UserControls
 		
 		private void cbOCR_CheckedChanged(object sender, System.EventArgs e)
 		{
-            CheckBox_Changed(ModuleType.OCRModule, txtOCR.Text, cbOCR.Checked);
+            CheckBox_Changed(ModuleType.OCR, txtOCR.Text, cbOCR.Checked);
 		}
         
 		private void cbJob_CheckedChanged(object sender, System.EventArgs e)
 		{
-            CheckBox_Changed(ModuleType.JOBMModule, txtJob.Text, cbJob.Checked);
+            CheckBox_Changed(ModuleType.JobManager, txtJob.Text, cbJob.Checked);
 		}
 
 		private void cbExtendedOcr_CheckedChanged(System.Object sender, System.EventArgs e)
 		{
-            CheckBox_Changed(ModuleType.ExtendedOcrModule, txtExtendedOcr.Text, cbExtendedOcr.Checked);
+            CheckBox_Changed(ModuleType.ExtendedOcr, txtExtendedOcr.Text, cbExtendedOcr.Checked);
         }
 
 		/// <summary>
@@ -361,7 +361,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
                     string companyName = "";
                     // The workstation check runs first, so a key that passes both checks gets the
                     // workstation module set, with job manager off.
-                    if (SingleModule.WorkStationKeyValidate(licenseKey, ref companyName))
+                    if (SingleModule.WorkStationKeyValidate(licenseKey, out companyName))
                     {
                         cbCore.Checked = true;
                         cbOCR.Checked = true;
@@ -369,7 +369,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
                         lblModule.Text = companyName;
                         validated = true;
                     }
-                    else if (SingleModule.ServerKeyValidate(licenseKey, ref companyName))
+                    else if (SingleModule.ServerKeyValidate(licenseKey, out companyName))
                     {
                         cbCore.Checked = true;
                         cbOCR.Checked = true;

@@ -1551,11 +1551,21 @@ namespace Welsavex.Autobahn.Administration.UserControls
         private void KillProcessAndChildren(int pid)
         {
             //First kill all children of this process
+            try
+            {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ParentProcessID=" + pid);
             ManagementObjectCollection moc = searcher.Get();
             foreach (ManagementObject mo in moc)
             {
                 KillProcessAndChildren(Convert.ToInt32(mo["ProcessID"]));
+            }
+            }
+            catch (NotImplementedException)
+            {
+                // No WMI (Mono): the kernel lists each thread's children.
+                foreach (string task in Directory.GetDirectories("/proc/" + pid + "/task"))
+                    foreach (string child in File.ReadAllText(Path.Combine(task, "children")).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                        KillProcessAndChildren(int.Parse(child));
             }
             //Then kill target process.
             try

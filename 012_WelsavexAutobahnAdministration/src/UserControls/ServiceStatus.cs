@@ -3,6 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.ServiceProcess;
+using ServiceController = ServiceManager.ServiceController;
 using System.Diagnostics;
 using System.IO;
 

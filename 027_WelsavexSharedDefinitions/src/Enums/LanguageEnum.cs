@@ -33,6 +33,11 @@ namespace Welsavex.Shared.Definitions.Enums
         LANG_LATVIAN = 24,
         LANG_LITHUANIAN = 25,
         LANG_ESTONIAN = 26,
-        LANG_TURKISH = 27
+        LANG_TURKISH = 27,
+        English = LANG_ENGLISH, German = LANG_GERMAN, French = LANG_FRENCH, Russian = LANG_RUSSIAN, Swedish = LANG_SWEDISH,
+        Spanish = LANG_SPANISH, Italian = LANG_ITALIAN, RussianWithEnglish = LANG_RUSENG, Ukrainian = LANG_UKRAINIAN,
+        Serbian = LANG_SERBIAN, Croatian = LANG_CROATIAN, Polish = LANG_POLISH, Danish = LANG_DANISH, Portuguese = LANG_PORTUGUESE,
+        Dutch = LANG_DUTCH, Czech = LANG_CZECH, Romanian = LANG_ROMAN, Hungarian = LANG_HUNGAR, Bulgarian = LANG_BULGAR,
+        Slovak = LANG_SLOVENIAN, Latvian = LANG_LATVIAN, Lithuanian = LANG_LITHUANIAN, Estonian = LANG_ESTONIAN, Turkish = LANG_TURKISH
     }
 }

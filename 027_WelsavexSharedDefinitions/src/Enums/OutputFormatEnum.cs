@@ -16,6 +16,9 @@ namespace Welsavex.Shared.Definitions.Enums
         TOTABLEODBC = 2048,
         TOTABLEWKS = 4096,
         TOHTML = 8192,
-        TOHOCR = 16384
+        TOHOCR = 16384,
+        Native = TOEDNATIVE, Text = TOTEXT, TEXT = TOTEXT, Txt = TOTEXT, SmartText = TOSMARTTEXT, RTF = TORTF, Rtf = TORTF,
+        HTML = TOHTML, Html = TOHTML, HOCR = TOHOCR, HYCR = TOHOCR, PdfImageText = TOHOCR,
+        Docx = 16, Docx1phase = 32, Searchable_CLEAN = 64, Searchable_PDF = 128
     }
 }

@@ -57,7 +57,7 @@ namespace Welsavex.Communications
             _readerThread = new Thread(new ParameterizedThreadStart(Read));
             _readerThread.IsBackground = true;
             _readerThread.Name = "PipeReader";
-            _pipeConnection.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Message, PipeOptions.Asynchronous);
+            _pipeConnection.pipeServer = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
             _readerThread.Start(_pipeConnection);
         }
 

@@ -365,7 +365,7 @@ namespace TorsaNia.Core
 			OcrProcessLauncherArguments args = (OcrProcessLauncherArguments)ocrProcessLauncherArgs;
 
 			string appFolder = args.torsaNiaObject.GetWorkingFolder();
-			appFolder += "\\TorsaNiaProcess.exe";
+			appFolder = Path.Combine(appFolder, "TorsaNiaProcess.exe");
 
 			string arguments = args.torsaNiaObject.GetOcrWorkerProcessArgs();
 

@@ -6,14 +6,13 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
-using TorsaNia.Helpers;
+using Cuneiform;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Welsavex.Shared.Definitions.Interfaces;
 using Welsavex.Shared.Definitions.Enums;
 using Welsavex.Shared.Definitions.Structs;
 using Welsavex.Shared.ConfigurationData;
-using Welsavex.OfficeUtility.Definitions;
 using System.Reflection;
 
 namespace TorsaNia.Core
@@ -153,11 +152,11 @@ namespace TorsaNia.Core
                     ConvertBmpToTiffForPreProcessing();
                 }
 
-                PrepareForOcrProcessing();
-
                 // This can end the process directly with exit code 1 when the output or the source
                 // is missing.
                 SufficientInfoToProceed();
+
+                PrepareForOcrProcessing();
 
                 if (TiffSource != null)
                 {
@@ -1079,8 +1078,7 @@ namespace TorsaNia.Core
         public string GetWorkingFolder()
         {
             string codebase = Assembly.GetAssembly(GetType()).CodeBase;
-            codebase = codebase.ToLower();
-            string workingFolder = codebase.Substring(codebase.IndexOf("file:///") + 8);
+            string workingFolder = new Uri(codebase).LocalPath;
             workingFolder = Path.GetDirectoryName(workingFolder);
 
             return workingFolder;
@@ -1133,15 +1131,15 @@ namespace TorsaNia.Core
                 }
                 else if (arg_value_pair[0] == "/sourcefile")
                 {
-                    // The source path is lower-cased before the extension checks, so ".TIF" and
-                    // ".tiff" both select the TIFF path.
-                    string SourceFile = arg_value_pair[1].ToLower();
+                    // The extension is lower-cased for the checks, so ".TIF" and ".tiff" both select
+                    // the TIFF path.
+                    string SourceFile = arg_value_pair[1];
                     if (SourceFile == "")
                     {
                         Console.WriteLine("Missing source file.");
                         error = true;
                     }
-                    else if (Path.GetExtension(SourceFile).Contains(".tif"))
+                    else if (Path.GetExtension(SourceFile).ToLower().Contains(".tif"))
                     {
                         TiffSource = SourceFile;
                     }
@@ -1501,7 +1499,7 @@ namespace TorsaNia.Core
                 _txtPageWriter.CreateDocument(TxtFilePath);
                 if (_pageLimit != null)
                 {
-                    _txtPageWriter.AddPage(GetWorkingFolder() + @"\Trial.txt");
+                    _txtPageWriter.AddPage(Path.Combine(GetWorkingFolder(), "Trial.txt"));
                 }
             }
         }
@@ -1515,7 +1513,7 @@ namespace TorsaNia.Core
                 _rtfPageWriter.CreateDocument(RtfFilePath);
                 if (_pageLimit != null)
                 {
-                    _rtfPageWriter.AddPage(GetWorkingFolder() + @"\Trial.rtf");
+                    _rtfPageWriter.AddPage(Path.Combine(GetWorkingFolder(), "Trial.rtf"));
                 }
             }
         }
@@ -1528,7 +1526,7 @@ namespace TorsaNia.Core
                 _htmlPageWriter.CreateDocument(HtmFilePath);
                 if (_pageLimit != null)
                 {
-                    _htmlPageWriter.AddPage(GetWorkingFolder() + @"\Trial.html");
+                    _htmlPageWriter.AddPage(Path.Combine(GetWorkingFolder(), "Trial.html"));
                 }
             }
         }

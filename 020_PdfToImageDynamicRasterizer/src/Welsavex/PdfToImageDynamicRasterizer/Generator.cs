@@ -6,7 +6,7 @@ using Welsavex.OCR.Definitions;
 
 namespace Welsavex.PdfToImageDynamicRasterizer
 {
-    public class Generator : IPdfToImage
+    public partial class Generator : IPdfToImage
     {
         #region Initialization
         /// <summary>
@@ -26,6 +26,11 @@ namespace Welsavex.PdfToImageDynamicRasterizer
             _includeText = includeText;
             options.ActiveParser = new Parser(source, r);
         }
+
+        public Generator(string source, int startPage, int endPage, int minResolution, int maxResolution, bool includeText)
+            : this(source, startPage, endPage, minResolution, maxResolution, includeText, new PdfReader(source)) { }
+
+        public Generator(string source) : this(source, 1, 0, 200, 500, false) { }
         #endregion Initialization
 
         #region MemberFunctions
@@ -98,6 +103,13 @@ namespace Welsavex.PdfToImageDynamicRasterizer
             DeleteTempFile(outputFullPath);
 
             return success;
+        }
+
+        public bool CreatePageImage(int pageNumber, string output, int dpi)
+        {
+            MinResolution = dpi;
+            MaxResolution = dpi;
+            return CreatePageImage(pageNumber, output);
         }
 
         private void DeleteTempFile(string outputFullPath)

@@ -132,8 +132,8 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         {
             int count = 0;
 
-            PdfObject resources = PdfReader.GetPdfObjectRelease(page.Get(PdfName.RESOURCES));
-            PdfObject xObject = PdfReader.GetPdfObjectRelease(((PdfDictionary)resources).Get(PdfName.XOBJECT));
+            PdfObject resources = PdfReader.GetPdfObjectRelease(page.Get(PdfName.Resources));
+            PdfObject xObject = PdfReader.GetPdfObjectRelease(((PdfDictionary)resources).Get(PdfName.Xobject));
 
             if (xObject is PdfDictionary)
             {
@@ -160,39 +160,39 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                 if (obj.IsIndirect())
                 {
                     obj = PdfReader.GetPdfObject(obj);
-                    PdfName subtype = PdfReader.GetPdfObjectRelease(((PdfDictionary)obj).Get(PdfName.SUBTYPE)) as PdfName;
-                    if (PdfName.IMAGE.Equals(subtype))
+                    PdfName subtype = PdfReader.GetPdfObjectRelease(((PdfDictionary)obj).Get(PdfName.Subtype)) as PdfName;
+                    if (PdfName.Image.Equals(subtype))
                     {
 
                         count = count + 1;
 
-                        int value = ((PdfNumber)(((PdfDictionary)obj).Get(PdfName.WIDTH))).IntValue;
+                        int value = ((PdfNumber)(((PdfDictionary)obj).Get(PdfName.Width))).IntValue;
                         // Example: a 2550-pixel-wide image on a 612-point page gives 2550 * 72 /
                         // 612 = 300 DPI. The cast truncates toward zero.
                         int width = (int)((float)value * outputDpi / _pageWidth);
                         if (PageDpi < width)
                             PageDpi = width;
 
-                        value = ((PdfNumber)((PdfDictionary)obj).Get(PdfName.HEIGHT)).IntValue;
+                        value = ((PdfNumber)((PdfDictionary)obj).Get(PdfName.Height)).IntValue;
                         int height = (int)((float)value * outputDpi / _pageHeight);
                         if (PageDpi < height)
                         {
                             PageDpi = height;
                         }
 
-                        if (((PdfDictionary)obj).Contains(PdfName.BITSPERCOMPONENT))
+                        if (((PdfDictionary)obj).Contains(PdfName.Bitspercomponent))
                         {
 
-                            value = ((PdfNumber)((PdfDictionary)obj).Get(PdfName.BITSPERCOMPONENT)).IntValue;
+                            value = ((PdfNumber)((PdfDictionary)obj).Get(PdfName.Bitspercomponent)).IntValue;
                             if (value > BitsPerComponent)
                             {
                                 BitsPerComponent = value;
                             }
                         }
 
-                        if (((PdfDictionary)obj).Contains(PdfName.FILTER))
+                        if (((PdfDictionary)obj).Contains(PdfName.Filter))
                         {
-                            object filter = ((PdfDictionary)obj).Get(PdfName.FILTER);
+                            object filter = ((PdfDictionary)obj).Get(PdfName.Filter);
                             string filterString = filter.ToString();
                             // JPEG-compressed (DCT) images force 24-bit depth, whatever
                             // BitsPerComponent says. This check covers a single filter name.
@@ -206,7 +206,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                             // entries.
                             if (filter is PdfArray)
                             {
-                                ArrayList filters = ((PdfArray)filter).ArrayList;
+                                var filters = ((PdfArray)filter).ArrayList;
                                 for (int i = 0; i < filters.Count; i++)
                                 {
                                     if (((PdfObject)filters[i]).ToString().Contains("DCT"))
@@ -221,11 +221,11 @@ namespace Welsavex.PdfToImageDynamicRasterizer
 
 
                     }
-                    else if (PdfName.FORM.Equals((PdfName)subtype))
+                    else if (PdfName.Form.Equals((PdfName)subtype))
                     {
                         CountImages((PdfDictionary)obj);
                     }
-                    else if (PdfName.GROUP.Equals((PdfName)subtype))
+                    else if (PdfName.Group.Equals((PdfName)subtype))
                     {
                         CountImages((PdfDictionary)obj);
                     }
@@ -304,15 +304,15 @@ namespace Welsavex.PdfToImageDynamicRasterizer
             var remove_text_content = new byte[pdf_content.Length];
 
             PdfContentParser ps;
-            ArrayList tokens;
+            List<PdfObject> tokens;
 
             bool hiddenBlock = false;
             bool hiddenTextFound = false;
             bool visibleTextFound = false;
 
-            ps = new PdfContentParser(new PRTokeniser(pdf_content));
+            ps = new PdfContentParser(new PrTokeniser(pdf_content));
 
-            tokens = new ArrayList();
+            tokens = new List<PdfObject>();
             ps.Parse(tokens);
 
             int segmentEnd = 0;

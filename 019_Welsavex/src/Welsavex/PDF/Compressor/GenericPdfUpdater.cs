@@ -6,7 +6,7 @@ using iTextSharp.text;
 using System.IO;
 using System.Diagnostics;
 using IsLicense40;
-using Welsavex.PdfToImage;
+using Welsavex.PdfToImageDynamicRasterizer;
 
 namespace Welsavex.PDF.Compressor
 {
@@ -205,7 +205,7 @@ namespace Welsavex.PDF.Compressor
                     overContent.BeginText();
                     BaseFont baseFont = BaseFont.CreateFont(BaseFont.HELVETICA_BOLD, Encoding.ASCII.EncodingName, false);
                     overContent.SetFontAndSize(baseFont, 40);
-                    overContent.SetRGBColorFill(255, 0, 0);
+                    overContent.SetRgbColorFill(255, 0, 0);
                     // The angle follows the page diagonal, e.g. a 612x792 page gives atan2(792,
                     // 612) ≈ 52.3 degrees.
                     var angle = (float)(GetHypotenuseAngleInDegreesFrom(pageSize.Height, pageSize.Width));
@@ -214,6 +214,7 @@ namespace Welsavex.PDF.Compressor
                 }
                 pdfStamper.FormFlattening = true;
                 pdfStamper.Close();
+                stream.Close();
 
                 // The original is deleted before the move because File.Move fails when the target
                 // exists.

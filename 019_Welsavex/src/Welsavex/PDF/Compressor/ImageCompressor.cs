@@ -257,14 +257,14 @@ namespace Welsavex.PDF.Compressor
                 string sInputShort = this.GetShortPath(input);
 
                 //output filename is the same path as _inputShort, but with a new filename
-                string sOutputLong = sInputShort.Substring(0, sInputShort.LastIndexOf('\\')) + Path.DirectorySeparatorChar + outputName;
+                string sOutputLong = sInputShort.Substring(0, sInputShort.LastIndexOf(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + outputName;
 
-                // Runs through cmd.exe so that jbig2enc's standard output can be redirected into
+                // Runs through the shell so that jbig2enc's standard output can be redirected into
                 // the .jb2 file.
-                string args = "/c \"\"{0}\" {1} \"{2}\" > \"{3}\"\"";
+                string args = "-c \"\\\"{0}\\\" {1} \\\"{2}\\\" > \\\"{3}\\\"\"";
                 string aguments = String.Format(args, GetShortPath(GetApplicationFolder() + "jbig2enc.exe"), _jbig2EncFlags, sInputShort, sOutputLong);
 
-                int launchStatus = LaunchProcess("cmd.exe", aguments);
+                int launchStatus = LaunchProcess("/bin/sh", aguments);
 
                 // An exit code of -4 still counts as success, because the output is written before
                 // the error occurs.
@@ -344,11 +344,7 @@ namespace Welsavex.PDF.Compressor
         public string GetApplicationFolder()
         {
             //the codebase is a file:/// uri, so strip the scheme and return the folder it lives in
-            string exeLocation = System.Reflection.Assembly.GetAssembly(this.GetType()).CodeBase;
-            // Lower-casing the whole path keeps it valid on the case-insensitive Windows file
-            // system.
-            exeLocation = exeLocation.ToLower();
-            exeLocation = exeLocation.Substring(exeLocation.IndexOf(@"file:///") + 8);
+            string exeLocation = new Uri(System.Reflection.Assembly.GetAssembly(this.GetType()).CodeBase).LocalPath;
 
             string directory = Path.GetDirectoryName(exeLocation);
             //return location of app

@@ -30,7 +30,7 @@ namespace Welsavex.PDF.Compressor
             _pdfMultiPageMergerWriter = PdfWriter.GetInstance(_multiPageDocument, new FileStream(outputFilePath, FileMode.Create));
             // The version is pinned to 1.4. The compressor output targets it, including JBIG2
             // images.
-            _pdfMultiPageMergerWriter.SetPdfVersion(PdfWriter.PDF_VERSION_1_4);
+            _pdfMultiPageMergerWriter.SetPdfVersion(PdfWriter.PdfVersion14);
             _multiPageDocument.Open();
         }
 

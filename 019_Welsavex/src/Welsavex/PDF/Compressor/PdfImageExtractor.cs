@@ -34,9 +34,9 @@ namespace Welsavex.PDF.Compressor
             _maxResolution = parser.GetSettings(0).PdfToImageMaxRes;
 
             if (_extractionEngine == 1)
-                pdfToImage = new Welsavex.PdfToImageOD.Generator(source, startPage, endPage, _minResolution, _maxResolution, false);
+                pdfToImage = new Welsavex.PdfToImageDynamicRasterizer.Generator(source, startPage, endPage, _minResolution, _maxResolution, false);
             else
-                pdfToImage = new Welsavex.PdfToImage.Generator(source);
+                pdfToImage = new Welsavex.PdfToImageDynamicRasterizer.Generator(source);
 
             pdfToImage.TempFolder = tempFolder;
             if (debug)
@@ -75,7 +75,7 @@ namespace Welsavex.PDF.Compressor
                 if (bpp > 1)
                 {
                     string tmpdest = destination;
-                    destination = Path.GetDirectoryName(tmpdest) + "\\" + Path.GetFileNameWithoutExtension(tmpdest) + ".jpg";
+                    destination = Path.GetDirectoryName(tmpdest) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(tmpdest) + ".jpg";
                     if (ExtractTiffPage(tmpdest, 0, destination, destination, 0, 0) != 0)
                     {
                         completed = false;
@@ -90,9 +90,7 @@ namespace Welsavex.PDF.Compressor
 
         private string GetApplicationFolder()
         {
-            string current = Assembly.GetAssembly(this.GetType()).CodeBase;
-            current = current.ToLower();
-            string strCurrentPath = current.Substring(current.IndexOf("file:///") + 8);
+            string strCurrentPath = new Uri(Assembly.GetAssembly(this.GetType()).CodeBase).LocalPath;
             strCurrentPath = Path.GetDirectoryName(strCurrentPath);
             return strCurrentPath + Path.DirectorySeparatorChar;
         }

@@ -52,9 +52,9 @@ namespace Welsavex.PDF.Compressor
             {
                 //keep a list of PdfObjects that are hooked to each page
                 PdfDictionary page = _sourcePdf.GetPageN(pageNumber);
-                PdfDictionary res = (PdfDictionary)PdfReader.GetPdfObject(page.Get(PdfName.RESOURCES));
+                PdfDictionary res = (PdfDictionary)PdfReader.GetPdfObject(page.Get(PdfName.Resources));
                 // A page without resources throws here, and the catch leaves the page unchanged.
-                PdfDictionary xobj = (PdfDictionary)PdfReader.GetPdfObject(res.Get(PdfName.XOBJECT));
+                PdfDictionary xobj = (PdfDictionary)PdfReader.GetPdfObject(res.Get(PdfName.Xobject));
 
                 if (xobj != null)
                 {
@@ -67,9 +67,9 @@ namespace Welsavex.PDF.Compressor
                         if (o.IsIndirect())
                         {
                             PdfDictionary pdfDict = (PdfDictionary)PdfReader.GetPdfObject(o);
-                            PdfName subtype = (PdfName)PdfReader.GetPdfObject(pdfDict.Get(PdfName.SUBTYPE));
+                            PdfName subtype = (PdfName)PdfReader.GetPdfObject(pdfDict.Get(PdfName.Subtype));
 
-                            if (PdfName.IMAGE.Equals(subtype))
+                            if (PdfName.Image.Equals(subtype))
                             {
                                 _images.Add(o);
                                 _imageNames.Add(name.ToString());
@@ -190,9 +190,9 @@ namespace Welsavex.PDF.Compressor
             int currPos = 0;
             String sToken;
 
-            PdfContentParser pdfContentParser = new PdfContentParser(new PRTokeniser(oldContent));
+            PdfContentParser pdfContentParser = new PdfContentParser(new PrTokeniser(oldContent));
 
-            ArrayList ps = new ArrayList();
+            List<PdfObject> ps = new List<PdfObject>();
             pdfContentParser.Parse(ps);
 
             int prevPos = 0;

@@ -133,7 +133,7 @@ namespace Welsavex.PDF.Compressor
             // The output goes inside the per-process temp folder, so conversions running at the
             // same time do not collide. Success is taken from a zero exit code, and the result
             // then overwrites the input PDF.
-            string outputfile = _tempFolder + @"\PDFA_" + Process.GetCurrentProcess().Id + ".pdf";
+            string outputfile = _tempFolder + Path.DirectorySeparatorChar + "PDFA_" + Process.GetCurrentProcess().Id + ".pdf";
             // Engine 0 selects pdfa.exe. Any other value, including the default 1, selects
             // pdfa_alt.exe.
             if (_pdfaengine == 0)
@@ -148,7 +148,7 @@ namespace Welsavex.PDF.Compressor
                 Console.WriteLine(apppath + " " + parameters);
             }
 
-            int ret = ic.LaunchProcess(apppath, parameters);
+            int ret = ic.LaunchProcess(apppath.Trim('"'), parameters);
             if (ret == 0)
             {
                 File.Copy(outputfile, pdfFile, true);

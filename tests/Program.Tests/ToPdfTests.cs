@@ -1,0 +1,139 @@
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>dist/pj/bin/topdf.exe, pdfo.exe (pdf2txt.exe), and autobahndx's operations that start them.</summary>
+    public class ToPdfTests
+    {
+        static string Tool(string file, string args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(file, args);
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            psi.RedirectStandardError = true;
+            using (Process p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                string o = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return o + err.Result;
+            }
+        }
+
+        static int Run(string exe, string args, out string o)
+        {
+            return Dist.Run(Dist.PathOf(exe.Split('/')), args, out o, 600000);
+        }
+
+        /// <summary>A .docx or .xlsx made by LibreOffice from a text or CSV file.</summary>
+        static void Office(string dir, string name, string ext, string text)
+        {
+            string src = Path.Combine(Path.GetDirectoryName(dir), name + (ext == "xlsx" ? ".csv" : ".txt"));
+            File.WriteAllText(src, text);
+            Tool("soffice", "-env:UserInstallation=file://" + Path.GetDirectoryName(dir) + "/lo --headless --convert-to " + ext + " --outdir \"" + dir + "\" \"" + src + "\"");
+        }
+
+        static string TwoPagePdf(string dir)
+        {
+            Directory.CreateDirectory(dir);
+            string pdf = Path.Combine(dir, "two.pdf");
+            Tool("gs", "-q -dSAFER -sDEVICE=pdfwrite -o \"" + pdf + "\" -c \"/Helvetica findfont 24 scalefont setfont 72 700 moveto (First page) show showpage 72 700 moveto (Second page) show showpage\"");
+            return pdf;
+        }
+
+        static string PdfText(string pdf)
+        {
+            return Tool("pdftotext", "\"" + pdf + "\" -");
+        }
+
+        [Fact]
+        public void Topdf_ConvertsDocxXlsxHtml_MarkedAsEvaluation()
+        {
+            string d = Dist.NewTempDir(), src = Path.Combine(d, "in"), o;
+            Directory.CreateDirectory(src);
+            Office(src, "a", "docx", "Alpha words");
+            Office(src, "b", "xlsx", "Beta,cell");
+            File.WriteAllText(Path.Combine(src, "c.html"), "<html><body><p>Gamma html</p></body></html>");
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + src + "/*.* /TargetFolder=" + d + "/out", out o), o);
+            Assert.Contains("Alpha words", PdfText(d + "/out/a.pdf"));
+            Assert.Contains("Beta", PdfText(d + "/out/b.pdf"));
+            string c = PdfText(d + "/out/c.pdf");
+            Assert.Contains("Gamma html", c);
+            Assert.Contains("WelsavexEvaluation", c.Replace("\n", ""));
+        }
+
+        [Fact]
+        public void Topdf_PdfaAndWebOptimize()
+        {
+            string d = Dist.NewTempDir(), o;
+            File.WriteAllText(Path.Combine(d, "c.html"), "<p>Delta</p>");
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + d + "/c.html /TargetFolder=" + d + "/out /pdfa /weboptimize", out o), o);
+            Assert.Contains("pdfaid:part", Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(d + "/out/c.pdf")));
+            Assert.Contains("no linearization errors", Tool("qpdf", "--check-linearization " + d + "/out/c.pdf"));
+        }
+
+        [Fact]
+        public void Topdf_MaskMatchingNothing_ExitsZero()
+        {
+            string d = Dist.NewTempDir(), o;
+            Assert.Equal(0, Run("pj/bin/topdf.exe", "/Source=" + d + "/*.docx /TargetFolder=" + d + "/out", out o));
+        }
+
+        [Fact]
+        public void Topdf_BrokenFile_HaltsOrGoesToErrorFolder()
+        {
+            string d = Dist.NewTempDir(), src = Path.Combine(d, "in"), o;
+            Directory.CreateDirectory(src);
+            File.WriteAllText(Path.Combine(src, "bad.docx"), "PK\u0003\u0004 not a document");
+            File.WriteAllText(Path.Combine(src, "good.html"), "<p>Epsilon</p>");
+            Assert.Equal(1, Run("pj/bin/topdf.exe", "/Source=" + src + "/bad.docx /TargetFolder=" + d + "/out /ErrorFolder=" + d + "/err", out o));
+            Assert.True(File.Exists(src + "/bad.docx"), o);
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + src + "/*.* /TargetFolder=" + d + "/out /ErrorFolder=" + d + "/err /ContinueOnError=true", out o), o);
+            Assert.True(File.Exists(d + "/err/bad.docx"), o);
+            Assert.False(File.Exists(d + "/out/bad.pdf"));
+            Assert.Contains("Epsilon", PdfText(d + "/out/good.pdf"));
+        }
+
+        [Fact]
+        public void Topdf_PdfToTiffAndExtractText()
+        {
+            string d = Dist.NewTempDir(), pdf = TwoPagePdf(d + "/in"), o;
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + pdf + " /TargetFolder=" + d + "/out /Operation=pdftotiff /Output=%FILENAME.tif", out o), o);
+            Assert.Equal(3, Tool("tiffinfo", d + "/out/two.tif").Split(new[] { "TIFF Directory" }, System.StringSplitOptions.None).Length);
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + pdf + " /TargetFolder=" + d + "/out /Operation=extracttext /Output=%FILENAME.txt", out o), o);
+            string t = File.ReadAllText(d + "/out/two.txt");
+            Assert.Contains("First page", t);
+            Assert.Contains("Second page", t);
+        }
+
+        [Fact]
+        public void Pdfo_TextOfPagesWithSeparator()
+        {
+            string d = Dist.NewTempDir(), pdf = TwoPagePdf(d + "/in"), o;
+            Assert.True(0 == Run("pj/bin/pdfo.exe", "/Source=" + pdf + " /Target=" + d + "/out /PageSep=@@", out o), o);
+            Assert.Matches("First page\\s*@@Second page", File.ReadAllText(d + "/out/two.txt"));
+            Assert.True(0 == Run("pj/bin/pdf2txt.exe", "/Source=" + pdf + " /Target=" + d + "/out /FromPage=2 /ToPage=2 /Output=%FILENAME-2.txt", out o), o);
+            string t = File.ReadAllText(d + "/out/two-2.txt");
+            Assert.Contains("Second page", t);
+            Assert.DoesNotContain("First", t);
+        }
+
+        [Fact]
+        public void Autobahndx_TopdfOptimizepdfExtracttext()
+        {
+            string d = Dist.NewTempDir(), html = Path.Combine(d, "doc"), o;
+            Directory.CreateDirectory(html);
+            File.WriteAllText(Path.Combine(html, "c.html"), "<p>Zeta</p>");
+            TwoPagePdf(d + "/in");
+            Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=topdf /SourceType=folder /Source=" + html + " /Target=" + d + "/pdf", out o), o);
+            Assert.Contains("Zeta", PdfText(d + "/pdf/c.pdf"));
+            Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=optimizepdf /SourceType=folder /Source=" + d + "/in /Target=" + d + "/opt", out o), o);
+            Assert.Contains("Second page", File.ReadAllText(d + "/opt/two.txt"));
+            Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=extracttext /SourceType=folder /Source=" + d + "/in /Target=" + d + "/txt /FromPage=2", out o), o);
+            Assert.DoesNotContain("First", File.ReadAllText(d + "/txt/two.txt"));
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>dist/ocr/TorsaNia.exe (manager, worker TorsaNiaProcess.exe) on pages rendered with known words.
+    /// Without a licence it runs in trial mode: text outputs start with the notice and stop after 3 pages.</summary>
+    public class TorsaNiaTests
+    {
+        static readonly string[] Words = { "Mountain River", "Garden Window", "Orange Pencil", "Silver Castle", "Yellow Basket" };
+
+        static Bitmap Page(string text, RotateFlipType turn = RotateFlipType.RotateNoneFlipNone)
+        {
+            Bitmap b = new Bitmap(1600, 500, PixelFormat.Format24bppRgb);
+            b.SetResolution(200, 200);
+            using (Graphics g = Graphics.FromImage(b))
+            using (Font f = new Font(FontFamily.GenericSansSerif, 60, GraphicsUnit.Pixel))
+            {
+                g.Clear(Color.White);
+                g.DrawString(text, f, Brushes.Black, 60, 80);
+            }
+            b.RotateFlip(turn);
+            return b;
+        }
+
+        /// <summary>Multi-page TIFF of the first n texts, joined by tiffcp.</summary>
+        static string Tiff(string dir, int n, RotateFlipType turn = RotateFlipType.RotateNoneFlipNone, string[] texts = null)
+        {
+            string[] pages = new string[n];
+            for (int i = 0; i < n; i++)
+            {
+                pages[i] = Path.Combine(dir, "p" + i + ".tif");
+                using (Bitmap b = Page((texts ?? Words)[i], turn)) b.Save(pages[i], ImageFormat.Tiff);
+            }
+            string tif = Path.Combine(dir, "in.tif");
+            Tool("tiffcp", string.Join(" ", pages) + " " + tif);
+            return tif;
+        }
+
+        static string Tool(string exe, string args)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(exe, args) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(psi))
+            {
+                string o = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return o;
+            }
+        }
+
+        static int Ocr(string args, out string output)
+        {
+            return Dist.Run(Dist.PathOf("ocr", "TorsaNia.exe"), args, out output, 300000);
+        }
+
+        static int PdfPages(string pdf)
+        {
+            return int.Parse(Tool("pdfinfo", pdf).Split('\n').First(l => l.StartsWith("Pages:")).Substring(6).Trim());
+        }
+
+        [Fact]
+        public void TwoPageTiffToPdfTextRtfAndHtml()
+        {
+            string d = Dist.NewTempDir(), o;
+            string tif = Tiff(d, 2);
+            Assert.Equal(0, Ocr("/sourcefile=" + tif + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt /rtf=" + d + "/o.rtf /htm=" + d + "/o.htm", out o));
+            Assert.Equal(2, PdfPages(d + "/o.pdf"));
+            Assert.Equal(2, Tool("pdfimages", "-list " + d + "/o.pdf").Split('\n').Count(l => l.Contains(" image ")));
+            string pdfText = Tool("pdftotext", d + "/o.pdf -");
+            Assert.Contains("Mountain", pdfText);
+            Assert.Contains("Window", pdfText);
+            Assert.Contains("Garden", File.ReadAllText(d + "/o.txt"));
+            Assert.Contains("{\\rtf1", File.ReadAllText(d + "/o.rtf"));
+            Assert.Contains("River", File.ReadAllText(d + "/o.rtf"));
+            Assert.Contains("Window", File.ReadAllText(d + "/o.htm"));
+        }
+
+        [Fact]
+        public void BitmapFolderPages()
+        {
+            string d = Dist.NewTempDir(), src = Path.Combine(d, "bmp"), o;
+            Directory.CreateDirectory(src);
+            for (int i = 0; i < 2; i++)
+                using (Bitmap b = Page(Words[i])) b.Save(Path.Combine(src, "page" + i + ".bmp"), ImageFormat.Bmp);
+            Assert.Equal(0, Ocr("/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            Assert.Equal(2, PdfPages(d + "/o.pdf"));
+            string text = File.ReadAllText(d + "/o.txt");
+            Assert.Contains("Mountain", text);
+            Assert.Contains("Garden", text);
+        }
+
+        [Fact]
+        public void StartAndEndPageChooseTheRange()
+        {
+            string d = Dist.NewTempDir(), o;
+            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 4) + " /startpage=2 /endpage=3 /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            Assert.Equal(2, PdfPages(d + "/o.pdf"));
+            string text = File.ReadAllText(d + "/o.txt");
+            Assert.Contains("Garden", text);
+            Assert.Contains("Orange", text);
+            Assert.DoesNotContain("Mountain", text);
+            Assert.DoesNotContain("Silver", text);
+        }
+
+        [Fact]
+        public void CleanupAutorotateAndGermanOnUpsideDownPage()
+        {
+            string d = Dist.NewTempDir(), o;
+            string tif = Tiff(d, 1, RotateFlipType.Rotate180FlipNone, new[] { "Garten Fenster Wasser Sonne Kinder Müller" });
+            Assert.Equal(0, Ocr("/sourcefile=" + tif + " /deskew /despeckle=2 /autorotate /language=ger /txt=" + d + "/o.txt", out o));
+            string text = File.ReadAllText(d + "/o.txt");
+            Assert.Contains("Fenster", text);
+            Assert.Contains("Müller", text);
+        }
+
+        [Fact]
+        public void TrialModeStopsTextAfterThreePages()
+        {
+            string d = Dist.NewTempDir(), o;
+            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 5) + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            Assert.Equal(5, PdfPages(d + "/o.pdf"));
+            Assert.Contains("Basket", Tool("pdftotext", d + "/o.pdf -"));
+            string text = File.ReadAllText(d + "/o.txt");
+            Assert.StartsWith(File.ReadAllText(Dist.PathOf("ocr", "Trial.txt")), text);
+            Assert.Contains("Orange", text);
+            Assert.DoesNotContain("Silver", text);
+            Assert.DoesNotContain("Yellow", text);
+        }
+
+        [Fact]
+        public void MissingSourceOrOutputExitsOne()
+        {
+            string d = Dist.NewTempDir(), o;
+            Assert.Equal(1, Ocr("/pdf=" + d + "/o.pdf", out o));
+            Assert.Contains("No bitmap source folder provided", o);
+            Assert.Equal(1, Ocr("/sourcefile=" + Tiff(d, 1), out o));
+            Assert.Contains("No filename provided for any of the supported outputs.", o);
+        }
+
+        /// <summary>Turkish language data is not installed, so the engine fails the page: it is retried on
+        /// a new worker, then written to the PDF as its image alone.</summary>
+        [Fact]
+        public void FailedPageIsRetriedThenWrittenAsImageOnly()
+        {
+            string d = Dist.NewTempDir(), o;
+            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 1) + " /language=tur /pdf=" + d + "/o.pdf", out o));
+            Assert.Contains("Could not recognise text on page 1", o);
+            Assert.Equal(1, PdfPages(d + "/o.pdf"));
+            Assert.Equal("", Tool("pdftotext", d + "/o.pdf -").Trim());
+        }
+
+        [Fact]
+        public void FrontEndDeletesThePdfOfAFailedRun()
+        {
+            string d = Dist.NewTempDir(), src = Path.Combine(d, "bmp"), o;
+            Directory.CreateDirectory(src);
+            File.WriteAllText(Path.Combine(src, "bad.bmp"), "not an image");
+            Assert.NotEqual(0, Ocr("/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf", out o));
+            Assert.False(File.Exists(d + "/o.pdf"));
+        }
+    }
+}
