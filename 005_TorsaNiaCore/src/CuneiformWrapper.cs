@@ -60,33 +60,34 @@ namespace TorsaNia.Core
         }
 
         /// <summary>
-        /// Recognises ImageFilePath and saves the registered outputs. With Autorotate set the page is read
-        /// first and turned (recognition bitmap and page image) while its text reads wrongly, up to 3 times.
+        /// Recognises ImageFilePath and saves the registered outputs. With Autorotate set the text is scored
+        /// first, and the page (recognition bitmap and page image) is turned and read again while its text
+        /// reads wrongly, up to 3 times.
         /// </summary>
         public void OcrImageFile()
         {
-            if (Autorotate != 0)
+            string folder = Path.Combine(Path.GetDirectoryName(ImageFilePath), "autorotate");
+            string text = Path.Combine(folder, "orientation.txt");
+            for (int turn = 0; ; turn++)
             {
-                string folder = Path.Combine(Path.GetDirectoryName(ImageFilePath), "autorotate");
-                Directory.CreateDirectory(folder);
-                string text = Path.Combine(folder, "orientation.txt");
-                for (int turn = 0; turn < 3; turn++)
+                Recognise();
+                if (Autorotate == 0 || turn == 3)
                 {
-                    Recognise();
-                    Save(OutputFormatEnum.TOTEXT, text);
-                    PumaHelper.PUMA_XClose();
-                    int sc1 = 0, sc2 = 0, sc3 = 0, sc4 = 0, sc5 = 0;
-                    AutoRotate.score(File.ReadAllText(text), ref sc1, ref sc2, ref sc3, ref sc4, ref sc5, _debug);
-                    int angle = AutoRotate.GetRotationAngleFromResult(AutoRotate.rotateDecision(sc1, sc2, sc3, sc4, sc5, _debug));
-                    if (angle == 0)
-                    {
-                        break;
-                    }
-                    Rotate(ImageFilePath, folder, angle, "BMP");
-                    Rotate(Path.ChangeExtension(ImageFilePath, ImageFormat == "JPEG" ? ".jpg" : ".tif"), folder, angle, ImageFormat);
+                    break;
                 }
+                Directory.CreateDirectory(folder);
+                Save(OutputFormatEnum.TOTEXT, text);
+                int sc1 = 0, sc2 = 0, sc3 = 0, sc4 = 0, sc5 = 0;
+                AutoRotate.score(File.ReadAllText(text), ref sc1, ref sc2, ref sc3, ref sc4, ref sc5, _debug);
+                int angle = AutoRotate.GetRotationAngleFromResult(AutoRotate.rotateDecision(sc1, sc2, sc3, sc4, sc5, _debug));
+                if (angle == 0)
+                {
+                    break;
+                }
+                PumaHelper.PUMA_XClose();
+                Rotate(ImageFilePath, folder, angle, "BMP");
+                Rotate(Path.ChangeExtension(ImageFilePath, ImageFormat == "JPEG" ? ".jpg" : ".tif"), folder, angle, ImageFormat);
             }
-            Recognise();
             try
             {
                 SaveOcrTextToFiles();

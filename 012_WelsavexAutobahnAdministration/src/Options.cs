@@ -234,7 +234,7 @@ namespace Welsavex.Autobahn.Administration
 				string tempDir = Directory.GetParent(asman.Location).FullName;
 				string adminDir=Directory.GetParent(tempDir).FullName;
 
-				adminDir += "\\config\\Autobahn.config";
+				adminDir = Path.Combine(adminDir, "config", "Autobahn.config");
 
 				XmlDocument doc = new XmlDocument();
 				Debug.Assert(null != doc);

@@ -23,7 +23,6 @@ namespace Welsavex.Autobahn.Administration
 		{
 			mGrid.Dock = DockStyle.Fill;
 			mGrid.ToolbarVisible = false;
-			mGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(mGrid_PropertyValueChanged);
 			Controls.Add(mGrid);
 		}
 
@@ -40,6 +39,7 @@ namespace Welsavex.Autobahn.Administration
 			{
 				mStates = value;
 				mTable = new PropertyTable();
+				mTable.SetValue += new EventHandler<PropertySpecEventArgs>(mTable_SetValue);
 				foreach (StepPropertyState state in mStates)
 				{
 					PropertySpec spec = new PropertySpec(state.PropertyName, state.ValueType, state.Category, state.PropertyName, state.DefaultValue);
@@ -105,21 +105,20 @@ namespace Welsavex.Autobahn.Administration
 			mGrid.SelectedObject = null;
 		}
 
-		private void mGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+		private void mTable_SetValue(object sender, PropertySpecEventArgs e)
 		{
 			foreach (StepPropertyState state in mStates)
 			{
-				if (state.PropertyName == e.ChangedItem.Label)
+				if (state.PropertyName == e.Property.Name)
 				{
-					object value = mTable[state.PropertyName];
-					if (state.CurrentValue is AutobahnPropertyGridColl && value is string)
+					if (state.CurrentValue is AutobahnPropertyGridColl && e.Value is string)
 					{
-						((AutobahnPropertyGridColl)state.CurrentValue).DefaultValue = (string)value;
+						((AutobahnPropertyGridColl)state.CurrentValue).DefaultValue = (string)e.Value;
 						mTable[state.PropertyName] = state.CurrentValue;
 					}
 					else
 					{
-						state.CurrentValue = value;
+						state.CurrentValue = e.Value;
 					}
 				}
 			}

@@ -35,7 +35,7 @@ namespace Welsavex.Autobahn.Administration
 		/// </summary>
 		public static void OpenGettingStarted()
 		{
-			string filePath = ConfigSetting.GetRootDir() + "\\docs\\start.pdf";
+			string filePath = Path.Combine(ConfigSetting.GetRootDir(), "docs", "start.pdf");
 
 			if(File.Exists(filePath))
 			{

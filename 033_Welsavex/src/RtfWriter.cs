@@ -146,7 +146,7 @@ namespace Welsavex
             _output += _mergedRtf;
             _output += "}";
 
-            File.WriteAllText(_destination, _output, System.Text.Encoding.Default);
+            File.WriteAllText(_destination, _output, new UTF8Encoding());
         }
 
         /// <summary>

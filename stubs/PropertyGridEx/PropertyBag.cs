@@ -30,8 +30,10 @@ namespace PropertyGridEx
     {
         public List<PropertySpec> Properties = new List<PropertySpec>();
 
+        public event EventHandler<PropertySpecEventArgs> SetValue;
+
         protected virtual void OnGetValue(PropertySpecEventArgs e) { }
-        protected virtual void OnSetValue(PropertySpecEventArgs e) { }
+        protected virtual void OnSetValue(PropertySpecEventArgs e) { if (null != SetValue) SetValue(this, e); }
 
         class SpecDescriptor : PropertyDescriptor
         {

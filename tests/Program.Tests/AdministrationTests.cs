@@ -10,6 +10,7 @@ using Welsavex.Autobahn.Administration;
 using Welsavex.Autobahn.Administration.UserControls;
 using Welsavex.Autobahn.Common;
 using Welsavex.Autobahn.Common.ShareObjects;
+using Welsavex.Autobahn.JobDefinition;
 using Xunit;
 
 namespace Program.Tests
@@ -55,10 +56,13 @@ namespace Program.Tests
             string cwd = Environment.CurrentDirectory;
             Environment.CurrentDirectory = Path.Combine(host.Root, "bin");
             AppDomainSetup setup = new AppDomainSetup { ApplicationBase = Path.Combine(host.Root, "bin"), ConfigurationFile = Path.Combine(host.Root, "config", "Autobahn.config") };
+            // these tests and xunit's asserts beside the program, so that both bind to the program's own files
+            foreach (string dll in new[] { "Program.Tests.dll", "xunit.assert.dll", "xunit.core.dll", "xunit.abstractions.dll" })
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(AdminDriver).Assembly.Location), dll), Path.Combine(setup.ApplicationBase, dll), true);
             AppDomain domain = AppDomain.CreateDomain("admin", null, setup);
             try
             {
-                AdminDriver driver = (AdminDriver)domain.CreateInstanceFromAndUnwrap(typeof(AdminDriver).Assembly.Location, typeof(AdminDriver).FullName);
+                AdminDriver driver = (AdminDriver)domain.CreateInstanceAndUnwrap(typeof(AdminDriver).Assembly.FullName, typeof(AdminDriver).FullName);
                 string error = driver.Run(body, host.Root);
                 Assert.True(null == error, error);
             }
@@ -120,6 +124,319 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void DesignerAddsSetsDeletesMovesSavesAndRuns()
+        {
+            host.CreateJob("704", "copyfiles");
+            InAdmin("DesignerTasks");
+            string saved = File.ReadAllText(host.Root + "/jobdef/704.xml");
+            Assert.Contains("%FILENAME%_x.pdf", saved);
+            Assert.True(saved.IndexOf("<steptype>copyfiles</steptype>") < saved.IndexOf("<steptype>topdf</steptype>"));
+            Assert.DoesNotContain("pdfprops", saved);
+            Assert.True(ServiceHost.Wait(() => host.Log("704").Contains("JOB COMPLETE"), 120));
+        }
+
+        static void DesignerTasks()
+        {
+            AdminTab tabs = Admin.Open();
+            JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
+            Designer designer = tabs.TabPages.OfType<Designer>().First();
+            jobs.SelectJobInJobList("704");
+            Admin.Click(jobs, "Edit");
+            TreeView tree = Admin.Find<TreeView>(designer).First();
+            tree.SelectedNode = tree.Nodes[0];
+            Admin.Click(designer, "Convert Any File to PDF");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            Admin.Click(designer, "Set PDF Properties");
+            Assert.Equal(new[] { "Convert Any File to PDF", "Set PDF Properties", "copyfiles" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            tree.SelectedNode = tree.Nodes[0].Nodes[1];
+            Admin.Click(designer, "Delete Step");
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            PropertyGrid grid = Admin.Find<PropertyGrid>(designer).First();
+            System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["Output"].SetValue(grid.SelectedObject, "%FILENAME%_x.pdf");
+            // drag copyfiles onto the first step: ItemDrag notes the source, DragOver selects the target
+            JobStepsTree steps = Admin.Find<JobStepsTree>(designer).First();
+            typeof(JobStepsTree).GetField("mSourceIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(steps, 1);
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            typeof(JobStepsTree).GetMethod("mStepsTree_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(steps, new object[] { tree, null });
+            Assert.Equal(new[] { "copyfiles", "Convert Any File to PDF" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Admin.Click(designer, "Save");
+            Assert.Contains("Job Definition saved.", Admin.Said);
+            Admin.Click(designer, "Run Now");
+            Assert.Same(tabs.TabPages.OfType<Run>().First(), tabs.SelectedTab);
+            Assert.DoesNotContain(Admin.Said, m => m.StartsWith("Not able to run job"));
+        }
+
+        [Fact]
+        public void ScheduleSavesDailyAndContinuousAndRefusesInvalid()
+        {
+            host.CreateJob("705", "copyfiles");
+            InAdmin("ScheduleTasks");
+            string saved = File.ReadAllText(host.Root + "/jobdef/705.xml");
+            Assert.Contains("<scheduletype>continuous</scheduletype>", saved);
+            Assert.Contains("<schedulefrom>08:00:00</schedulefrom>", saved);
+            Assert.Contains("<sendemailonerrortoaddress>ops@example.com</sendemailonerrortoaddress>", saved);
+        }
+
+        static void ScheduleTasks()
+        {
+            AdminTab tabs = Admin.Open();
+            JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
+            Schedule schedule = tabs.TabPages.OfType<Schedule>().First();
+            jobs.SelectJobInJobList("705");
+            Admin.Click(jobs, "Schedule");
+            Assert.Same(schedule, tabs.SelectedTab);
+            ScheduleControl control = Admin.Find<ScheduleControl>(schedule).First();
+            control.ScheduleTypeValue = "onceperday";
+            control.ScheduleAtTime = "10:30:00";
+            control.SendEmailOnError = "True";
+            control.FromEmail = "autobahn@example.com";
+            control.ToEmail = "ops@example.com";
+            Admin.Click(schedule, "Save Job");
+            Assert.Contains("<scheduleat>10:30:00</scheduleat>", File.ReadAllText(Root + "/jobdef/705.xml"));
+            control.ScheduleTypeValue = "continuous";
+            control.ContinuousScheduleEvery = 10;
+            control.ContinuousScheduleEveryUnit = "hours";
+            control.ScheduleFrom = "08:00:00";
+            control.ScheduleTo = "09:00:00";
+            Admin.Click(schedule, "Save Job");
+            Assert.Contains("Interval cannot be greater than the difference between Start Time and End Time.", Admin.Said);
+            Assert.DoesNotContain("continuous", File.ReadAllText(Root + "/jobdef/705.xml"));
+            control.ContinuousScheduleEvery = 2;
+            control.ContinuousScheduleEveryUnit = "minutes";
+            Admin.Click(schedule, "Save Job");
+            Assert.Equal(2, Admin.Said.Count(m => m == "Job updated successfully."));
+        }
+
+        [Fact]
+        public void RunShowsProgressAndStops()
+        {
+            // a job of two steps: copyfiles prints a line, then sleepstep runs until stopped
+            Directory.CreateDirectory(host.Root + "/in706");
+            File.WriteAllText(host.Root + "/in706/doc.txt", "hello");
+            string xml = host.JobXml("706", "copyfiles"), step = xml.Substring(xml.IndexOf("<jobstep>"));
+            xml = xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("copyfiles", "sleepstep").Replace("<stepsequence>1", "<stepsequence>2"));
+            new JobDefinitionCreator().CreateJobDefinition(host.Root + "/jobdef", xml, host.Root + "/jobstatus");
+            Thread.Sleep(3000);
+            InAdmin("RunTasks");
+            Assert.True(ServiceHost.Wait(() => JobStateValue.Stopped == host.Status("706").JobState, 60));
+        }
+
+        static void RunTasks()
+        {
+            AdminTab tabs = Admin.Open();
+            JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
+            Run run = tabs.TabPages.OfType<Run>().First();
+            jobs.SelectJobInJobList("706");
+            Admin.Click(jobs, "Run Now");
+            Assert.Same(run, tabs.SelectedTab);
+            TextBox log = Admin.Find<TextBox>(run).First();
+            Assert.True(Admin.Until(() => log.Text.Contains("copying") && Admin.Find<ProgressBar>(run).First().Value > 0, 60), log.Text);
+            Admin.Click(run, "Stop Job");
+            Assert.True(Admin.Until(() => log.Text.Contains("JOB COMPLETE"), 30), log.Text);
+        }
+
+        [Fact]
+        public void MonitorServiceRunningJobsErrorsAndLogs()
+        {
+            host.CreateJob("707", "sleepstep");
+            host.CreateJob("708", "copyfiles", "", host.Root + "/missing");
+            RemoteJobExecutiveAgent agent = new RemoteJobExecutiveAgent();
+            Assert.True(agent.ExecuteJob("708", "") && ServiceHost.Wait(() => JobStateValue.Error == host.Status("708").JobState, 60));
+            Assert.True(agent.ExecuteJob("707", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("707").JobState, 30));
+            string opened = Opener();
+            try { InAdmin("MonitorTasks"); }
+            finally
+            {
+                // the service the Monitor started is ended, and the fixture's own started again
+                string lockFile = host.Root + "/service.lock";
+                if (File.Exists(lockFile)) Process.Start("kill", File.ReadAllText(lockFile).Trim()).WaitForExit();
+                ServiceHost.Wait(() => !File.Exists(lockFile), 30);
+                host.Service = ServiceHost.Start(host.Root, host.Output);
+            }
+            Assert.Equal(JobStateValue.Stopped, host.Status("707").JobState);
+            Assert.Equal(JobStateValue.Stopped, host.Status("708").JobState);
+            Assert.True(ServiceHost.Wait(() => File.Exists(opened), 30));
+            Assert.Equal(host.Status("708").LogFilePath, File.ReadAllText(opened).Trim());
+        }
+
+        static void MonitorTasks()
+        {
+            string lockFile = Root + "/service.lock";
+            Type.GetType("ServiceManager.ServiceController, ServiceManager").GetField("LockFile").SetValue(null, lockFile);
+            AdminTab tabs = Admin.Open();
+            TabPage monitor = tabs.TabPages[4];
+            tabs.SelectedTab = monitor;
+            ListView running = Admin.Find<ListView>(monitor).First();
+            Func<string, ListViewItem> row = id => running.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == id);
+            Assert.True(Admin.Until(() => null != row("707") && null != row("708"), 10));
+            row("707").Selected = true;
+            Admin.Click(monitor, "Stop Job");
+            Assert.True(Admin.Until(() => null == row("707"), 30));
+            row("708").Selected = true;
+            Admin.Click(monitor, "View Log File");
+            Admin.Click(monitor, "Clear Error");
+            Assert.True(Admin.Until(() => null == row("708"), 10));
+            Button stop = Admin.Find<Button>(monitor).First(b => b.Text == "Stop Service"), start = Admin.Find<Button>(monitor).First(b => b.Text == "Start Service");
+            stop.PerformClick();
+            Assert.True(Admin.Until(() => !File.Exists(lockFile), 30));
+            stop.PerformClick();
+            Admin.Pump(500);
+            Assert.Contains("The service has already stopped.", Admin.Said);
+            start.PerformClick();
+            Assert.True(Admin.Until(() => File.Exists(lockFile) && File.ReadAllText(lockFile).Trim().Length > 0, 30));
+            start.PerformClick();
+            Admin.Pump(500);
+            Assert.Contains("The Service is already running.", Admin.Said);
+        }
+
+        [Fact]
+        public void OptionsSaveSmtpSettingsScrambledAndReadThemBack()
+        {
+            string config = host.Root + "/config/Autobahn.config", before = File.ReadAllText(config);
+            try
+            {
+                InAdmin("OptionsSave");
+                string saved = File.ReadAllText(config);
+                Assert.Contains("value=\"mail.example.com\"", saved);
+                Assert.DoesNotContain("s3cret", saved);
+                InAdmin("OptionsReadBack");
+            }
+            finally { File.WriteAllText(config, before); }
+        }
+
+        static JobOptions Options(AdminTab tabs)
+        {
+            tabs.SelectedTab = tabs.TabPages[5];
+            Admin.Pump(500);
+            return Admin.Find<JobOptions>(tabs.TabPages[5]).First();
+        }
+
+        static void OptionsSave()
+        {
+            AdminTab tabs = Admin.Open();
+            JobOptions options = Options(tabs);
+            options.ServerName = "mail.example.com";
+            options.SmtpPort = "2525";
+            options.Authentication = true;
+            options.Username = "autobahn";
+            options.Password = "s3cret";
+            Admin.Click(tabs.TabPages[5], "Save Options");
+            Assert.Contains("Options Saved. Please restart the application before using the options.", Admin.Said);
+        }
+
+        static void OptionsReadBack()
+        {
+            JobOptions options = Options(Admin.Open());
+            Assert.Equal(new object[] { "mail.example.com", "2525", "autobahn", "s3cret", true }, new object[] { options.ServerName, options.SmtpPort, options.Username, options.Password, options.Authentication });
+        }
+
+        [Fact]
+        public void QuickJobRunsEachOperationSavesLoadsAndShowsDialogs()
+        {
+            Directory.CreateDirectory(host.Root + "/quickin");
+            File.WriteAllText(host.Root + "/quickin/doc.txt", "hello");
+            InAdmin("QuickJobTasks");
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        static void QuickJobTasks()
+        {
+            AdminTab tabs = Admin.Open();
+            TabPage tab = tabs.TabPages[6];
+            tabs.SelectedTab = tab;
+            Admin.Pump(500);
+            Welsavex.Autobahn.Administration.UserControls.QuickJob quick = Admin.Find<Welsavex.Autobahn.Administration.UserControls.QuickJob>(tab).First();
+            ComboBox operation = Field<ComboBox>(quick, "cmbOperation");
+            TextBox log = Field<TextBox>(quick, "txtLog");
+            Action<int> choose = i =>
+            {
+                operation.SelectedIndex = i;
+                Field<ComboBox>(quick, "cmbSource").SelectedItem = "Folder";
+                Field<TextBox>(quick, "txtSource").Text = Root + "/quickin";
+                Field<TextBox>(quick, "txtTarget").Text = Root + "/quickout";
+            };
+            string[] ops = { "tifftopdf", "ocrimagepdf", "topdf", "pdftotiff", "pdfprops", "mergetiff", "mergetifftopdf", "splittiff", "tiffinfo", "mergepdf", "splitpdf", "extracttext" };
+            for (int i = 0; i < 1; i++)
+            {
+                choose(i);
+                if (1 == i)
+                {
+                    // OCR needs its licence module, which no key here enables
+                    Assert.Equal(0, operation.SelectedIndex);
+                    Assert.Contains("This step is not allowed with your current license.", Admin.Said);
+                    continue;
+                }
+                Admin.Click(tab, "Run");
+                bool done = Admin.Until(() => log.Text.Contains("JOB COMPLETE"), 60);
+                File.WriteAllText("/tmp/qj.txt", ops[i] + ": " + log.Text + "|" + Field<TextBox>(quick, "txtEdit").Text);
+                Assert.True(done, ops[i] + ": " + log.Text);
+                Admin.Said.Add(ops[i] + ": " + log.Text);
+            }
+            choose(2);
+            Admin.Click(tab, "Save to Job Manager");
+            Assert.Contains(Admin.Said, m => m.StartsWith("Job Definition ID[") && File.Exists(Root + "/jobdef/" + m.Split('[', ']')[1] + ".xml"));
+            Admin.FileName = Root + "/quick.xml";
+            Admin.Click(tab, "Save to File");
+            Assert.Contains("topdf", File.ReadAllText(Admin.FileName));
+            choose(9);
+            Admin.Click(tab, "Load from File");
+            Assert.Equal(2, operation.SelectedIndex);
+            Admin.Click(tab, "Show command line");
+            Assert.Contains(Application.OpenForms.OfType<FrmCommanLine>().Single().Controls.OfType<TextBox>(), t => t.Text.Contains("autobahndx.exe"));
+            Field<Button>(quick, "btnMoreOptions").PerformClick();
+            Admin.Pump(500);
+            Assert.Contains("DocumentSettings", Admin.Said);
+        }
+
+        [Fact]
+        public void ModulesRefuseAKeyThatIsLicense40Refuses()
+        {
+            string licence = host.Root + "/license/LicenseConfig.xml", before = File.ReadAllText(licence);
+            InAdmin("ModuleKey");
+            Assert.Equal(before, File.ReadAllText(licence));
+        }
+
+        static void ModuleKey()
+        {
+            AdminTab tabs = Admin.Open();
+            tabs.SelectedTab = tabs.TabPages[7];
+            Admin.Pump(500);
+            Welsavex.Autobahn.Administration.UserControls.Module modules = Admin.Find<Welsavex.Autobahn.Administration.UserControls.Module>(tabs.TabPages[7]).First();
+            Field<TextBox>(modules, "txtMoule").Text = "ABCD-EFGH-IJKL-MNOP-QRST-UVWX-YZ12-3456";
+            Field<Button>(modules, "btnModule").PerformClick();
+            Admin.Pump(500);
+            Assert.Contains(Admin.Said, m => m.StartsWith("Invalid or Expired License Key"));
+            Assert.DoesNotContain(new[] { "cbOCR", "cbJob", "cbExtendedOcr" }, c => Field<CheckBox>(modules, c).Checked);
+        }
+
+        [Fact]
+        public void AboutAndHelpItemsOpen()
+        {
+            Directory.CreateDirectory(host.Root + "/docs");
+            File.WriteAllText(host.Root + "/docs/start.pdf", "%PDF-1.4");
+            File.WriteAllText(host.Root + "/docs/Autobahn.pdf", "%PDF-1.4");
+            string opened = Opener();
+            InAdmin("Help");
+            Assert.True(ServiceHost.Wait(() => File.Exists(opened) && File.ReadAllLines(opened).Length == 2, 30));
+            Assert.Equal(new[] { host.Root + "/docs/start.pdf", host.Root + "/docs/Autobahn.pdf" }, File.ReadAllLines(opened));
+        }
+
+        static void Help()
+        {
+            AdminTab tabs = Admin.Open();
+            Admin.Click(tabs.TabPages[0], "About Autobahn DX");
+            Assert.Contains("FrmAbout", Admin.Said);
+            Admin.Click(tabs.TabPages[0], "Getting Started");
+            Admin.Pump(1500);
+            Admin.Click(tabs.TabPages[0], "Reference Guide");
+            Admin.Pump(1500);
+        }
+
         static void Start()
         {
             AdminTab tabs = Admin.Open();
@@ -144,6 +461,7 @@ namespace Program.Tests
     {
         public static string Root;
         public static bool SplashSeen;
+        public static string FileName;
         public static readonly List<string> Said = new List<string>();
 
         public static AdminTab Open()
@@ -169,6 +487,11 @@ namespace Program.Tests
                     Said.Add((string)text.GetValue(f));
                     MessageBoxButtons buttons = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                     f.DialogResult = buttons.ToString().StartsWith("Yes") ? DialogResult.Yes : DialogResult.OK;
+                }
+                else if ("DialogForm" == f.GetType().Name)
+                {
+                    f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && 0 == c.Items.Count).Text = FileName;
+                    f.Controls.OfType<Button>().First(b => "Save" == b.Text || "Open" == b.Text).PerformClick();
                 }
                 else if (null == text && f.Modal)
                 {

@@ -10,17 +10,7 @@ namespace Program.Tests
     {
         static string Tool(string file, string args)
         {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args);
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardError = true;
-            using (Process p = Process.Start(psi))
-            {
-                var err = p.StandardError.ReadToEndAsync();
-                string o = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return o + err.Result;
-            }
+            return Adx.Tool(file, args);
         }
 
         static int Run(string exe, string args, out string o)

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace Program.Tests
@@ -14,7 +15,7 @@ namespace Program.Tests
     {
         static readonly string[] Words = { "Mountain River", "Garden Window", "Orange Pencil", "Silver Castle", "Yellow Basket" };
 
-        static Bitmap Page(string text, RotateFlipType turn = RotateFlipType.RotateNoneFlipNone)
+        static Bitmap Page(string text, bool upsideDown = false)
         {
             Bitmap b = new Bitmap(1600, 500, PixelFormat.Format24bppRgb);
             b.SetResolution(200, 200);
@@ -22,23 +23,23 @@ namespace Program.Tests
             using (Font f = new Font(FontFamily.GenericSansSerif, 60, GraphicsUnit.Pixel))
             {
                 g.Clear(Color.White);
+                if (upsideDown) { g.TranslateTransform(1600, 500); g.RotateTransform(180); }
                 g.DrawString(text, f, Brushes.Black, 60, 80);
             }
-            b.RotateFlip(turn);
             return b;
         }
 
-        /// <summary>Multi-page TIFF of the first n texts, joined by tiffcp.</summary>
-        static string Tiff(string dir, int n, RotateFlipType turn = RotateFlipType.RotateNoneFlipNone, string[] texts = null)
+        /// <summary>Multi-page 200 dpi TIFF of the first n texts (joined by ImageMagick).</summary>
+        static string Tiff(string dir, int n, bool upsideDown = false, string[] texts = null)
         {
             string[] pages = new string[n];
             for (int i = 0; i < n; i++)
             {
                 pages[i] = Path.Combine(dir, "p" + i + ".tif");
-                using (Bitmap b = Page((texts ?? Words)[i], turn)) b.Save(pages[i], ImageFormat.Tiff);
+                using (Bitmap b = Page((texts ?? Words)[i], upsideDown)) b.Save(pages[i], ImageFormat.Tiff);
             }
             string tif = Path.Combine(dir, "in.tif");
-            Tool("tiffcp", string.Join(" ", pages) + " " + tif);
+            Tool("convert", string.Join(" ", pages) + " -density 200 -units PixelsPerInch -compress lzw " + tif);
             return tif;
         }
 
@@ -53,9 +54,11 @@ namespace Program.Tests
             }
         }
 
-        static int Ocr(string args, out string output)
+        static string Ocr(int exitCode, string args)
         {
-            return Dist.Run(Dist.PathOf("ocr", "TorsaNia.exe"), args, out output, 300000);
+            string output;
+            Assert.True(Dist.Run(Dist.PathOf("ocr", "TorsaNia.exe"), args, out output, 300000) == exitCode, output);
+            return output;
         }
 
         static int PdfPages(string pdf)
@@ -68,14 +71,14 @@ namespace Program.Tests
         {
             string d = Dist.NewTempDir(), o;
             string tif = Tiff(d, 2);
-            Assert.Equal(0, Ocr("/sourcefile=" + tif + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt /rtf=" + d + "/o.rtf /htm=" + d + "/o.htm", out o));
+            o = Ocr(0, "/sourcefile=" + tif + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt /rtf=" + d + "/o.rtf /htm=" + d + "/o.htm");
             Assert.Equal(2, PdfPages(d + "/o.pdf"));
             Assert.Equal(2, Tool("pdfimages", "-list " + d + "/o.pdf").Split('\n').Count(l => l.Contains(" image ")));
             string pdfText = Tool("pdftotext", d + "/o.pdf -");
             Assert.Contains("Mountain", pdfText);
             Assert.Contains("Window", pdfText);
             Assert.Contains("Garden", File.ReadAllText(d + "/o.txt"));
-            Assert.Contains("{\\rtf1", File.ReadAllText(d + "/o.rtf"));
+            Assert.StartsWith("{\\rtf1", Encoding.ASCII.GetString(File.ReadAllBytes(d + "/o.rtf")));
             Assert.Contains("River", File.ReadAllText(d + "/o.rtf"));
             Assert.Contains("Window", File.ReadAllText(d + "/o.htm"));
         }
@@ -87,7 +90,7 @@ namespace Program.Tests
             Directory.CreateDirectory(src);
             for (int i = 0; i < 2; i++)
                 using (Bitmap b = Page(Words[i])) b.Save(Path.Combine(src, "page" + i + ".bmp"), ImageFormat.Bmp);
-            Assert.Equal(0, Ocr("/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            o = Ocr(0, "/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt");
             Assert.Equal(2, PdfPages(d + "/o.pdf"));
             string text = File.ReadAllText(d + "/o.txt");
             Assert.Contains("Mountain", text);
@@ -98,7 +101,7 @@ namespace Program.Tests
         public void StartAndEndPageChooseTheRange()
         {
             string d = Dist.NewTempDir(), o;
-            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 4) + " /startpage=2 /endpage=3 /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            o = Ocr(0, "/sourcefile=" + Tiff(d, 4) + " /startpage=2 /endpage=3 /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt");
             Assert.Equal(2, PdfPages(d + "/o.pdf"));
             string text = File.ReadAllText(d + "/o.txt");
             Assert.Contains("Garden", text);
@@ -111,8 +114,8 @@ namespace Program.Tests
         public void CleanupAutorotateAndGermanOnUpsideDownPage()
         {
             string d = Dist.NewTempDir(), o;
-            string tif = Tiff(d, 1, RotateFlipType.Rotate180FlipNone, new[] { "Garten Fenster Wasser Sonne Kinder Müller" });
-            Assert.Equal(0, Ocr("/sourcefile=" + tif + " /deskew /despeckle=2 /autorotate /language=ger /txt=" + d + "/o.txt", out o));
+            string tif = Tiff(d, 1, true, new[] { "Die kleine Katze schlief\nauf dem warmen Fenster\nbei Herrn Müller" });
+            o = Ocr(0, "/sourcefile=" + tif + " /deskew /despeckle=2 /autorotate /language=ger /txt=" + d + "/o.txt");
             string text = File.ReadAllText(d + "/o.txt");
             Assert.Contains("Fenster", text);
             Assert.Contains("Müller", text);
@@ -122,7 +125,7 @@ namespace Program.Tests
         public void TrialModeStopsTextAfterThreePages()
         {
             string d = Dist.NewTempDir(), o;
-            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 5) + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt", out o));
+            o = Ocr(0, "/sourcefile=" + Tiff(d, 5) + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt");
             Assert.Equal(5, PdfPages(d + "/o.pdf"));
             Assert.Contains("Basket", Tool("pdftotext", d + "/o.pdf -"));
             string text = File.ReadAllText(d + "/o.txt");
@@ -136,9 +139,9 @@ namespace Program.Tests
         public void MissingSourceOrOutputExitsOne()
         {
             string d = Dist.NewTempDir(), o;
-            Assert.Equal(1, Ocr("/pdf=" + d + "/o.pdf", out o));
+            o = Ocr(1, "/pdf=" + d + "/o.pdf");
             Assert.Contains("No bitmap source folder provided", o);
-            Assert.Equal(1, Ocr("/sourcefile=" + Tiff(d, 1), out o));
+            o = Ocr(1, "/sourcefile=" + Tiff(d, 1));
             Assert.Contains("No filename provided for any of the supported outputs.", o);
         }
 
@@ -148,7 +151,7 @@ namespace Program.Tests
         public void FailedPageIsRetriedThenWrittenAsImageOnly()
         {
             string d = Dist.NewTempDir(), o;
-            Assert.Equal(0, Ocr("/sourcefile=" + Tiff(d, 1) + " /language=tur /pdf=" + d + "/o.pdf", out o));
+            o = Ocr(0, "/sourcefile=" + Tiff(d, 1) + " /language=tur /pdf=" + d + "/o.pdf");
             Assert.Contains("Could not recognise text on page 1", o);
             Assert.Equal(1, PdfPages(d + "/o.pdf"));
             Assert.Equal("", Tool("pdftotext", d + "/o.pdf -").Trim());
@@ -160,7 +163,7 @@ namespace Program.Tests
             string d = Dist.NewTempDir(), src = Path.Combine(d, "bmp"), o;
             Directory.CreateDirectory(src);
             File.WriteAllText(Path.Combine(src, "bad.bmp"), "not an image");
-            Assert.NotEqual(0, Ocr("/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf", out o));
+            o = Ocr(1, "/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf");
             Assert.False(File.Exists(d + "/o.pdf"));
         }
     }
