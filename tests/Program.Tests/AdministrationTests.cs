@@ -24,6 +24,7 @@ namespace Program.Tests
     {
         readonly ServiceHost host;
         static string Root { get { return Admin.Root; } }
+        string path;
 
         public AdministrationTests(ServiceHost host)
         {
@@ -45,7 +46,8 @@ namespace Program.Tests
             string dir = Dist.NewTempDir();
             File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$@\" >> " + dir + "/opened.txt\n");
             Process.Start("chmod", "+x " + dir + "/xdg-open").WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", dir + ":" + Environment.GetEnvironmentVariable("PATH"));
+            path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
             return Path.Combine(dir, "opened.txt");
         }
 
@@ -66,32 +68,37 @@ namespace Program.Tests
                 string error = driver.Run(body, host.Root);
                 Assert.True(null == error, error);
             }
-            finally { AppDomain.Unload(domain); Environment.CurrentDirectory = cwd; }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.CurrentDirectory = cwd;
+                if (null != path) Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]
         public void StartShowsSplashTabsAndJobs()
         {
-            host.CreateJob("701", "copyfiles");
+            host.CreateJob("7100", "copyfiles");
             InAdmin("Start");
         }
 
         [Fact]
         public void JobManagerCreatesEditsCopiesDeletesAndOpens()
         {
-            host.CreateJob("702", "copyfiles");
-            host.CreateJob("703", "sleepstep");
+            host.CreateJob("7200", "copyfiles");
+            host.CreateJob("7300", "sleepstep");
             RemoteJobExecutiveAgent agent = new RemoteJobExecutiveAgent();
-            Assert.True(agent.ExecuteJob("702", "") && host.Finished("702", 60));
-            Assert.True(agent.ExecuteJob("703", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("703").JobState, 30));
+            Assert.True(agent.ExecuteJob("7200", "") && host.Finished("7200", 60));
+            Assert.True(agent.ExecuteJob("7300", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("7300").JobState, 30));
             string opened = Opener();
             try { InAdmin("JobManagerTasks"); }
-            finally { agent.StopJob("703"); }
+            finally { agent.StopJob("7300"); }
             Assert.True(ServiceHost.Wait(() => File.Exists(opened) && File.ReadAllLines(opened).Length == 4, 30));
             string[] lines = File.ReadAllLines(opened);
             Assert.EndsWith(".txt", lines[0]);
             Assert.EndsWith(".csv", lines[1]);
-            Assert.Equal(new[] { host.Root + "/out702", host.Root + "/work/702/errors" }, lines.Skip(2));
+            Assert.Equal(new[] { host.Root + "/out7200", host.Root + "/work/7200/errors" }, lines.Skip(2));
         }
 
         static void JobManagerTasks()
@@ -102,21 +109,21 @@ namespace Program.Tests
             Admin.Click(jobs, "Create New");
             Assert.Same(tabs.TabPages[1], tabs.SelectedTab);
             Assert.Equal("Job " + job.JobID, job.JobName);
-            jobs.SelectJobInJobList("702");
+            jobs.SelectJobInJobList("7200");
             Admin.Click(jobs, "Edit");
-            Assert.Equal("Job 702", job.JobName);
+            Assert.Equal("Job 7200", job.JobName);
             string[] before = Directory.GetFiles(Root + "/jobdef");
             Admin.Click(jobs, "Copy");
             string copy = Path.GetFileNameWithoutExtension(Directory.GetFiles(Root + "/jobdef").Except(before).Single());
             Assert.Contains("Job copied successfully.", Admin.Said);
-            jobs.SelectJobInJobList("703");
+            jobs.SelectJobInJobList("7300");
             Admin.Click(jobs, "Delete");
             Assert.Contains("Cannot delete the selected job because it is currently running.", Admin.Said);
             Assert.True(Admin.Until(() => Admin.Find<ListView>(jobs).First().Items.Cast<ListViewItem>().Any(i => i.Text == copy), 10));
             jobs.SelectJobInJobList(copy);
             Admin.Click(jobs, "Delete");
             Assert.Equal(before.OrderBy(f => f), Directory.GetFiles(Root + "/jobdef").OrderBy(f => f));
-            jobs.SelectJobInJobList("702");
+            jobs.SelectJobInJobList("7200");
             foreach (string task in new[] { "View Log File", "View CSVLog File", "Explore Output", "Explore Errors" })
             {
                 Admin.Click(jobs, task);
@@ -127,13 +134,13 @@ namespace Program.Tests
         [Fact]
         public void DesignerAddsSetsDeletesMovesSavesAndRuns()
         {
-            host.CreateJob("704", "copyfiles");
+            host.CreateJob("7400", "copyfiles");
             InAdmin("DesignerTasks");
-            string saved = File.ReadAllText(host.Root + "/jobdef/704.xml");
+            string saved = File.ReadAllText(host.Root + "/jobdef/7400.xml");
             Assert.Contains("%FILENAME%_x.pdf", saved);
             Assert.True(saved.IndexOf("<steptype>copyfiles</steptype>") < saved.IndexOf("<steptype>topdf</steptype>"));
             Assert.DoesNotContain("pdfprops", saved);
-            Assert.True(ServiceHost.Wait(() => host.Log("704").Contains("JOB COMPLETE"), 120));
+            Assert.True(ServiceHost.Wait(() => host.Log("7400").Contains("JOB COMPLETE"), 120));
         }
 
         static void DesignerTasks()
@@ -141,7 +148,7 @@ namespace Program.Tests
             AdminTab tabs = Admin.Open();
             JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
             Designer designer = tabs.TabPages.OfType<Designer>().First();
-            jobs.SelectJobInJobList("704");
+            jobs.SelectJobInJobList("7400");
             Admin.Click(jobs, "Edit");
             TreeView tree = Admin.Find<TreeView>(designer).First();
             tree.SelectedNode = tree.Nodes[0];
@@ -170,9 +177,9 @@ namespace Program.Tests
         [Fact]
         public void ScheduleSavesDailyAndContinuousAndRefusesInvalid()
         {
-            host.CreateJob("705", "copyfiles");
+            host.CreateJob("7500", "copyfiles");
             InAdmin("ScheduleTasks");
-            string saved = File.ReadAllText(host.Root + "/jobdef/705.xml");
+            string saved = File.ReadAllText(host.Root + "/jobdef/7500.xml");
             Assert.Contains("<scheduletype>continuous</scheduletype>", saved);
             Assert.Contains("<schedulefrom>08:00:00</schedulefrom>", saved);
             Assert.Contains("<sendemailonerrortoaddress>ops@example.com</sendemailonerrortoaddress>", saved);
@@ -183,7 +190,7 @@ namespace Program.Tests
             AdminTab tabs = Admin.Open();
             JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
             Schedule schedule = tabs.TabPages.OfType<Schedule>().First();
-            jobs.SelectJobInJobList("705");
+            jobs.SelectJobInJobList("7500");
             Admin.Click(jobs, "Schedule");
             Assert.Same(schedule, tabs.SelectedTab);
             ScheduleControl control = Admin.Find<ScheduleControl>(schedule).First();
@@ -193,7 +200,7 @@ namespace Program.Tests
             control.FromEmail = "autobahn@example.com";
             control.ToEmail = "ops@example.com";
             Admin.Click(schedule, "Save Job");
-            Assert.Contains("<scheduleat>10:30:00</scheduleat>", File.ReadAllText(Root + "/jobdef/705.xml"));
+            Assert.Contains("<scheduleat>10:30:00</scheduleat>", File.ReadAllText(Root + "/jobdef/7500.xml"));
             control.ScheduleTypeValue = "continuous";
             control.ContinuousScheduleEvery = 10;
             control.ContinuousScheduleEveryUnit = "hours";
@@ -201,7 +208,7 @@ namespace Program.Tests
             control.ScheduleTo = "09:00:00";
             Admin.Click(schedule, "Save Job");
             Assert.Contains("Interval cannot be greater than the difference between Start Time and End Time.", Admin.Said);
-            Assert.DoesNotContain("continuous", File.ReadAllText(Root + "/jobdef/705.xml"));
+            Assert.DoesNotContain("continuous", File.ReadAllText(Root + "/jobdef/7500.xml"));
             control.ContinuousScheduleEvery = 2;
             control.ContinuousScheduleEveryUnit = "minutes";
             Admin.Click(schedule, "Save Job");
@@ -212,14 +219,14 @@ namespace Program.Tests
         public void RunShowsProgressAndStops()
         {
             // a job of two steps: copyfiles prints a line, then sleepstep runs until stopped
-            Directory.CreateDirectory(host.Root + "/in706");
-            File.WriteAllText(host.Root + "/in706/doc.txt", "hello");
-            string xml = host.JobXml("706", "copyfiles"), step = xml.Substring(xml.IndexOf("<jobstep>"));
+            Directory.CreateDirectory(host.Root + "/in7600");
+            File.WriteAllText(host.Root + "/in7600/doc.txt", "hello");
+            string xml = host.JobXml("7600", "copyfiles"), step = xml.Substring(xml.IndexOf("<jobstep>"));
             xml = xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("copyfiles", "sleepstep").Replace("<stepsequence>1", "<stepsequence>2"));
             new JobDefinitionCreator().CreateJobDefinition(host.Root + "/jobdef", xml, host.Root + "/jobstatus");
             Thread.Sleep(3000);
             InAdmin("RunTasks");
-            Assert.True(ServiceHost.Wait(() => JobStateValue.Stopped == host.Status("706").JobState, 60));
+            Assert.True(ServiceHost.Wait(() => JobStateValue.Stopped == host.Status("7600").JobState, 60));
         }
 
         static void RunTasks()
@@ -227,7 +234,7 @@ namespace Program.Tests
             AdminTab tabs = Admin.Open();
             JobManager jobs = tabs.TabPages.OfType<JobManager>().First();
             Run run = tabs.TabPages.OfType<Run>().First();
-            jobs.SelectJobInJobList("706");
+            jobs.SelectJobInJobList("7600");
             Admin.Click(jobs, "Run Now");
             Assert.Same(run, tabs.SelectedTab);
             TextBox log = Admin.Find<TextBox>(run).First();
@@ -239,11 +246,11 @@ namespace Program.Tests
         [Fact]
         public void MonitorServiceRunningJobsErrorsAndLogs()
         {
-            host.CreateJob("707", "sleepstep");
-            host.CreateJob("708", "copyfiles", "", host.Root + "/missing");
+            host.CreateJob("7700", "sleepstep");
+            host.CreateJob("7800", "copyfiles", "", host.Root + "/missing");
             RemoteJobExecutiveAgent agent = new RemoteJobExecutiveAgent();
-            Assert.True(agent.ExecuteJob("708", "") && ServiceHost.Wait(() => JobStateValue.Error == host.Status("708").JobState, 60));
-            Assert.True(agent.ExecuteJob("707", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("707").JobState, 30));
+            Assert.True(agent.ExecuteJob("7800", "") && ServiceHost.Wait(() => JobStateValue.Error == host.Status("7800").JobState, 60));
+            Assert.True(agent.ExecuteJob("7700", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("7700").JobState, 30));
             string opened = Opener();
             try { InAdmin("MonitorTasks"); }
             finally
@@ -254,10 +261,10 @@ namespace Program.Tests
                 ServiceHost.Wait(() => !File.Exists(lockFile), 30);
                 host.Service = ServiceHost.Start(host.Root, host.Output);
             }
-            Assert.Equal(JobStateValue.Stopped, host.Status("707").JobState);
-            Assert.Equal(JobStateValue.Stopped, host.Status("708").JobState);
+            Assert.Equal(JobStateValue.Stopped, host.Status("7700").JobState);
+            Assert.Equal(JobStateValue.Stopped, host.Status("7800").JobState);
             Assert.True(ServiceHost.Wait(() => File.Exists(opened), 30));
-            Assert.Equal(host.Status("708").LogFilePath, File.ReadAllText(opened).Trim());
+            Assert.Equal(host.Status("7800").LogFilePath, File.ReadAllText(opened).Trim());
         }
 
         static void MonitorTasks()
@@ -269,14 +276,14 @@ namespace Program.Tests
             tabs.SelectedTab = monitor;
             ListView running = Admin.Find<ListView>(monitor).First();
             Func<string, ListViewItem> row = id => running.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == id);
-            Assert.True(Admin.Until(() => null != row("707") && null != row("708"), 10));
-            row("707").Selected = true;
+            Assert.True(Admin.Until(() => null != row("7700") && null != row("7800"), 10));
+            row("7700").Selected = true;
             Admin.Click(monitor, "Stop Job");
-            Assert.True(Admin.Until(() => null == row("707"), 30));
-            row("708").Selected = true;
+            Assert.True(Admin.Until(() => null == row("7700"), 30));
+            row("7800").Selected = true;
             Admin.Click(monitor, "View Log File");
             Admin.Click(monitor, "Clear Error");
-            Assert.True(Admin.Until(() => null == row("708"), 10));
+            Assert.True(Admin.Until(() => null == row("7800"), 10));
             Button stop = Admin.Find<Button>(monitor).First(b => b.Text == "Stop Service"), start = Admin.Find<Button>(monitor).First(b => b.Text == "Start Service");
             stop.PerformClick();
             Assert.True(Admin.Until(() => !File.Exists(lockFile), 30));
@@ -361,7 +368,7 @@ namespace Program.Tests
                 Field<TextBox>(quick, "txtTarget").Text = Root + "/quickout";
             };
             string[] ops = { "tifftopdf", "ocrimagepdf", "topdf", "pdftotiff", "pdfprops", "mergetiff", "mergetifftopdf", "splittiff", "tiffinfo", "mergepdf", "splitpdf", "extracttext" };
-            for (int i = 0; i < 1; i++)
+            for (int i = 0; i < ops.Length; i++)
             {
                 choose(i);
                 if (1 == i)
@@ -372,10 +379,7 @@ namespace Program.Tests
                     continue;
                 }
                 Admin.Click(tab, "Run");
-                bool done = Admin.Until(() => log.Text.Contains("JOB COMPLETE"), 60);
-                File.WriteAllText("/tmp/qj.txt", ops[i] + ": " + log.Text + "|" + Field<TextBox>(quick, "txtEdit").Text);
-                Assert.True(done, ops[i] + ": " + log.Text);
-                Admin.Said.Add(ops[i] + ": " + log.Text);
+                Assert.True(Admin.Until(() => log.Text.Contains("JOB COMPLETE"), 120), ops[i] + ": " + log.Text);
             }
             choose(2);
             Admin.Click(tab, "Save to Job Manager");
@@ -442,7 +446,7 @@ namespace Program.Tests
             AdminTab tabs = Admin.Open();
             Assert.True(Admin.SplashSeen);
             Assert.Equal("Job Manager;Designer;Schedule;Run;Monitor;Options;Quick Job;Modules & Licensing", string.Join(";", tabs.TabPages.Cast<TabPage>().Select(p => p.Text)));
-            Assert.Contains(Admin.Find<ListView>(tabs.TabPages[0]).First().Items.Cast<ListViewItem>(), i => i.Text == "701" && i.SubItems[1].Text == "Job 701");
+            Assert.Contains(Admin.Find<ListView>(tabs.TabPages[0]).First().Items.Cast<ListViewItem>(), i => i.Text == "7100" && i.SubItems[1].Text == "Job 7100");
         }
     }
 
@@ -451,7 +455,7 @@ namespace Program.Tests
         public string Run(string body, string root)
         {
             Admin.Root = root;
-            try { typeof(AdministrationTests).GetMethod(body, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); File.WriteAllText("/tmp/said.txt", string.Join("\n", Admin.Said)); return null; }
+            try { typeof(AdministrationTests).GetMethod(body, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); return null; }
             catch (TargetInvocationException e) { return e.InnerException.ToString() + "\nSaid: " + string.Join(" | ", Admin.Said); }
         }
     }
@@ -490,7 +494,8 @@ namespace Program.Tests
                 }
                 else if ("DialogForm" == f.GetType().Name)
                 {
-                    f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && 0 == c.Items.Count).Text = FileName;
+                    Label name = f.Controls.OfType<Label>().First(l => "File name:" == l.Text);
+                    f.Controls.OfType<ComboBox>().Where(c => typeof(ComboBox) == c.GetType()).OrderBy(c => Math.Abs(c.Top - name.Top)).First().Text = FileName;
                     f.Controls.OfType<Button>().First(b => "Save" == b.Text || "Open" == b.Text).PerformClick();
                 }
                 else if (null == text && f.Modal)
