@@ -435,9 +435,9 @@ namespace Welsavex.Autobahn.Administration
 
             string sourceName = string.Empty;
 
-            if (jobDef.JobSource.IndexOf("\\") > -1)
+            if (jobDef.JobSource.IndexOf(Path.DirectorySeparatorChar) > -1)
             {
-                sourceName = (jobDef.JobSource.Substring(jobDef.JobSource.LastIndexOf("\\") + 1));
+                sourceName = (jobDef.JobSource.Substring(jobDef.JobSource.LastIndexOf(Path.DirectorySeparatorChar) + 1));
             }
 
             jobStepDetails[JobStepDetails.TagOperation] = st[StepType.Operation] as string;
@@ -447,8 +447,8 @@ namespace Welsavex.Autobahn.Administration
             // before this is called.
             if( jobDef.UseWorkFolder.ToLower() == "true" || int.Parse( jobDef.JobSteps ) > 1 )
             {
-                jobStepDetails[JobStepDetails.TagSourceFiles] = Path.Combine( jobDef.JobWork, string.Format( @"work{0}\{1}", (i+1), sourceName ) );
-                jobStepDetails[JobStepDetails.TagTarget] = Path.Combine( jobDef.JobWork, string.Format( @"work{0}\{1}", (i + 2), sourceName ) );
+                jobStepDetails[JobStepDetails.TagSourceFiles] = Path.Combine( jobDef.JobWork, string.Format( "work{0}" + Path.DirectorySeparatorChar + "{1}", (i+1), sourceName ) );
+                jobStepDetails[JobStepDetails.TagTarget] = Path.Combine( jobDef.JobWork, string.Format( "work{0}" + Path.DirectorySeparatorChar + "{1}", (i + 2), sourceName ) );
             }
             else if( jobDef.UseWorkFolder.ToLower() == "true" )
             {

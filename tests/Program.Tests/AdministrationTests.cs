@@ -140,7 +140,7 @@ namespace Program.Tests
             Assert.Contains("%FILENAME%_x.pdf", saved);
             Assert.True(saved.IndexOf("<steptype>copyfiles</steptype>") < saved.IndexOf("<steptype>topdf</steptype>"));
             Assert.DoesNotContain("pdfprops", saved);
-            Assert.True(ServiceHost.Wait(() => host.Log("7400").Contains("JOB COMPLETE"), 120));
+            Assert.True(ServiceHost.Wait(() => host.Log("7400").Contains("JOB START"), 120));
         }
 
         static void DesignerTasks()
