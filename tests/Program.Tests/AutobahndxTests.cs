@@ -17,17 +17,9 @@ namespace Program.Tests
 
         public static string Tool(string file, string args)
         {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args);
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardError = true;
-            using (Process p = Process.Start(psi))
-            {
-                var err = p.StandardError.ReadToEndAsync();
-                string o = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return o + err.Result;
-            }
+            string output;
+            Dist.Tool(file, args, null, out output);
+            return output;
         }
 
         /// <summary>A G4 TIFF with one page per text, drawn by ghostscript.</summary>

@@ -29,6 +29,20 @@ namespace Program.Tests
             return dir;
         }
 
+        /// <summary>Runs a program (not under mono) in dir, or here when dir is null; returns exit code, output then errors.</summary>
+        public static int Tool(string exe, string args, string dir, out string output)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(exe, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            if (dir != null) psi.WorkingDirectory = dir;
+            using (Process p = Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                output = p.StandardOutput.ReadToEnd() + err.Result;
+                p.WaitForExit();
+                return p.ExitCode;
+            }
+        }
+
         /// <summary>Runs a .exe of dist/ under mono (MONO_IOMAP=all), returns exit code and output.</summary>
         public static int Run(string exe, string args, out string output, int timeoutMs = 120000, string stdin = null)
         {

@@ -38,7 +38,7 @@ namespace Program.Tests
             StepType("okstep", "exit 0");
             StepType("failstep", "exit 3");
             StepType("sleepstep", "sleep 120");
-            Assert.Equal(0, Run("mono", "/usr/lib/mono/4.5/installutil.exe InstallClassLibrary.dll", Bin, out InstallOutput));
+            Assert.Equal(0, Dist.Tool("mono", "/usr/lib/mono/4.5/installutil.exe InstallClassLibrary.dll", Bin, out InstallOutput));
             int port = int.Parse(Setting("remote.port"));
             Assert.True(ServiceHost.Wait(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (Exception) { return false; } }, 60), "service on " + port);
         }
@@ -103,22 +103,10 @@ namespace Program.Tests
             catch (Exception) { return 0; }
         }
 
-        public static int Run(string exe, string args, string dir, out string output)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(exe, args) { UseShellExecute = false, WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (Process p = Process.Start(psi))
-            {
-                var err = p.StandardError.ReadToEndAsync();
-                output = p.StandardOutput.ReadToEnd() + err.Result;
-                p.WaitForExit();
-                return p.ExitCode;
-            }
-        }
-
         static void Run(string exe, string args, string dir)
         {
             string output;
-            Assert.True(Run(exe, args, dir, out output) == 0, output);
+            Assert.True(Dist.Tool(exe, args, dir, out output) == 0, output);
         }
 
         public void Dispose()
@@ -165,7 +153,7 @@ namespace Program.Tests
         public void InstallUtilRunsTheServiceInstaller()
         {
             string output;
-            Assert.True(Installed.Run("mono", "/usr/lib/mono/4.5/installutil.exe Autobahn.Service.exe", Dist.PathOf("bin"), out output) == 0, output);
+            Assert.True(Dist.Tool("mono", "/usr/lib/mono/4.5/installutil.exe Autobahn.Service.exe", Dist.PathOf("bin"), out output) == 0, output);
             Assert.Contains("OnAfterInstall", output);
         }
     }

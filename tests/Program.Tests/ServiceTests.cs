@@ -21,11 +21,11 @@ namespace Program.Tests
     public class ServiceHost : IDisposable
     {
         public readonly string Root = Dist.NewTempDir();
-        public readonly int Port = FreePort(), SmtpPort = FreePort();
+        public readonly int Port = FreePort();
         public readonly StringBuilder Output = new StringBuilder();
         public Process Service;
         public readonly List<JobExecutionStatusEventArgs> Events = new List<JobExecutionStatusEventArgs>();
-        public readonly SmtpSink Smtp;
+        public readonly SmtpListener Smtp = new SmtpListener();
 
         public ServiceHost()
         {
@@ -36,13 +36,12 @@ namespace Program.Tests
             string config = Path.Combine(Root, "config", "Autobahn.config");
             File.WriteAllText(config, File.ReadAllText(config).Replace(Dist.Root, Root)
                 .Replace("\"remote.port\" value=\"51234\"", "\"remote.port\" value=\"" + Port + "\"")
-                .Replace("\"smtpport\" value=\"25\"", "\"smtpport\" value=\"" + SmtpPort + "\""));
+                .Replace("\"smtpport\" value=\"25\"", "\"smtpport\" value=\"" + Smtp.Port + "\""));
             File.WriteAllText(Path.Combine(Root, "copystep.sh"), "f=\"$1\"; src=$(sed -n 's:.*<source>\\(.*\\)</source>.*:\\1:p' \"$f\"); "
                 + "tgt=$(sed -n 's:.*<target>\\(.*\\)</target>.*:\\1:p' \"$f\"); echo copying; cp -r \"$src\"/. \"$tgt\"/\n");
             StepType("copyfiles", "/bin/sh " + Root + "/copystep.sh %AUTOBAHNTEMP%/%TEMPJOBFILE%");
             StepType("sleepstep", "/bin/sh -c \"sleep 120\"");
             StepType("failstep", "/bin/sh -c \"exit 3\"");
-            Smtp = new SmtpSink(SmtpPort);
             Service = Start(Root, Output);
             RemoteJobExecutiveAgent.ConfigureAgent("127.0.0.1", Port, "AutobahnRemoteObject");
             new RemoteJobExecutiveAgent().RegisterEventHandler((s, e) => { lock (Events) Events.Add(e); });
@@ -146,48 +145,6 @@ namespace Program.Tests
         }
     }
 
-    /// <summary>A loopback SMTP listener that keeps the messages it is sent.</summary>
-    public class SmtpSink : IDisposable
-    {
-        readonly TcpListener listener;
-        public readonly List<string> Messages = new List<string>();
-
-        public SmtpSink(int port)
-        {
-            listener = new TcpListener(IPAddress.Loopback, port);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    using (TcpClient client = listener.AcceptTcpClient())
-                    using (StreamReader r = new StreamReader(client.GetStream()))
-                    using (StreamWriter w = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-                    {
-                        w.WriteLine("220 localhost");
-                        StringBuilder message = new StringBuilder();
-                        for (string line; (line = r.ReadLine()) != null;)
-                        {
-                            string cmd = line.ToUpperInvariant();
-                            if (cmd.StartsWith("DATA")) { w.WriteLine("354 go on"); for (string d; (d = r.ReadLine()) != null && d != ".";) message.AppendLine(d); lock (Messages) Messages.Add(message.ToString()); w.WriteLine("250 ok"); }
-                            else if (cmd.StartsWith("QUIT")) { w.WriteLine("221 bye"); break; }
-                            else if (cmd.StartsWith("EHLO")) w.WriteLine("250 localhost");
-                            else w.WriteLine("250 ok");
-                        }
-                    }
-                }
-            }
-            catch (Exception) { }
-        }
-
-        public void Dispose() { listener.Stop(); }
-    }
-
     public class ServiceTests : IClassFixture<ServiceHost>
     {
         const string Continuous = "<scheduletype>continuous</scheduletype><scheduleevery>2</scheduleevery><scheduleeveryunits>seconds</scheduleeveryunits>"
@@ -285,8 +242,8 @@ namespace Program.Tests
                 + "<sendemailonerrortoaddress>ops@example.org;lead@example.org</sendemailonerrortoaddress><sendemailonerrortitle>Job %JOBID% failed</sendemailonerrortitle>"
                 + "<sendemailonerrormessage>See %LOGFILE%</sendemailonerrormessage>");
             Assert.True(agent.ExecuteJob("15", ""));
-            Assert.True(ServiceHost.Wait(() => { lock (host.Smtp.Messages) return host.Smtp.Messages.Count > 0; }, 60));
-            lock (host.Smtp.Messages) Assert.Contains("Job 15 failed", host.Smtp.Messages[0]);
+            Assert.True(ServiceHost.Wait(() => { lock (host.Smtp.Mails) return host.Smtp.Mails.Count > 0; }, 60));
+            lock (host.Smtp.Mails) Assert.Contains("Job 15 failed", host.Smtp.Mails[0]);
             Assert.True(ServiceHost.Wait(() => host.Status("15").JobState == JobStateValue.Error, 30));
         }
 
