@@ -362,7 +362,7 @@ namespace Welsavex.Autobahn.API
         private void GetJobStatus()
         {
             String statusPath = Path.Combine(JobStatusDir, String.Format("job_status_{0}.xml", mJobID));
-            CurrentJobStatus.Load(statusPath);
+            if (!CurrentJobStatus.Load(statusPath)) return;
 
             // Only the assignment is locked; the load into the shared CurrentJobStatus object
             // above is not.

@@ -286,7 +286,7 @@ namespace autobahndx
                     s += " " + arg;
                 }
 
-                if (s.Contains("{||A/?/?A?A??AA?A/A*||}")) oSourFile = s.Substring(s.IndexOf("{||A/?/?A?A??AA?A/A*||}") + "{||A/?/?A?A??AA?A/A*||}".Length);
+                if (s.Contains("{||A/?/?A?A??AA?A/A*||}")) oSourFile = s.Substring(s.IndexOf("{||A/?/?A?A??AA?A/A*||}") + "{||A/?/?A?A??AA?A/A*||}".Length).Trim();
                
                 autobahndx ObjVal = new autobahndx();
                 if (ObjVal.ValidateLicense()) IsLicensed = true;

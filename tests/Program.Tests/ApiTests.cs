@@ -47,6 +47,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ExampleKeepsTheErrorOfAnUnknownJobWithoutAWait()
+        {
+            string output;
+            Assert.True(inst.Example("998", "0", out output) == 255, output);
+            Assert.Contains("Exit code is:Error", output);
+        }
+
+        [Fact]
         public void JobFromADefinitionFileRunsAsTemporaryJob()
         {
             IJob job = new Job(JobFile("32", "okstep"));

@@ -57,9 +57,9 @@ namespace Program.Tests
             {
                 if (stdin != null) { p.StandardInput.Write(stdin); p.StandardInput.Close(); }
                 var err = p.StandardError.ReadToEndAsync();
-                string o = p.StandardOutput.ReadToEnd();
+                var o = p.StandardOutput.ReadToEndAsync();
                 if (!p.WaitForExit(timeoutMs)) { try { p.Kill(); } catch { } throw new TimeoutException(exe + " " + args); }
-                output = o + err.Result;
+                output = o.Result + err.Result;
                 return p.ExitCode;
             }
         }

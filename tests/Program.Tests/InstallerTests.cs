@@ -30,7 +30,7 @@ namespace Program.Tests
 
         public Installed()
         {
-            Run("cp", "-r bin steptype license \"" + Root + "\"", Dist.Root);
+            Run("cp", "-r bin steptype license tj pj \"" + Root + "\"", Dist.Root);
             foreach (string dir in new[] { "config", "jobdef", "jobstatus", "temp", "work", "logs" })
                 Directory.CreateDirectory(Path.Combine(Root, dir));
             File.WriteAllText(Path.Combine(Root, "config", "Autobahn.config"),

@@ -74,6 +74,7 @@ namespace Program.Tests
     public class ImapResponder : LoopbackServer
     {
         public Dictionary<string, List<string>> Folders = new Dictionary<string, List<string>>();
+        public string Password = "pass";
 
         protected override void Handle(StreamReader r, StreamWriter w)
         {
@@ -86,7 +87,7 @@ namespace Program.Tests
                 string[] p = line.Split(' ');
                 string tag = p[0], cmd = p[1].ToUpper(), arg = p.Length > 2 ? p[p.Length - 1].Trim('"') : "";
                 if (cmd == "CAPABILITY") w.WriteLine("* CAPABILITY " + caps);
-                else if (cmd == "LOGIN" && arg != "pass") { w.WriteLine(tag + " NO wrong password"); continue; }
+                else if (cmd == "LOGIN" && arg != Password) { w.WriteLine(tag + " NO wrong password"); continue; }
                 else if (cmd == "LIST" && (arg == "" || Folders.ContainsKey(arg)))
                     w.WriteLine(arg == "" ? "* LIST (\\Noselect) \"/\" \"\"" : "* LIST () \"/\" \"" + arg + "\"");
                 else if (cmd == "SELECT" || cmd == "EXAMINE")
@@ -279,8 +280,10 @@ namespace Program.Tests
         {
             using (ImapResponder imap = MailTests.Imap("a.pdf"))
             {
+                // "pass-xyz": PasswordHelper scrambles x, y and z above U+007F, which the step file must carry as they are
+                imap.Password = "pass-xyz";
                 inst.CreateJob("40", "readmailbox", "<imap_server>127.0.0.1:" + imap.Port + "</imap_server><email_account>u</email_account><email_password>"
-                    + MailTests.Scrambled + "</email_password><in_mailbox>INBOX</in_mailbox><processed_mailbox>Done</processed_mailbox><include></include><exclude></exclude>");
+                    + Welsavex.Autobahn.Common.PasswordHelper.Encrypt(imap.Password) + "</email_password><in_mailbox>INBOX</in_mailbox><processed_mailbox>Done</processed_mailbox><include></include><exclude></exclude>");
                 RunJob("40");
                 Assert.Single(imap.Folders["Done"]);
                 Assert.NotEmpty(Directory.GetFiles(inst.Root, "a.pdf", SearchOption.AllDirectories));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -29,7 +30,7 @@ namespace Program.Tests
 
         public ServiceHost()
         {
-            foreach (string dir in new[] { "bin", "steptype", "license", "config" })
+            foreach (string dir in new[] { "bin", "steptype", "license", "config", "tj", "pj" })
                 Copy(Dist.PathOf(dir), Path.Combine(Root, dir));
             foreach (string dir in new[] { "jobdef", "jobstatus", "temp", "work", "logs" })
                 Directory.CreateDirectory(Path.Combine(Root, dir));
@@ -257,6 +258,63 @@ namespace Program.Tests
             Assert.True(ServiceHost.Wait(() => host.Status("16").JobState == JobStateValue.Error && host.Status("17").JobState == JobStateValue.Error, 60));
             Assert.Contains("nosuchfolder", host.Log("16"));
             Assert.Contains("Missing StepType", host.Log("17"));
+        }
+    }
+}
+
+namespace Program.Tests
+{
+    /// <summary>Conversion steps (dist/steptype, autobahndx and the tool stand-ins) in jobs that the service of an installed root runs.</summary>
+    [Collection("Installed")]
+    public class ConversionJobTests
+    {
+        readonly Installed inst;
+
+        public ConversionJobTests(Installed inst) { this.inst = inst; }
+
+        /// <summary>A tifftopdf job as the Designer makes it: the step type's default output, the input left in place.</summary>
+        void CreateJob(string id, string details)
+        {
+            System.Xml.XmlDocument type = new System.Xml.XmlDocument();
+            type.Load(Path.Combine(inst.Root, "steptype", "tifftopdf.xml"));
+            string output = type.SelectSingleNode("//attribute[attributejoboptionstag='output']/attributedefault_value").InnerText;
+            string xml = inst.JobXml(id, "tifftopdf", "<output>" + output + "</output>" + details).Replace(">archive<", ">leave<");
+            File.Delete(Path.Combine(inst.Root, "in" + id, "doc.txt"));
+            Assert.True(new JobDefinitionCreator().CreateJobDefinition(inst.Root + "/jobdef", xml, inst.Root + "/jobstatus"));
+            Thread.Sleep(5000);
+        }
+
+        string Log(string id) { return string.Concat(Directory.GetFiles(Path.Combine(inst.Root, "logs", id), "*.txt").Select(File.ReadAllText)); }
+
+        [Fact]
+        public void DefaultOutputNameAndTheFailedOriginalMovedFromTheJobSource()
+        {
+            string src = inst.Root + "/in50";
+            Directory.CreateDirectory(src);
+            Adx.Tiff(src + "/scan.tif", "SCAN");
+            File.WriteAllText(src + "/bad.tif", "not a tiff");
+            CreateJob("50", "<onerrorcontinue>true</onerrorcontinue><inerror>Move to Error Folder</inerror><returnstructure>false</returnstructure>");
+            Welsavex.Autobahn.API.IJob job = new Welsavex.Autobahn.API.Job(50);
+            job.Start();
+            ApiTests.WaitForExit(job);
+            Assert.True(File.Exists(inst.Root + "/out50/scan.pdf"), Log("50"));
+            Assert.True(File.Exists(inst.Root + "/work/50/errors/bad.tif"), Log("50"));
+            Assert.False(File.Exists(src + "/bad.tif"));
+        }
+
+        [Fact]
+        public void StoppingAConversionLogsNoKillFailure()
+        {
+            Directory.CreateDirectory(inst.Root + "/in51");
+            string page = Adx.Tiff(inst.Root + "/page.tif", "PAGE");
+            Adx.Tool("tiffcp", string.Join(" ", Enumerable.Repeat(page, 200)) + " " + inst.Root + "/in51/long.tif");
+            CreateJob("51", "<ocr>true</ocr>");
+            Welsavex.Autobahn.API.IJob job = new Welsavex.Autobahn.API.Job(51);
+            job.Start();
+            Assert.True(ServiceHost.Wait(() => Log("51").Contains("Page 2"), 60), Log("51"));
+            Assert.True(System.Threading.Tasks.Task.Run(() => job.Stop()).Wait(60000));
+            Assert.Equal(JobStateValue.Stopped, job.Jobstatus());
+            Assert.DoesNotContain("Failed to kill", Log("51"));
         }
     }
 }

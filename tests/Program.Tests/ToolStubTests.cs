@@ -44,6 +44,14 @@ namespace Program.Tests
             Assert.Equal(3, Adx.TiffPages(d + "/m/all.tif"));
             Run("/Operation=splittiff /SourceType=file /Source=" + d + "/m/all.tif /Target=" + d + "/s");
             Assert.Equal(3, Directory.GetFiles(d + "/s", "all_*.tif").Length);
+            Run("/Operation=splittiff /SourceType=file /Source=" + d + "/m/all.tif /Target=" + d + "/r /SplitRange=\"1-2,3\"");
+            Run("/Operation=splittiff /SourceType=file /Source=" + d + "/m/all.tif /Target=" + d + "/g /SplitRepeatingRange=2");
+            foreach (string part in new[] { "/r/all_", "/g/all_" })
+            {
+                Assert.Equal(2, Adx.TiffPages(d + part + "1.tif"));
+                Assert.Equal(1, Adx.TiffPages(d + part + "2.tif"));
+                Assert.False(File.Exists(d + part + "3.tif"));
+            }
             Assert.Contains("Image Width", Run("/Operation=tiffinfo /SourceType=file /Source=" + src + "/b.tif"));
         }
 

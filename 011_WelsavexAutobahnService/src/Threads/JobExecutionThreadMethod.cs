@@ -2723,7 +2723,7 @@ namespace Welsavex.Autobahn.Service.Threads
 				stepFileWriter = null;
 			}
 			
-			using(StreamWriter outFile = new StreamWriter(tempStepFilePath))
+			using(StreamWriter outFile = new StreamWriter(tempStepFilePath, false, System.Text.Encoding.GetEncoding("ISO-8859-1")))
 			{
 				Debug.Assert(null != outFile);
 				outFile.Write(fileContent);
@@ -3033,10 +3033,16 @@ namespace Welsavex.Autobahn.Service.Threads
 			}
 			catch (NotImplementedException)
 			{
-				// No WMI (Mono): the kernel lists each thread's children.
+				// No WMI (Mono): the kernel lists each thread's children; a process or thread that has ended is passed over.
+				try
+				{
 				foreach (string task in Directory.GetDirectories("/proc/" + pid + "/task"))
 					foreach (string child in File.ReadAllText(Path.Combine(task, "children")).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 						KillProcessAndChildren(int.Parse(child));
+				}
+				catch (IOException)
+				{
+				}
 			}
 			try
 			{    
@@ -3046,6 +3052,9 @@ namespace Welsavex.Autobahn.Service.Threads
 			}
 			catch (ArgumentException)
 			{    
+			}
+			catch (InvalidOperationException)
+			{
 			}
 		}
 
