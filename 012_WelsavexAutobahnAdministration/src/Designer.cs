@@ -592,7 +592,7 @@ namespace Welsavex.Autobahn.Administration
 			// if (ArchiveFolder value of the job definition is empty , set default )
 			if (string.Empty == archiveFolder)
 			{
-				string strWorkDir = ConfigSetting.GetWorkDir() + @"\Archive";
+				string strWorkDir = Path.Combine(ConfigSetting.GetWorkDir(), "Archive");
 				JobArchive = Path.Combine(strWorkDir, jobID);
 			}
 			else
@@ -680,7 +680,7 @@ namespace Welsavex.Autobahn.Administration
 			{
 				string strWorkDir = ConfigSetting.GetWorkDir();
 				// An empty errors setting falls back to <work dir>\<job id>\errors.
-				JobErrors = Path.Combine(strWorkDir, String.Format(@"{0}\errors", jobID));
+				JobErrors = Path.Combine(strWorkDir, String.Format("{0}" + Path.DirectorySeparatorChar + "errors", jobID));
 			}
 			else
 			{
@@ -699,7 +699,7 @@ namespace Welsavex.Autobahn.Administration
 			{
 				string strWorkDir = ConfigSetting.GetWorkDir();
 				// An empty temp setting falls back to <work dir>\<job id>\temp.
-				JobTemp = Path.Combine(strWorkDir, String.Format(@"{0}\temp", jobID));
+				JobTemp = Path.Combine(strWorkDir, String.Format("{0}" + Path.DirectorySeparatorChar + "temp", jobID));
 			}
 			else
 			{
@@ -719,7 +719,7 @@ namespace Welsavex.Autobahn.Administration
 				string strLogDir = ConfigSetting.GetLogDir();
 				// The default log file is <log dir>\<job id>\%TIMESTAMP%.txt or .csv; the
 				// placeholder stays in the string.
-				JobLogFile = Path.Combine(strLogDir, String.Format(@"{0}\%" + fileType + @"", jobID));
+				JobLogFile = Path.Combine(strLogDir, String.Format("{0}" + Path.DirectorySeparatorChar + "%" + fileType, jobID));
 			}
 			else
 			{

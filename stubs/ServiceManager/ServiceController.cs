@@ -45,6 +45,8 @@ namespace ServiceManager
 
         public void Start()
         {
+            // mono-service will not start while the lock file of a service that has died is left
+            if (Pid == 0) File.Delete(LockFile);
             ProcessStartInfo psi = new ProcessStartInfo("mono-service", "-l:" + LockFile + " -d:\"" + Path.GetDirectoryName(Exe) + "\" \"" + Exe + "\"");
             psi.UseShellExecute = false;
             Process.Start(psi).WaitForExit();

@@ -29,7 +29,7 @@ namespace Program.Tests
         public AdministrationTests(ServiceHost host)
         {
             this.host = host;
-            foreach (string d in new[] { "img", "temp" })
+            foreach (string d in new[] { "img", "temp", "docs" })
             {
                 Directory.CreateDirectory(Path.Combine(host.Root, d));
                 foreach (string f in Directory.GetFiles(Dist.PathOf(d), "*.*"))
@@ -89,16 +89,19 @@ namespace Program.Tests
             host.CreateJob("7200", "copyfiles");
             host.CreateJob("7300", "sleepstep");
             RemoteJobExecutiveAgent agent = new RemoteJobExecutiveAgent();
-            Assert.True(agent.ExecuteJob("7200", "") && host.Finished("7200", 60));
             Assert.True(agent.ExecuteJob("7300", "") && ServiceHost.Wait(() => JobStateValue.Running == host.Status("7300").JobState, 30));
+            string[] before = Directory.GetFiles(host.Root + "/jobdef");
             string opened = Opener();
             try { InAdmin("JobManagerTasks"); }
             finally { agent.StopJob("7300"); }
+            // the job made in the Designer, with its default log and error folders
+            string made = Path.GetFileNameWithoutExtension(Directory.GetFiles(host.Root + "/jobdef").Except(before).Single());
             Assert.True(ServiceHost.Wait(() => File.Exists(opened) && File.ReadAllLines(opened).Length == 4, 30));
             string[] lines = File.ReadAllLines(opened);
-            Assert.EndsWith(".txt", lines[0]);
-            Assert.EndsWith(".csv", lines[1]);
-            Assert.Equal(new[] { host.Root + "/out7200", host.Root + "/work/7200/errors" }, lines.Skip(2));
+            Assert.StartsWith(host.Root + "/logs/" + made + "/", lines[0]);
+            Assert.True(File.Exists(lines[0]) && lines[0].EndsWith(".txt"), lines[0]);
+            Assert.True(File.Exists(lines[1]) && lines[1].EndsWith(".csv"), lines[1]);
+            Assert.Equal(new[] { host.Root + "/out7201", host.Root + "/work/" + made + "/errors" }, lines.Skip(2));
         }
 
         static void JobManagerTasks()
@@ -109,6 +112,22 @@ namespace Program.Tests
             Admin.Click(jobs, "Create New");
             Assert.Same(tabs.TabPages[1], tabs.SelectedTab);
             Assert.Equal("Job " + job.JobID, job.JobName);
+            string made = job.JobID;
+            job.SourceFolder = Root + "/in7200";
+            job.TargetFolder = Root + "/out7201";
+            Designer designer = tabs.TabPages.OfType<Designer>().First();
+            TreeView tree = Admin.Find<TreeView>(designer).First();
+            tree.SelectedNode = tree.Nodes[0];
+            Admin.Click(designer, "copyfiles");
+            Admin.Click(designer, "Save");
+            Assert.Contains("Job Definition saved.", Admin.Said);
+            tabs.SelectedTab = jobs;
+            Assert.True(Admin.Until(() => Admin.Find<ListView>(jobs).First().Items.Cast<ListViewItem>().Any(i => i.Text == made), 10));
+            jobs.SelectJobInJobList(made);
+            Admin.Click(jobs, "Run Now");
+            JobStatus status = new JobStatus();
+            Assert.True(Admin.Until(() => status.Load(Root + "/jobstatus/job_status_" + made + ".xml") && JobStateValue.Stopped == status.JobState && File.Exists(Root + "/out7201/doc.txt"), 60));
+            tabs.SelectedTab = jobs;
             jobs.SelectJobInJobList("7200");
             Admin.Click(jobs, "Edit");
             Assert.Equal("Job 7200", job.JobName);
@@ -123,7 +142,7 @@ namespace Program.Tests
             jobs.SelectJobInJobList(copy);
             Admin.Click(jobs, "Delete");
             Assert.Equal(before.OrderBy(f => f), Directory.GetFiles(Root + "/jobdef").OrderBy(f => f));
-            jobs.SelectJobInJobList("7200");
+            jobs.SelectJobInJobList(made);
             foreach (string task in new[] { "View Log File", "View CSVLog File", "Explore Output", "Explore Errors" })
             {
                 Admin.Click(jobs, task);
@@ -137,7 +156,7 @@ namespace Program.Tests
             host.CreateJob("7400", "copyfiles");
             InAdmin("DesignerTasks");
             string saved = File.ReadAllText(host.Root + "/jobdef/7400.xml");
-            Assert.Contains("%FILENAME%_x.pdf", saved);
+            Assert.Contains("%FILENAME_x.pdf", saved);
             Assert.True(saved.IndexOf("<steptype>copyfiles</steptype>") < saved.IndexOf("<steptype>topdf</steptype>"));
             Assert.DoesNotContain("pdfprops", saved);
             Assert.True(ServiceHost.Wait(() => host.Log("7400").Contains("JOB START"), 120));
@@ -160,7 +179,7 @@ namespace Program.Tests
             Admin.Click(designer, "Delete Step");
             tree.SelectedNode = tree.Nodes[0].Nodes[0];
             PropertyGrid grid = Admin.Find<PropertyGrid>(designer).First();
-            System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["Output"].SetValue(grid.SelectedObject, "%FILENAME%_x.pdf");
+            System.ComponentModel.TypeDescriptor.GetProperties(grid.SelectedObject)["Output"].SetValue(grid.SelectedObject, "%FILENAME_x.pdf");
             // drag copyfiles onto the first step: ItemDrag notes the source, DragOver selects the target
             JobStepsTree steps = Admin.Find<JobStepsTree>(designer).First();
             typeof(JobStepsTree).GetField("mSourceIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(steps, 1);
@@ -285,13 +304,20 @@ namespace Program.Tests
             Admin.Click(monitor, "Clear Error");
             Assert.True(Admin.Until(() => null == row("7800"), 10));
             Button stop = Admin.Find<Button>(monitor).First(b => b.Text == "Stop Service"), start = Admin.Find<Button>(monitor).First(b => b.Text == "Start Service");
+            PictureBox state = Admin.Find<PictureBox>(Admin.Find<ServiceStatus>(monitor).First()).First();
+            System.Drawing.Color on = ((System.Drawing.Bitmap)state.Image).GetPixel(8, 8);
             stop.PerformClick();
             Assert.True(Admin.Until(() => !File.Exists(lockFile), 30));
+            Assert.NotEqual(on, ((System.Drawing.Bitmap)state.Image).GetPixel(8, 8));
             stop.PerformClick();
             Admin.Pump(500);
             Assert.Contains("The service has already stopped.", Admin.Said);
+            // the lock file of a service that died
+            Process gone = Process.Start("true");
+            gone.WaitForExit();
+            File.WriteAllText(lockFile, gone.Id + "\n");
             start.PerformClick();
-            Assert.True(Admin.Until(() => File.Exists(lockFile) && File.ReadAllText(lockFile).Trim().Length > 0, 30));
+            Assert.True(Admin.Until(() => File.Exists(lockFile) && File.ReadAllText(lockFile).Trim() != gone.Id.ToString() && File.ReadAllText(lockFile).Trim().Length > 0, 30));
             start.PerformClick();
             Admin.Pump(500);
             Assert.Contains("The Service is already running.", Admin.Said);
@@ -380,6 +406,8 @@ namespace Program.Tests
                 }
                 Admin.Click(tab, "Run");
                 Assert.True(Admin.Until(() => log.Text.Contains("JOB COMPLETE"), 120), ops[i] + ": " + log.Text);
+                if (2 == i)
+                    Assert.True(File.Exists(Root + "/quickout/doc.pdf"), log.Text);
             }
             choose(2);
             Admin.Click(tab, "Save to Job Manager");
@@ -421,9 +449,6 @@ namespace Program.Tests
         [Fact]
         public void AboutAndHelpItemsOpen()
         {
-            Directory.CreateDirectory(host.Root + "/docs");
-            File.WriteAllText(host.Root + "/docs/start.pdf", "%PDF-1.4");
-            File.WriteAllText(host.Root + "/docs/Autobahn.pdf", "%PDF-1.4");
             string opened = Opener();
             InAdmin("Help");
             Assert.True(ServiceHost.Wait(() => File.Exists(opened) && File.ReadAllLines(opened).Length == 2, 30));

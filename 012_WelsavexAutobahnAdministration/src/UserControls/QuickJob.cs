@@ -875,7 +875,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
             using (Process p = new Process())
             {
                 btnRun.Enabled = false;
-                p.StartInfo.FileName = ConfigSetting.GetRootDir() + @"\bin\autobahndx.exe";
+                p.StartInfo.FileName = Path.Combine(ConfigSetting.GetRootDir(), "bin", "autobahndx.exe");
                 // The command line from txtEdit is passed as the argument string, followed by a
                 // fixed extra argument.
                 p.StartInfo.Arguments = this.txtEdit.Text + " " + "{D?B*|GGB*ABD|*?D}";
