@@ -70,10 +70,17 @@ namespace Program.Tests
             Tool("convert", "-size " + size + " xc:white -fill red -draw \"rectangle 10,10 80,60\" -fill black -draw \"rectangle 10,90 200,110\" -density 100 -units PixelsPerInch " + Q(dir, name));
         }
 
-        /// <summary>A scanned PDF: page 1 a bilevel Group 4 image, page 2 a colour image.</summary>
+        /// <summary>The share of a page's pixels (rendered by ghostscript) that are dark or blue, that is not white and not the red stamp.</summary>
+        static double Ink(string dir, string pdf, int page)
+        {
+            Tool("gs", "-q -dNOPAUSE -dBATCH -dSAFER -sDEVICE=png16m -r50 -dFirstPage=" + page + " -dLastPage=" + page + " -o " + Q(dir, "ink.png") + " " + Q(dir, pdf));
+            return double.Parse(Tool("convert", Q(dir, "ink.png") + " -channel R -separate -threshold 50% -format %[fx:1-mean] info:"), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A scanned PDF: page 1 a bilevel Group 4 image with large printed words, page 2 a colour image.</summary>
         static string Scanned(string dir)
         {
-            Tool("convert", "-size 850x1100 xc:white -fill black -draw \"rectangle 100,100 400,300\" -density 100 -units PixelsPerInch -type bilevel -compress Group4 " + Q(dir, "s1.tif"));
+            Tool("convert", "-size 850x1100 xc:white -fill black -draw \"rectangle 100,100 400,300\" -pointsize 72 -annotate +100+500 INVOICE -density 100 -units PixelsPerInch -type bilevel -compress Group4 " + Q(dir, "s1.tif"));
             Colour(dir, "s2.jpg", "850x1100");
             Tool("convert", Q(dir, "s2.jpg") + " -compress lzw " + Q(dir, "s2.tif"));
             Tool("tiffcp", Q(dir, "s1.tif") + " " + Q(dir, "s2.tif") + " " + Q(dir, "s.tif"));
@@ -122,13 +129,20 @@ namespace Program.Tests
             Assert.Equal("/JBIG2Decode", pages[0]);
             Assert.Equal("/DCTDecode /JBIG2Decode", pages[1]);
             Assert.True(Stamped(Path.Combine(dir, "o.pdf"), 1) && Stamped(Path.Combine(dir, "o.pdf"), 2));
+            // the scan itself is still there
+            for (int p = 1; p <= 2; p++)
+                Assert.InRange(Ink(dir, "o.pdf", p), Ink(dir, "s.pdf", p) * 0.8, Ink(dir, "s.pdf", p) * 1.25);
         }
 
+        /// <summary>Engine 1 (PdfToImage 1 in Properties.xml) strips the text from the page it renders, and its parser counts
+        /// each drawn image as visible text.</summary>
         [Fact]
-        public void Mode3WithoutAllowTextSkipsPagesWithVisibleText()
+        public void Mode3WithTheTextStrippingEngineSkipsPagesWithVisibleText()
         {
-            string dir = Dist.NewTempDir(), src = Scanned(dir), o;
-            Assert.True(0 == Compress(dir, "/compressiontype=3 /source=\"" + src + "\" /destination=" + Q(dir, "o.pdf"), out o), o);
+            string dir = Dist.NewTempDir(), src = Scanned(dir), o, pc = Path.Combine(dir, "pc");
+            Tool("cp", "-r \"" + Dist.PathOf("pc") + "\" " + Q(dir, "pc"));
+            File.WriteAllText(Path.Combine(pc, "Properties.xml"), File.ReadAllText(Path.Combine(pc, "Properties.xml")).Replace("<PdfToImage>0<", "<PdfToImage>1<"));
+            Assert.True(0 == Dist.Run(Path.Combine(pc, "Welsavex.PDF.Compressor.exe"), "/compressiontype=3 /source=\"" + src + "\" /destination=" + Q(dir, "o.pdf") + " /tempfolder=" + Q(dir, "tmp/"), out o, 300000), o);
             Assert.Contains("Page 1 contains visible text, skipping", o);
             var pages = Images(Path.Combine(dir, "o.pdf"));
             Assert.Equal("/CCITTFaxDecode", pages[0]);

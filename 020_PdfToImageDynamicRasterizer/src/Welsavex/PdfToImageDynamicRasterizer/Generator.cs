@@ -30,7 +30,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         public Generator(string source, int startPage, int endPage, int minResolution, int maxResolution, bool includeText)
             : this(source, startPage, endPage, minResolution, maxResolution, includeText, new PdfReader(source)) { }
 
-        public Generator(string source) : this(source, 1, 0, 200, 500, false) { }
+        public Generator(string source) : this(source, 1, 0, 200, 500, true) { }
         #endregion Initialization
 
         #region MemberFunctions
