@@ -94,6 +94,7 @@ int welsavexPreProcess(char *tif, int page, char *bmp, int deskew, int despeckle
             rep(&p, *m == 'P' ? pixOpenBrick(NULL, p, 2, 2) : *m == 'E' ? pixErodeBrick(NULL, p, 2, 2) : NULL);
     }
     if (debug) printf("welsavexPreProcess %s page %d: %dx%d, %d bpp\n", tif, page, pixGetWidth(p), pixGetHeight(p), pixGetDepth(p));
+    if (pixGetXRes(p) <= 0) pixSetResolution(p, 300, 300);   /* a page without a resolution is taken as 300 dpi */
     int r = wr(p, fx(bmp), IFF_BMP) ? 2 : 0;
     if (trial) mark(&p);
     if (!r && wr(p, fx(out), strcmp(typeout, "JPEG") ? IFF_TIFF_G4 : IFF_JFIF_JPEG)) r = 3;

@@ -88,13 +88,21 @@ namespace Program.Tests
         {
             string d = Dist.NewTempDir(), src = Path.Combine(d, "bmp"), o;
             Directory.CreateDirectory(src);
-            for (int i = 0; i < 2; i++)
+            foreach (int i in new[] { 1, 2, 0 })
                 using (Bitmap b = Page(Words[i])) b.Save(Path.Combine(src, "page" + i + ".bmp"), ImageFormat.Bmp);
             o = Ocr(0, "/bitmapfolder=" + src + " /pdf=" + d + "/o.pdf /txt=" + d + "/o.txt");
-            Assert.Equal(2, PdfPages(d + "/o.pdf"));
+            Assert.Equal(3, PdfPages(d + "/o.pdf"));
+            // in name order, page by page
+            for (int i = 0; i < 3; i++)
+                Assert.Contains(Words[i], Tool("pdftotext", "-f " + (i + 1) + " -l " + (i + 1) + " " + d + "/o.pdf -").Replace('\n', ' '));
             string text = File.ReadAllText(d + "/o.txt");
-            Assert.Contains("Mountain", text);
-            Assert.Contains("Garden", text);
+            Assert.True(0 < text.IndexOf("Mountain") && text.IndexOf("Mountain") < text.IndexOf("Garden") && text.IndexOf("Garden") < text.IndexOf("Orange"), text);
+
+            // one 24-bit BMP as the source file
+            o = Ocr(0, "/sourcefile=" + src + "/page1.bmp /pdf=" + d + "/b.pdf /txt=" + d + "/b.txt /tempfolder=" + d + "/tmp/");
+            Assert.Contains("Garden", Tool("pdftotext", d + "/b.pdf -"));
+            Assert.StartsWith(File.ReadAllText(Dist.PathOf("ocr", "Trial.txt")), File.ReadAllText(d + "/b.txt"));
+            Assert.Contains("Garden", File.ReadAllText(d + "/b.txt"));
         }
 
         [Fact]

@@ -208,7 +208,7 @@ namespace TorsaNia.Core
                 Directory.CreateDirectory(_tempfolder + "source_tiff");
             }
 
-            string tiffFile = _tempfolder + @"source_tiff\1.tif";
+            string tiffFile = Path.Combine(_tempfolder + "source_tiff", "1.tif");
 
             Bitmap bitmap = new Bitmap(bmpFile);
             long bpp = GetBppFromBitmap(bitmap);
@@ -1668,6 +1668,7 @@ namespace TorsaNia.Core
             List<string> fileList = new List<string>();
             DirectoryInfo di = new DirectoryInfo(_bitmapSourceFolder);
             FileInfo[] filesToOcr = di.GetFiles("*.bmp");
+            Array.Sort(filesToOcr, (a, b) => string.Compare(a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); // name order, as Windows lists them
             foreach (FileInfo file in filesToOcr)
             {
                 File.Copy(file.FullName, _tempfolder + file.Name, true);
