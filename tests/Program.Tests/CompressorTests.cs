@@ -131,7 +131,10 @@ namespace Program.Tests
             Assert.True(Stamped(Path.Combine(dir, "o.pdf"), 1) && Stamped(Path.Combine(dir, "o.pdf"), 2));
             // the scan itself is still there
             for (int p = 1; p <= 2; p++)
-                Assert.InRange(Ink(dir, "o.pdf", p), Ink(dir, "s.pdf", p) * 0.8, Ink(dir, "s.pdf", p) * 1.25);
+            {
+                double scan = Ink(dir, "s.pdf", p);
+                Assert.InRange(Ink(dir, "o.pdf", p), scan * 0.8, scan * 1.25);
+            }
         }
 
         /// <summary>Engine 1 (PdfToImage 1 in Properties.xml) strips the text from the page it renders, and its parser counts

@@ -272,7 +272,7 @@ namespace Program.Tests
             Welsavex.Autobahn.API.IJob job = new Welsavex.Autobahn.API.Job(int.Parse(id));
             job.Start();
             ApiTests.WaitForExit(job);
-            Assert.True(job.Jobstatus() == Welsavex.Autobahn.Common.JobStateValue.Stopped, string.Concat(Directory.GetFiles(Path.Combine(inst.Root, "logs", id), "*.txt").Select(File.ReadAllText)));
+            Assert.True(job.Jobstatus() == Welsavex.Autobahn.Common.JobStateValue.Stopped, ServiceHost.Log(inst.Root, id));
         }
 
         [Fact]

@@ -124,9 +124,12 @@ namespace Program.Tests
             return status;
         }
 
-        public string Log(string id)
+        public string Log(string id) { return Log(Root, id); }
+
+        /// <summary>The text logs of a job of the install root.</summary>
+        public static string Log(string root, string id)
         {
-            string dir = Path.Combine(Root, "logs", id);
+            string dir = Path.Combine(root, "logs", id);
             StringBuilder all = new StringBuilder();
             if (Directory.Exists(dir)) foreach (string f in Directory.GetFiles(dir, "*.txt")) all.Append(File.ReadAllText(f));
             return all.ToString();
@@ -284,7 +287,7 @@ namespace Program.Tests
             Thread.Sleep(5000);
         }
 
-        string Log(string id) { return string.Concat(Directory.GetFiles(Path.Combine(inst.Root, "logs", id), "*.txt").Select(File.ReadAllText)); }
+        string Log(string id) { return ServiceHost.Log(inst.Root, id); }
 
         [Fact]
         public void DefaultOutputNameAndTheFailedOriginalMovedFromTheJobSource()

@@ -101,8 +101,9 @@ namespace Program.Tests
             // one 24-bit BMP as the source file
             o = Ocr(0, "/sourcefile=" + src + "/page1.bmp /pdf=" + d + "/b.pdf /txt=" + d + "/b.txt /tempfolder=" + d + "/tmp/");
             Assert.Contains("Garden", Tool("pdftotext", d + "/b.pdf -"));
-            Assert.StartsWith(File.ReadAllText(Dist.PathOf("ocr", "Trial.txt")), File.ReadAllText(d + "/b.txt"));
-            Assert.Contains("Garden", File.ReadAllText(d + "/b.txt"));
+            text = File.ReadAllText(d + "/b.txt");
+            Assert.StartsWith(File.ReadAllText(Dist.PathOf("ocr", "Trial.txt")), text);
+            Assert.Contains("Garden", text);
         }
 
         [Fact]
