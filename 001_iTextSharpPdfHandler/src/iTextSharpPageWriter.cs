@@ -206,8 +206,8 @@ namespace iTextSharpPdfHandler
                 // accented letters are sized as their plain forms.
                 float fontSize = getFontSize(r, wordData.GetWidth());
                 // Scales the font size to a 300 dpi basis; at 150 dpi the size doubles. A DpiX of
-                // zero gives an infinite size here, which the clamp below does not catch.
-                fontSize *= 300 / _pageImage.DpiX;
+                // zero is taken as 72 dpi, as in GetImageDpiRelativeToPdf.
+                fontSize *= 300 / (dotsPerPointX * _pointsPerInch);
                 // A size below 1 point is raised to 1 so the text still has a usable size.
                 if (fontSize < 1) fontSize = 1;
 
