@@ -36,7 +36,10 @@ namespace CommandLine.Utility
             {
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt,3);
+                if(Parameter != null && !Txt.StartsWith("-") && !Txt.StartsWith("/"))
+                    Parts = new string[] { Txt };
+                else
+                    Parts = Spliter.Split(Txt,3);
             
                 switch(Parts.Length){
                     // Found a value (for the last parameter 
