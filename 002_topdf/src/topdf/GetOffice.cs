@@ -79,12 +79,12 @@ namespace topdf
             if (regKey != null)
                 regKey.Close();
 
-            // The name is appended with no separator, so the stored folder must end in a
-            // backslash. The failure text is never an existing file, so a File.Exists check treats
-            // it as not found.
+            // A path that already ends in the name is kept as is; otherwise the name is appended
+            // with no separator, so the stored folder must end in a backslash. The failure text is
+            // never an existing file, so a File.Exists check treats it as not found.
             if (path == string.Empty)
                 path = "Cannot run application on a 32 bit app";
-            else
+            else if (!path.EndsWith(component, StringComparison.OrdinalIgnoreCase))
                 path += component;
 
             return path;
