@@ -225,7 +225,8 @@ namespace topdf
 				VisioExtension 			= ConfigurationManager.AppSettings.Get("VisioExtension");
 				IEExtension 			= ConfigurationManager.AppSettings.Get("IEExtension");
 				IEExtendedExtension 	= ConfigurationManager.AppSettings.Get("IEExtendedExtension");
-				// When the key is absent this replaces the ".exe" default with null.
+				// When the key is absent the ".exe" default is kept.
+				if(ConfigurationManager.AppSettings.Get("ExcludedExtensions")!=null)
 				ExcludedExtensions 		= ConfigurationManager.AppSettings.Get("ExcludedExtensions");
 				// This reads the AutoExtensionOpenNative key, the same key as
 				// AutoExtensionOpenNative above.
@@ -691,7 +692,8 @@ namespace topdf
 		{
 			string t = "";
 			// The TIFF and text operations use this too, so without an Output pattern their files
-			// also end in ".pdf".
+			// also end in ".pdf", except a TIFF or text file whose path would equal its source, which
+			// ends in ".tif" or ".txt".
 			if(Output == null)
 			{
 				t = TargetFolder + "\\"+ Path.GetFileNameWithoutExtension(f.FullName) + ".pdf" ;
@@ -868,7 +870,10 @@ namespace topdf
 			oPrinter.LicenseKey = BCLKey;
 			try
 			{
-				oPDFProcessor.ExtractText(f.FullName, OutputFile(f), null, 0,9999999,null, EasyPDFProcessor.prcCodePage.PRC_CP_UNICODE);
+				string textFile = OutputFile(f);
+				if (string.Equals(Path.GetFullPath(textFile), f.FullName, StringComparison.OrdinalIgnoreCase))
+					textFile = Path.ChangeExtension(textFile, ".txt");
+				oPDFProcessor.ExtractText(f.FullName, textFile, null, 0,9999999,null, EasyPDFProcessor.prcCodePage.PRC_CP_UNICODE);
 			}
 			catch (Exception)
 			{
@@ -891,7 +896,10 @@ namespace topdf
 			else if (TIFFCompression == "GROUP4") oPDF2Image.TiffCompression = EasyPDFConverter.cnvTiffCompression.CNV_TIFF_COMPRESSION_CCITTFAX4;
 			else oPDF2Image.TiffCompression = EasyPDFConverter.cnvTiffCompression.CNV_TIFF_COMPRESSION_CCITTFAX4;
 			oPDF2Image.ImageResolution = TIFFResolution;
-			oPDF2Image.Convert(f.FullName, OutputFile(f), "", "", "");
+			string tiffFile = OutputFile(f);
+			if (string.Equals(Path.GetFullPath(tiffFile), f.FullName, StringComparison.OrdinalIgnoreCase))
+				tiffFile = Path.ChangeExtension(tiffFile, ".tif");
+			oPDF2Image.Convert(f.FullName, tiffFile, "", "", "");
 		}
 		/// <summary>
 		/// When DefaultOnly is true, every option is skipped, including the PDF standard and
@@ -1335,7 +1343,8 @@ namespace topdf
 			string FileName = OutputFile(f);
 			try
 			{
-				File.Copy(f.FullName, FileName, true);
+				if (!string.Equals(Path.GetFullPath(FileName), f.FullName, StringComparison.OrdinalIgnoreCase))
+					File.Copy(f.FullName, FileName, true);
 				System.Threading.Thread.Sleep(2000);
 			}
 			catch(Exception e)
