@@ -152,11 +152,12 @@ namespace InstallClassLibrary
 
                 proc.StartInfo.UseShellExecute = false;
                 proc.StartInfo.CreateNoWindow = true;
-                // Standard output is redirected but never read. Output large enough to fill the
-                // pipe would block the child, and WaitForExit would then never return.
+                // Standard output is redirected and drained before waiting, so the child cannot
+                // block on a full pipe.
                 proc.StartInfo.RedirectStandardOutput = true;
 
                 proc.Start();
+                proc.StandardOutput.ReadToEnd();
 
                 // Let the process run to completion
                 proc.WaitForExit();
@@ -185,6 +186,7 @@ namespace InstallClassLibrary
                 proc.StartInfo.RedirectStandardOutput = true;
 
                 proc.Start();
+                proc.StandardOutput.ReadToEnd();
 
                 // Let the process run to completion
                 proc.WaitForExit();
@@ -234,6 +236,7 @@ namespace InstallClassLibrary
                     proc.StartInfo.RedirectStandardOutput = true;
 
                     proc.Start();
+                    proc.StandardOutput.ReadToEnd();
 
                     // Let the process run to completion
                     proc.WaitForExit();
