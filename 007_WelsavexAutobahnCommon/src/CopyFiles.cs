@@ -224,7 +224,7 @@ int Count = 0;
                                         dirSubName = subSubDirs[i2].Substring(subDirs[j].Length);
                                         dirSubName = dirSubName.TrimStart('\\', '/');
 
-                                        dirSubName = Path.Combine(dirName, dirSubName);
+                                        dirSubName = Path.Combine(Path.Combine(destDir, subDirs[j].Substring(sourceDir.Length).TrimStart('\\', '/')), dirSubName);
 
                                         if (Directory.Exists(dirSubName))
                                         {
@@ -493,9 +493,9 @@ int Count = 0;
                     if (JobOutputFileNameTemplate.Contains("%UNIQUE"))
                     {
                         int uniquestartIndex = JobOutputFileNameTemplate.IndexOf("%UNIQUE");
-                        char test = JobOutputFileNameTemplate[(uniquestartIndex + 7)];
                         try
                         {
+                            char test = JobOutputFileNameTemplate[(uniquestartIndex + 7)];
                             uniqueSize = Int32.Parse(test.ToString());
                             if (uniqueSize > 6 || uniqueSize == 0)
                             {
@@ -513,9 +513,9 @@ int Count = 0;
                     if (JobOutputFileNameTemplate.Contains("%PAGE"))
                     {
                         int pagestartIndex = JobOutputFileNameTemplate.IndexOf("%PAGE");
-                        char test = JobOutputFileNameTemplate[(pagestartIndex + 5)];
                         try
                         {
+                            char test = JobOutputFileNameTemplate[(pagestartIndex + 5)];
                             pageSize = Int32.Parse(test.ToString());
                             if (pageSize > 6 || pageSize == 0)
                             {
