@@ -122,6 +122,13 @@ namespace Core
                 {
                 };
 
+                bool problemWithArgs = false;
+                foreach (string arg in args)
+                {
+                    if (arg.Split('=')[0] == "/ocr")
+                        DecodeCommand(arg, ref problemWithArgs);
+                }
+
                 // Work arrives through DecodeCommand on message events. This loop only keeps the
                 // process alive until a disconnect clears _keepAlive, although the handler exits
                 // the process on a disconnect first.
@@ -481,8 +488,10 @@ namespace Core
             bool problemWithArgs = false;
             for (int i = 0; i < args.Length; i++)
             {
-                // The same decoder serves both startup arguments and pipe messages, so "/ocr=" on
-                // the command line starts OCR immediately, before the pipe exists.
+                // The same decoder serves both startup arguments and pipe messages. "/ocr=" on
+                // the command line is left for Main to run once the pipe is connected.
+                if (args[i].Split('=')[0] == "/ocr")
+                    continue;
                 DecodeCommand(args[i], ref problemWithArgs);
             }
         }
