@@ -36,6 +36,8 @@ namespace Welsavex.Autobahn.Service
 
     private System.ComponentModel.Container components = null;
 
+    private System.Timers.Timer jobSchedulerTimer = null;
+
     public AutobahnService()
     {
       // This call is required by the Windows.Forms Component Designer.
@@ -194,7 +196,7 @@ namespace Welsavex.Autobahn.Service
       }
 
       // Start JobScheduler thread
-      System.Timers.Timer jobSchedulerTimer = new System.Timers.Timer();
+      jobSchedulerTimer = new System.Timers.Timer();
       Debug.Assert(null != jobSchedulerTimer);
       // The interval is in milliseconds, so Schedule fires once a second. Elapsed is raised on a
       // thread-pool thread, so a slow run can overlap the next one, and the two named mutexes
@@ -218,6 +220,12 @@ namespace Welsavex.Autobahn.Service
     protected override void OnStop()
     {
       System.Console.WriteLine("[OnStop]");
+
+      // No new scheduling runs are started once the service is stopping.
+      if (null != jobSchedulerTimer)
+      {
+        jobSchedulerTimer.Stop();
+      }
 
       // Notify all threads it's time to stop.
       lock (mLock)
