@@ -31,11 +31,11 @@ namespace Welsavex.Autobahn.Administration
         }
 
         /// <summary>
-        /// Returns a decimal string of a non-negative int taken from a Random seeded with 10.
+        /// Returns a decimal string of a non-negative int taken from a Random with a fresh seed per call.
         /// </summary>
         public static string CreateJobID()
         {
-            Random rd = new Random(10);
+            Random rd = new Random(Guid.NewGuid().GetHashCode());
             return rd.Next().ToString();
         }
 
