@@ -193,6 +193,10 @@ namespace Welsavex.Autobahn.Administration
                         return "unprocessedpdf";
                     case "Include Unprocessed PDFs Only - with Document Count Limit":
                         return "unprocessedpdflimit";
+                    case "Exclude files unchanged since last run":
+                        return "unchanged";
+                    case "Exclude Text PDFs":
+                        return "text";
 
                 }
                 return "include";
@@ -420,6 +424,12 @@ namespace Welsavex.Autobahn.Administration
             mPicBoxAF.Click += new System.EventHandler(mPicBoxAF_Click);
             mPicBoxWF.Click += new System.EventHandler(mPicBoxWF_Click);
             mPicBoxTempF.Click += new System.EventHandler(mPicBoxTempF_Click);
+            mInputFile.TextChanged += new System.EventHandler(mInputFile_TextChanged);
+            mRename.TextChanged += new System.EventHandler(mRename_TextChanged);
+            mCSVLogFile.TextChanged += new System.EventHandler(mDeleteFilesOnSuccess_CheckedChanged);
+            mFilter.SelectedIndexChanged += new System.EventHandler(mDeleteFilesOnSuccess_CheckedChanged);
+            mReturnStructure.CheckedChanged += new System.EventHandler(mDeleteFilesOnSuccess_CheckedChanged);
+            mFileLengthSkip.CheckedChanged += new System.EventHandler(mDeleteFilesOnSuccess_CheckedChanged);
 
 			this.SizeChanged += new System.EventHandler(JobProperties_SizeChanged);
 		}
@@ -828,7 +838,9 @@ namespace Welsavex.Autobahn.Administration
             "Exclude files Matching",
             "Include with Document Count Limit",
             "Include Unprocessed PDFs Only",
-            "Include Unprocessed PDFs Only - with Document Count Limit"});
+            "Include Unprocessed PDFs Only - with Document Count Limit",
+            "Exclude files unchanged since last run",
+            "Exclude Text PDFs"});
             this.mFilter.Location = new System.Drawing.Point(137, 174);
             this.mFilter.Name = "mFilter";
             this.mFilter.Size = new System.Drawing.Size(176, 21);
@@ -1037,6 +1049,12 @@ namespace Welsavex.Autobahn.Administration
             mProcessSubFolders.Checked = false;
             mRename.Text = string.Empty;
 			mInputFile.Text = string.Empty;
+            mCSVLogFile.Text = string.Empty;
+            mFilterType.Text = string.Empty;
+            InError = string.Empty;
+            mReturnStructure.Checked = false;
+            mFileLengthSkip.Checked = false;
+            mUseWorkFolder.Checked = true;
             // This must stay last. Clearing the text boxes above fires their TextChanged handlers,
             // which set the flag back to true.
             mChanged = false;
@@ -1219,6 +1237,7 @@ namespace Welsavex.Autobahn.Administration
         {
             // Any non-empty filter expression turns the work folder on. Clearing the expression
             // later does not turn it off.
+            mChanged = true;
             if (mFilterType.Text != string.Empty)             mUseWorkFolder.Checked = true;
         }
 
@@ -1227,6 +1246,7 @@ namespace Welsavex.Autobahn.Administration
             // Undoes an uncheck while source and target match. Setting Checked back to true raises
             // this handler once more, finds nothing to change, and stops, so there is no endless
             // loop.
+            mChanged = true;
             if (mSourceFolder.Text == mTargetFolder.Text)                mUseWorkFolder.Checked = true;
         }
 
@@ -1266,6 +1286,7 @@ namespace Welsavex.Autobahn.Administration
             // Index 2 is "Take no Action " in the mInError list, so Retain Folder Structure is
             // disabled for that choice. Reordering the items changes which option this test
             // matches.
+            mChanged = true;
             if (mInError.SelectedIndex==2)
                 mReturnStructure.Enabled = false;                   
             else
