@@ -95,7 +95,7 @@ namespace Welsavex.Autobahn.Administration
 
 		private void InitializeInstance( IDragDropStep queryObject, ArrayList stepTypes, ImageList stepTypeImgList )
 		{
-            mAllStepTypes = stepTypes;
+            mAllStepTypes = (null != stepTypes) ? stepTypes : new ArrayList();
             mImageList = stepTypeImgList;
 			Debug.Assert( !( null == queryObject) );
 			mDragDropQueryObject = queryObject;
@@ -228,6 +228,7 @@ namespace Welsavex.Autobahn.Administration
         public bool DeleteStep(int stepSequence)
         {
             bool flag = false;   
+            if (null == mStepsTree.SelectedNode) return flag;
             if (!(null == mStepsTree.SelectedNode.Parent))
             {	
 				mStepsTree.SelectedNode.Remove();
