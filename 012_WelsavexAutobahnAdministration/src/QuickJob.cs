@@ -187,7 +187,7 @@ namespace Welsavex.Autobahn.Administration
 		#region Private Methods
 
 		/// <summary>
-		/// Any exception from the run is swallowed, so a failed run gives no feedback here.
+		/// Any exception from the run is shown to the user in a message box.
 		/// </summary>
 		private void DoRun()
 		{
@@ -195,8 +195,9 @@ namespace Welsavex.Autobahn.Administration
 			{
 				((UserControls.QuickJob)this.mUserControl).RunDirectly();
 			}
-			catch
+			catch(Exception Ex)
 			{
+				MessageBox.Show(Ex.Message);
 			}
 
 			
@@ -240,8 +241,9 @@ namespace Welsavex.Autobahn.Administration
 		private void DoLoadFromFile()
 		{
 			((UserControls.QuickJob)this.mUserControl).loadFile();
-			// Only the ID changes on load; jobFilePath still points to the earlier file.
+			// The ID and path both follow the loaded file.
 			this.jobID = CommonOperation.GetFileNameWithoutExtension(FilesGet.loadPath);
+			this.jobFilePath = FilesGet.loadPath;
 		}
 
 		/// <summary>
