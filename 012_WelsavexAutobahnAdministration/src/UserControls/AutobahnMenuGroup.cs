@@ -41,6 +41,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
 		private bool mTitleMouseEnter = false;
 		private bool mMouseOnIcon = false;
 		private bool mGroupExpanded = true;
+		private volatile bool mToggling = false;
 		private System.Windows.Forms.Panel mTitlePanel;
 		private IAutobahnExplorer mParent;
 
@@ -374,6 +375,9 @@ namespace Welsavex.Autobahn.Administration.UserControls
 
 		private void mTitlePanel_Click(object sender, EventArgs e)
 		{
+			if (mToggling)
+				return;
+			mToggling = true;
 			System.Threading.Thread expandAndToggleThread	= new System.Threading.Thread(new System.Threading.ThreadStart(ExpandAndToggle));
 			expandAndToggleThread.Start();
 		}
@@ -407,9 +411,9 @@ namespace Welsavex.Autobahn.Administration.UserControls
 		}
 
 		/// <summary>
-		/// Runs on a worker thread started from the title click, setting Height and calling the
-		/// parent layout from that thread; mGroupExpanded changes only after the animation ends, so
-		/// a second click during the animation runs the same direction again.
+		/// Runs on a worker thread started from the title click; Height, item positions and the
+		/// parent layout are applied on the UI thread, and further title clicks are ignored until
+		/// the animation ends.
 		/// </summary>
 		private void ExpandAndToggle()
 		{
@@ -423,18 +427,15 @@ namespace Welsavex.Autobahn.Administration.UserControls
 				{
 					if (i % 5 == 0)
 					{
-						this.Height = i;
-						if (null != mParent)
-							mParent.ArrangeLayout();
+						ApplyHeight(i);
 						System.Threading.Thread.Sleep(10);
 					}
 				}
 				// The loop stops above the title height and may skip it, so the final height is
 				// set explicitly.
-				this.Height = mTitlePanel.Height;
-				if (null != mParent)
-					mParent.ArrangeLayout();
+				ApplyHeight(mTitlePanel.Height);
 				this.mGroupExpanded = false;
+				this.mToggling = false;
 			}
 			else
 			{
@@ -445,7 +446,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
 					AutobahnMenuItem2 currItem = this.Controls[i] as AutobahnMenuItem2;
 					if (null != currItem)
 					{
-						currItem.Top = currTop;
+						ApplyTop(currItem, currTop);
 						currTop += currItem.Height;
 					}
 				}
@@ -456,17 +457,40 @@ namespace Welsavex.Autobahn.Administration.UserControls
 				{
 					if (i % 5 == 0)
 					{
-						this.Height = i;
-						if (null != mParent)
-							mParent.ArrangeLayout();
+						ApplyHeight(i);
 						System.Threading.Thread.Sleep(10);
 					}
 				}
-				this.Height = finalHeight;
-				if (null != mParent)
-					mParent.ArrangeLayout();
+				ApplyHeight(finalHeight);
 				this.mGroupExpanded = true;
+				this.mToggling = false;
 			}
+		}
+
+		private delegate void ApplyHeightHandler(int height);
+
+		private void ApplyHeight(int height)
+		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new ApplyHeightHandler(ApplyHeight), new object[] { height });
+				return;
+			}
+			this.Height = height;
+			if (null != mParent)
+				mParent.ArrangeLayout();
+		}
+
+		private delegate void ApplyTopHandler(AutobahnMenuItem2 item, int top);
+
+		private void ApplyTop(AutobahnMenuItem2 item, int top)
+		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new ApplyTopHandler(ApplyTop), new object[] { item, top });
+				return;
+			}
+			item.Top = top;
 		}
 
 		private void mTitlePanel_MouseMove(object sender, MouseEventArgs e)
