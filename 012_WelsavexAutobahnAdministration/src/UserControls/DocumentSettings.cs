@@ -515,9 +515,9 @@ namespace Welsavex.Autobahn.Administration.UserControls
 
 				//Option page:
 				//Display Mode:
-				FilesGet.pageLayout=cmbLayout.SelectedItem.ToString();
+				FilesGet.pageLayout=Convert.ToString(cmbLayout.SelectedItem);
 				FilesGet.pageLayoutIndex=cmbLayout.SelectedIndex;
-				FilesGet.pageMode=cmbPageMode.SelectedItem.ToString();
+				FilesGet.pageMode=Convert.ToString(cmbPageMode.SelectedItem);
 				FilesGet.pageModeIndex=cmbPageMode.SelectedIndex;
 				// This is -1 whenever the page mode is not index 4, because the page-mode handler
 				// clears the screen-mode selection.
@@ -539,29 +539,29 @@ namespace Welsavex.Autobahn.Administration.UserControls
 				FilesGet.printbgcolor =getCheck(cbColor.Checked);
 				FilesGet.imageDownsizing=getCheck(cbDownSizing.Checked);
 				FilesGet.fontemBedastype=getCheck(cbFontType.Checked);
-				FilesGet.bookmarkDepth =cmbHeading.SelectedItem.ToString();
+				FilesGet.bookmarkDepth =Convert.ToString(cmbHeading.SelectedItem);
 				//Microsoft Setting:
 				FilesGet.printSacle=txtScale.Text;
 				FilesGet.ieHeader =txtHeader.Text;
 				FilesGet.ieFooter=txtFooter.Text;
-				FilesGet.imageCompression =cmbCompression.SelectedItem.ToString();
+				FilesGet.imageCompression =Convert.ToString(cmbCompression.SelectedItem);
 				FilesGet.imagejpegQuality=txtJPEG.Text;
 				FilesGet.imageResolution=txtDPI.Text;
-				FilesGet.fontSubstitution =cmbSubstitution.SelectedItem.ToString();
-				FilesGet.fontemBedding=cmbEmbdding.SelectedItem.ToString();
+				FilesGet.fontSubstitution =Convert.ToString(cmbSubstitution.SelectedItem);
+				FilesGet.fontemBedding=Convert.ToString(cmbEmbdding.SelectedItem);
 				FilesGet.marginTop=txtTop.Text;
 				FilesGet.marginButtom=txtBottom.Text;
 				FilesGet.marginLeft=txtLeft.Text;
 				FilesGet.marginRight=txtRight.Text;
 				FilesGet.pageHeight=txtHeight.Text;
 				FilesGet.pageWidth=txtWidth.Text;
-				FilesGet.paperorientation=cmbPaper.SelectedItem.ToString();
+				FilesGet.paperorientation=Convert.ToString(cmbPaper.SelectedItem);
 
 				// Each of these flags is "true" when the chosen item's text is non-empty and
 				// "false" when it is empty.
-				FilesGet.fontEmbeddingIsSet=getSelect(cmbEmbdding.SelectedItem.ToString());
-				FilesGet.fontSubstitutionIsSet=getSelect(cmbSubstitution.SelectedItem.ToString());
-				FilesGet.paperOrientationIsSet=getSelect(cmbPaper.SelectedItem.ToString());
+				FilesGet.fontEmbeddingIsSet=getSelect(Convert.ToString(cmbEmbdding.SelectedItem));
+				FilesGet.fontSubstitutionIsSet=getSelect(Convert.ToString(cmbSubstitution.SelectedItem));
+				FilesGet.paperOrientationIsSet=getSelect(Convert.ToString(cmbPaper.SelectedItem));
 
 			}
 			catch (Exception)
