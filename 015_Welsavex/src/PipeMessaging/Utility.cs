@@ -40,11 +40,11 @@ namespace PipeMessaging
             byte[] headerBytes = new byte[4];
             try
             {
-                messageStream.Read(headerBytes, 0, 4);
+                ReadFully(messageStream, headerBytes, 4);
                 int bufferLength = BitConverter.ToInt32(headerBytes, 0);
                 MemoryStream buffer = new MemoryStream();
                 buffer.SetLength(bufferLength);
-                messageStream.Read(buffer.GetBuffer(), 0, bufferLength);     
+                ReadFully(messageStream, buffer.GetBuffer(), bufferLength);     
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
                 messageObj = (PipeMessage)binaryFormatter.Deserialize(buffer);
             }
@@ -52,6 +52,17 @@ namespace PipeMessaging
             {
             }
             return messageObj;
+        }
+
+        private static void ReadFully(Stream stream, byte[] data, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = stream.Read(data, offset, count - offset);
+                if (read == 0) throw new EndOfStreamException();
+                offset += read;
+            }
         }
     }
 }
