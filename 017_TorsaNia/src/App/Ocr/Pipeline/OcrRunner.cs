@@ -99,7 +99,7 @@ namespace App.Ocr.Pipeline
             {
                 if (!args[i].StartsWith("--aqv_assembly")) continue;
 
-                filename = args[i].Remove(0, 5);
+                filename = args[i].Remove(0, "--aqv_assembly".Length);
             }
             return filename;
         }
