@@ -344,19 +344,36 @@ namespace TorsaNia.Core
 				torsaNiaObject.OcrProcessThread = new Thread(this.LaunchProcess);
 				torsaNiaObject.OcrProcessThread.Start(arguments);
 
-				// Blocks the caller until the worker connects back over the pipe; if the worker
-				// never starts or never connects, this loop does not end, since no timeout is
-				// applied.
-				while (!this.messagingObject.PipeMessagingServer.pipeConnected)
+				// Blocks the caller until the worker connects back over the pipe, or until the
+				// launcher thread has ended and the worker failed to start or exited first.
+				while (!this.messagingObject.PipeMessagingServer.pipeConnected && (torsaNiaObject.OcrProcessThread.IsAlive || WorkerRunning(torsaNiaObject.OcrProcess)))
 				{
 					Thread.Sleep(100);
 				}
 
 				messagingObject.LaunchingProcess = false;
+
+				if (!this.messagingObject.PipeMessagingServer.pipeConnected)
+				{
+					throw new InvalidOperationException("OCR worker process did not connect.");
+				}
 			}
 			else
 			{
 				Console.WriteLine("All {0} licensed OCR instances are currently in use, waiting for ongoing OCR process to complete.", _key.NumberConcurrentOcrs);
+			}
+		}
+
+		// False once the worker has exited, or when it never started (HasExited then throws).
+		private static bool WorkerRunning(Process worker)
+		{
+			try
+			{
+				return (worker != null) && !worker.HasExited;
+			}
+			catch (InvalidOperationException)
+			{
+				return false;
 			}
 		}
 
@@ -387,9 +404,9 @@ namespace TorsaNia.Core
 				args.torsaNiaObject.OcrProcess.BeginOutputReadLine();
 				args.torsaNiaObject.OcrProcess.BeginErrorReadLine();
 
-				// Keeps this thread alive until the pipe connects, then parks on the worker until
-				// it exits; any start failure is swallowed here.
-				while (args.messagingObject.PipeMessagingServer.pipeConnected == false)
+				// Keeps this thread alive until the pipe connects or the worker exits, then parks
+				// on the worker until it exits; any start failure is swallowed here.
+				while (args.messagingObject.PipeMessagingServer.pipeConnected == false && !args.torsaNiaObject.OcrProcess.HasExited)
 				{
 					Thread.Sleep(100);
 				}
