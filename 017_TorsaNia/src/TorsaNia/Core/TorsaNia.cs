@@ -542,7 +542,7 @@ namespace TorsaNia.Core
         }
 
         /// <summary>
-        /// The page count is read from the file only when the extension is exactly ".tif" after
+        /// The page count is read from the file only when the extension is ".tif" or ".tiff" after
         /// lower-casing. Any other source is treated as a single page.
         /// </summary>
         public int GetNumberOfPagesInTiff()
@@ -550,7 +550,7 @@ namespace TorsaNia.Core
             int numberOfPages = 1;
             string extension = Path.GetExtension(_sourceFilePath);
             extension = extension.ToLower();
-            if (extension == ".tif")
+            if ((extension == ".tif") || (extension == ".tiff"))
             {
                 numberOfPages = TorsaNia.TIFFPages(TiffSource);
             }
@@ -966,10 +966,10 @@ namespace TorsaNia.Core
                             }
                             else
                             {
-                                System.Console.WriteLine("OCR " + _bitmapFilePath + " complete");
+                                System.Console.WriteLine("OCR " + filePath + " complete");
                                 if (_fileComplete != null)
                                 {
-                                    _fileComplete(_bitmapFilePath, true, true);
+                                    _fileComplete(filePath, true, true);
                                 }
                             }
 
@@ -1320,6 +1320,10 @@ namespace TorsaNia.Core
                     }
                 }
             }
+            if (error)
+            {
+                Environment.Exit(1);
+            }
         }
 
         private static string GetSupportedLanguages(List<LanguageStruct> langs)
@@ -1335,23 +1339,23 @@ namespace TorsaNia.Core
         }
 
         /// <summary>
-        /// A writer is closed for each output path that is set.
+        /// A writer is closed for each output path that is set and whose writer was created.
         /// </summary>
         public void CloseAllOutputFiles()
         {
-            if (PdfFilePath != string.Empty)
+            if ((PdfFilePath != string.Empty) && (_pdfPageWriter != null))
             {
                 _pdfPageWriter.CloseDocument();
             }
-            if (TxtFilePath != string.Empty)
+            if ((TxtFilePath != string.Empty) && (_txtPageWriter != null))
             {
                 _txtPageWriter.CloseDocument();
             }
-            if (HtmFilePath != string.Empty)
+            if ((HtmFilePath != string.Empty) && (_htmlPageWriter != null))
             {
                 _htmlPageWriter.CloseDocument();
             }
-            if (RtfFilePath != string.Empty)
+            if ((RtfFilePath != string.Empty) && (_rtfPageWriter != null))
             {
                 _rtfPageWriter.CloseDocument();
             }
