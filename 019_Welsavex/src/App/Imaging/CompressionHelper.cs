@@ -47,13 +47,13 @@ namespace App.Imaging
       bool success = true;
       PdfImageWriter writer = new PdfImageWriter(FileCompareHelper.ConcatStrings<string, string>(tempFolder, FileComparer.Utilities.GetPathPart<string>(outputFile, '4', 119), 893, '̹'));
       converter = new ImageConverter();
-      // Each matching file overwrites success, so the returned result reflects the last processed
-      // file, not all of them.
+      // A failing file clears success, so the returned result reflects all processed files, not
+      // only the last one.
       for (int index = 0; index < inputFiles.Length; index++)
       {
         string file = inputFiles[index];
         if (FileComparer.Utilities.MatchesString<string, string>(FileComparer.Utilities.GetPathPart<string>(converter.SupportedTypes(), '\\', 24), FileComparer.Utilities.GetPathPart<string>(FileComparer.Utilities.GetPathPart<string>(file, '˥', 672), '̢', 870), 535, 'ȡ'))
-          success = ProcessFile(file, tempFolder, stampImages, keepTempFiles, writer);
+          success = ProcessFile(file, tempFolder, stampImages, keepTempFiles, writer) && success;
       }
       writer.Close();
       if (!success)
@@ -85,8 +85,8 @@ namespace App.Imaging
     /// </summary>
     private static bool ProcessFile(string inputFile, string tempFolder, bool stampImages, bool keepTempFiles, PdfImageWriter writer)
     {
-      // Starts false and is only set in the TIFF branch, so the non-TIFF path always returns
-      // false, even after a successful append.
+      // Starts false and is set by the TIFF branch from its result, or set to true once the
+      // non-TIFF path has appended.
       bool success = false;
       // The two checks cover two spellings of the same extension, and both route to the per-page
       // path.
@@ -133,6 +133,7 @@ namespace App.Imaging
               string.Concat(new object[] { tempFolder, Path.DirectorySeparatorChar, Path.GetFileNameWithoutExtension(inputFile), FileComparer.Utilities.DecodeString(null, 0, 1950338913) }));
             break;
         }
+        success = true;
       }
       // Cleanup keys off inputFile's base name, which after stamping is the temporary JPEG rather
       // than the original input.
@@ -344,7 +345,7 @@ namespace App.Imaging
 
     internal static string FormatString<T0>(T0 n, object[] o, int p, short q) where T0 : class
     {
-      return string.Format((string) (object) n, o);
+      return string.Format(System.Globalization.CultureInfo.InvariantCulture, (string) (object) n, o);
     }
 
     internal static string SubstringOf<T0>(T0 n, int o, int p, int q, int r) where T0 : class
