@@ -186,10 +186,9 @@ namespace App.Imaging
         internal int PrepareOutputFile(string inputFile, string outputName)
         {
             int result = 0;
-            // A missing input returns 0, the same value as success, so callers treat an absent
-            // file as encoded.
+            // A missing input returns -1, so callers do not treat an absent file as encoded.
             if (!FileCompareHelper.IsExistingPath<string>(inputFile, 564, 551))
-                return result;
+                return -1;
 
             // The short form keeps paths without spaces on the command line passed to the encoder.
             string shortInput = this.GetShortPath(inputFile);
@@ -231,10 +230,13 @@ namespace App.Imaging
                 CompressionHelper.QN<ProcessStartInfo>(PageImageConverter.GetStartInfo<Process>(process, 998, 976), true, 476, 'ƨ');
                 CompressionHelper.QN<ProcessStartInfo>(PageImageConverter.GetStartInfo<Process>(process, 407, 417), true, 205, '¸');
                 CompressionHelper.QN<ProcessStartInfo>(PageImageConverter.GetStartInfo<Process>(process, 342, 352), false, 312, 'Ŏ');
-                // Standard error is redirected but never read. A tool that writes a lot to it
-                // could block while WaitForExit waits.
+                // Standard error is redirected and drained asynchronously, so a tool that writes a
+                // lot to it does not block while WaitForExit waits.
                 PageImageConverter.GetStartInfo<Process>(process, 454, 496).RedirectStandardError = true;
                 process.Start();
+                process.BeginErrorReadLine();
+                if (process.StartInfo.RedirectStandardOutput)
+                    process.BeginOutputReadLine();
                 process.WaitForExit();
                 if (process.ExitCode != 0)
                     exitCode = process.ExitCode;
