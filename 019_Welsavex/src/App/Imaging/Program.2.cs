@@ -45,6 +45,7 @@ namespace App.Imaging
             // Stays -1 unless the chosen operation reports success, so a thrown exception or a
             // false result gives a non-zero exit code.
             int result = -1;
+            bool tempFolderCreated = false;
             try
             {
                 try
@@ -53,6 +54,7 @@ namespace App.Imaging
                     // CreateTempFolder then extends.
                     TreatArgs(args);
                     CreateTempFolder();
+                    tempFolderCreated = true;
 
                     switch (mode)
                     {
@@ -132,7 +134,7 @@ namespace App.Imaging
                 }
                 // With IsForced set the temp folder is kept, together with any intermediate files
                 // inside it.
-                if (!IsForced && Directory.Exists(tempFolder))
+                if (!IsForced && tempFolderCreated && Directory.Exists(tempFolder))
                 {
                     Directory.Delete(tempFolder, true);
                 }
