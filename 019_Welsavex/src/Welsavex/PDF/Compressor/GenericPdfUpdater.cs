@@ -91,9 +91,9 @@ namespace Welsavex.PDF.Compressor
                         if (Program._nojb2)
                         {
                             // In this mode a JBIG2-only result (1) has nothing to place, so the
-                            // page keeps its original image; 0 and -1 also reach
-                            // KillExistingImages, but only MRC results place a replacement.
-                            if (mycompression != 1)
+                            // page keeps its original image; only MRC results reach
+                            // KillExistingImages, since only they place a replacement.
+                            if (mycompression == ImageCompressor.Compression_MRC || mycompression == ImageCompressor.Compression_MRC_Plus_JBIG2)
                             {
                                 pdfUpdater.KillExistingImages(page);
                             }
