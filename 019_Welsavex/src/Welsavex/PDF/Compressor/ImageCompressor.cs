@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Diagnostics;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace Welsavex.PDF.Compressor
 {
@@ -154,7 +155,7 @@ namespace Welsavex.PDF.Compressor
                     // then the numeric filter settings in this fixed order.
                     string args = "25 \"{0}\" \"{1}\" \"{2}\" \"{3}\" {4} {5} {6} {7} {8} {9} {10} {11} {12} {13} {14} {15}";
 
-                    string aguments = string.Format(args,
+                    string aguments = string.Format(CultureInfo.InvariantCulture, args,
                             source,
                             destinationFolder + Path.GetFileNameWithoutExtension(source) + "_text.tif",
                             destinationFolder + Path.GetFileNameWithoutExtension(source) + "_fg.jpg",
@@ -250,7 +251,7 @@ namespace Welsavex.PDF.Compressor
         /// <returns></returns>
         internal int ConvertToJBIG2(string input, string outputName)
         {
-            int iRetval = 0;
+            int iRetval = -1;
 
             if (File.Exists(input))
             {
@@ -272,8 +273,7 @@ namespace Welsavex.PDF.Compressor
                 {
                     if (File.Exists(sOutputLong))
                     {
-                        // The return value is 0 whether or not the output file exists, so a
-                        // missing .jb2 file still reports success.
+                        // The return value is 0 only when the output file exists.
                         iRetval = 0;
                     }
                 }
@@ -311,14 +311,17 @@ namespace Welsavex.PDF.Compressor
                 compression.StartInfo.CreateNoWindow = true;
 
 
-                // Both streams are redirected but never read; a child that fills a pipe buffer
-                // would block, and WaitForExit would then never return.
+                // Both streams are redirected and drained asynchronously so the child never
+                // blocks on a full pipe buffer.
                 compression.StartInfo.RedirectStandardOutput = true;
                 compression.StartInfo.UseShellExecute = false;
 
                 compression.StartInfo.RedirectStandardError = true;
 
                 compression.Start();
+
+                compression.BeginOutputReadLine();
+                compression.BeginErrorReadLine();
 
                 compression.WaitForExit();
 
