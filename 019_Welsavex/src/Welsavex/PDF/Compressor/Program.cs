@@ -39,11 +39,13 @@ namespace Welsavex.PDF.Compressor
         private static int Main(string[] args)
         {
             int exitCode = -1;
+            bool tempFolderReady = false;
             try
             {
 
                 ParseCommandLine(args);
                 PrepareTempFolder();
+                tempFolderReady = true;
 
                 switch (_compressionType)
                 {
@@ -102,7 +104,7 @@ namespace Welsavex.PDF.Compressor
                 // when both are kept for inspection.
                 if (!string.IsNullOrEmpty(_sourceTemplate) && !_debug)
                 {
-                    string dirPath = Path.GetDirectoryName(_sourceTemplate);
+                    string dirPath = Path.GetDirectoryName(Path.GetFullPath(_sourceTemplate));
                     string filter = Path.GetFileName(_sourceTemplate) + "*.*";
 
                     string[] deleteFiles = System.IO.Directory.GetFiles(dirPath, filter);
@@ -119,7 +121,7 @@ namespace Welsavex.PDF.Compressor
                     }
                 }
 
-                if (!_debug && Directory.Exists(_tempFolder))
+                if (!_debug && tempFolderReady && Directory.Exists(_tempFolder))
                     Directory.Delete(_tempFolder, true);
             }
             return exitCode;
