@@ -57,7 +57,7 @@ namespace Welsavex.PDF.Compressor
                         ReturnValue = FS1.LastWriteTime.TimeOfDay.CompareTo(FS2.LastWriteTime.TimeOfDay);
                     break;
                 case CompareBy.FileSize:
-                    ReturnValue = Convert.ToInt32(((FileInfo)FS1).Length - ((FileInfo)FS2).Length);
+                    ReturnValue = ((FileInfo)FS1).Length.CompareTo(((FileInfo)FS2).Length);
                     break;
             }
 
