@@ -30,6 +30,8 @@ namespace CommandLine.Utility
 				// One part means a bare value for the pending name, two a name alone, three a name
 				// with its value.
 				Parts = Spliter.Split(Txt,3);
+				// A token without a leading "-", "--" or "/" after a pending name is taken whole as its value.
+				if(Parameter != null && Parts[0].Length > 0) Parts = new string[] { Txt };
 				switch(Parts.Length)
 				{
 					case 1 :
