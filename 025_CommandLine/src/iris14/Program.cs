@@ -227,6 +227,11 @@ namespace iris14
                     Console.WriteLine("Missing Parameter : Output");
                     Environment.Exit(1);
                 }
+                if (OutputType == null)
+                {
+                    Console.WriteLine("Missing Parameter : OutputType");
+                    Environment.Exit(1);
+                }
 
                 Reader myReader = new Reader();
 
@@ -296,7 +301,7 @@ namespace iris14
 
                     //---------------------------- init IRIS ROCModule
 
-                    OCRContext MyOCRContext = new OCRContext(_iLanguage);
+                    OCRContext MyOCRContext = new OCRContext(Language);
                     MyOCRContext.SetWorkDepth(WorkDepth);
 
                      _myReader = new Reader();
@@ -439,6 +444,8 @@ namespace iris14
                             // through LibTiff into a JPEG in the temp file, which the OCR engine
                             // then loads; others load directly by page index.
                             if (iCompressionMethod>4) {
+                              ocFile = Path.GetTempFileName();
+                              tempFiles.Add(ocFile);
                               savePageAsJPEG(Source, i, ocFile);
                               pPage.LoadSourceImage(ocFile);
                               // The temp file is deleted once loaded; its path is still listed in
@@ -449,6 +456,12 @@ namespace iris14
                             }
                             //deskew
                             if (Deskew) _myImgProcessor.Deskew(pPage);
+
+                            //Despeckle
+                            if (Despeckle > 0)
+                            {
+                                ImgProcessor.Despeckle(pPage, Despeckle);
+                            }
 
                             _myReader.ReadFmt(pPage);
 
