@@ -250,8 +250,8 @@ namespace Welsavex.Autobahn.API
 
         public void ClearError(string jobstatusPath)
         {
-            // Parses the stored definition, which is empty for jobs built from an ID.
-            String jobDefStr = GetJobID(mJobDef);
+            // Parses the stored definition; jobs built from an ID use that ID instead.
+            String jobDefStr = mTempJobFlag ? GetJobID(mJobDef) : mJobID;
             if (jobDefStr == string.Empty)
             {
                 Console.WriteLine("Please Select a Job to Clear Error.");
