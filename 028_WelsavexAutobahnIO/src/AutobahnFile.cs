@@ -159,8 +159,8 @@ namespace Welsavex.Autobahn.IO
 		{
 			Mutex resLocker = null;
 
-			// Any error opening or waiting on the mutex starts the loop over, so this call returns
-			// only once the mutex is held.
+			// Any error opening or waiting on the mutex, other than an abandoned mutex (which is
+			// then held), starts the loop over, so this call returns only once the mutex is held.
 			while( true )
 			{
 				try
@@ -168,6 +168,9 @@ namespace Welsavex.Autobahn.IO
 					resLocker = new Mutex( false, mutexName );
 					Debug.Assert( null != resLocker );
 					resLocker.WaitOne();
+				}catch( AbandonedMutexException )
+				{
+					// The wait still acquired the mutex.
 				}catch( ApplicationException )
 				{
 					continue;
