@@ -33,7 +33,7 @@ namespace CommandLine.Utility
             {
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt, 3);
+                Parts = Regex.IsMatch(Txt, @"^(-{1,2}|/)") ? Spliter.Split(Txt, 3) : new string[] { Txt };
 
                 // One part is a bare value, two are a switch alone, and three are a switch with
                 // its own value.
