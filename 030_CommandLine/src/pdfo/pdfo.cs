@@ -139,6 +139,11 @@ namespace pdfo
 
         static string OutputFile(FileInfo f)
         {
+            if (TargetFolder == null)
+            {
+                Console.WriteLine("Missing Target");
+                Environment.Exit(1);
+            }
             // CreateDirectory also creates missing parent folders.
             if (!Directory.Exists(TargetFolder))
             {
