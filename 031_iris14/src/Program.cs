@@ -113,6 +113,7 @@ namespace iris14
         private static List<int> blankPagesList = new List<int>();
         private static Dictionary<int, int> pageAngleList = new Dictionary<int, int>();
         private static int angle = 0;
+        private static bool skippedFile = false;
 
         private static string PDFVersion = "";
 
@@ -236,6 +237,7 @@ namespace iris14
             catch (IDRSNET.IDRSException idrsEx)
             {
                 string temp = IDRSErrors.GetErrorMessage(idrsEx.IDRSErrorCode);
+                Environment.ExitCode = 1;
                 // Error 1101 is reported when incompatible OCR languages are loaded together.
                 if (idrsEx.IDRSErrorCode == 1101)
                 {
@@ -252,6 +254,7 @@ namespace iris14
             catch (Exception ex)
             {
                 Console.WriteLine("Error: " + ex.Message + ex.StackTrace);
+                Environment.ExitCode = 1;
             }
             finally
             {
@@ -361,6 +364,7 @@ namespace iris14
                         // checks read Source, not a parameter.
                         Source = fi.FullName;
                         ProcessPdfFile();
+                        if (skippedFile) { skippedFile = false; continue; }
                     }
                     else
                     {
@@ -421,9 +425,10 @@ namespace iris14
                 switch (NonImagePDF.ToLower())
                 {
                     case "ocr":
-                        // "skip" and "pass through" end the whole process with code 0, and "raise
-                        // error" ends it with code 1, so in folder mode the remaining files are
-                        // never processed.
+                        // "skip" ends the process with code 0 for a single file and moves on to
+                        // the next file in folder mode. "pass through" ends the whole process with
+                        // code 0, and "raise error" ends it with code 1, so in folder mode the
+                        // remaining files are never processed.
                         return true;                       
                     case "raise error":
                         Console.WriteLine("Error: " + Source + "  is not an image-only PDF file");
@@ -441,7 +446,9 @@ namespace iris14
                         }
                     case "skip":
                         Console.WriteLine("Skip: " + Source + " is not an image-only PDF file, skipping file processing");
-                        Environment.Exit(0);
+                        if (SourceType.ToLower() != "folder")
+                            Environment.Exit(0);
+                        skippedFile = true;
                         return false;
                     case "pass through":
                         string targetPdf = Target + "\\" + Output;
@@ -482,6 +489,10 @@ namespace iris14
             bool forceJPEG = true;
 
             aPage = new IDRSNET.Page();
+            blankPagesList.Clear();
+            pageAngleList.Clear();
+            if (isNative)
+                nativePagesList.Clear();
             PdfReader reader = null;
             PDFTech.PDFOperation pdfOperation = null;
             try
@@ -839,10 +850,9 @@ namespace iris14
                                 aPage.GetImageCopy(aPage.SourceImageType, imageBinarize);
 
                                 IDRSNET.AdvancedPrepro.Binarization objBinarize = new IDRSNET.AdvancedPrepro.Binarization();
-                                objBinarize.BinarizeThresh(imageBinarize, imageBinarize);
 
                                 // The brightness, contrast, threshold and smoothing setters are
-                                // called after BinarizeThresh has already run on the image.
+                                // called before BinarizeThresh runs on the image.
                                 if (Brightness > -1)
                                     objBinarize.SetBrightness((Byte)Brightness);
 
@@ -858,6 +868,7 @@ namespace iris14
                                 if (SmoothingLevel > -1)
                                     objBinarize.SetSmoothingLevel((Byte)SmoothingLevel);
 
+                                objBinarize.BinarizeThresh(imageBinarize, imageBinarize);
                                 aPage.AdoptSourceImage(imageBinarize, true);
                             }
                             finally
@@ -1284,9 +1295,9 @@ namespace iris14
                         jpImage.UnlockBits(bmpdata);
                         jpImage.SetResolution(TiffXRes, TiffYRes);
 
-                        // JPEGQuality is passed unchanged to the GDI+ encoder, which works on a 0
+                        // JPEGQuality is capped at 100 for the GDI+ encoder, which works on a 0
                         // to 100 scale.
-                        EncoderParameter quality = new EncoderParameter(Encoder.Quality, (long)JPEGQuality);
+                        EncoderParameter quality = new EncoderParameter(Encoder.Quality, (long)Math.Min(JPEGQuality, 100));
                         ImageCodecInfo ici = GetEncoder(ImageFormat.Jpeg);
                         EncoderParameters ep = new EncoderParameters(1);
                         ep.Param[0] = quality;
