@@ -143,7 +143,7 @@ namespace Welsavex.Autobahn.JobDefinition
                         newJob.JobName = newJobDef.JobName;
                         newJob.JobState = JobStateValue.NotStarted;
                         newJob.JobLastRun = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                        copied = newJob.Update(newJobStatusFile);
+                        copied = newJob.Update(newJobStatusFile) && copied;
                         System.Threading.Thread.Sleep(20);
                     }
                     else
