@@ -66,12 +66,14 @@ namespace Welsavex.Autobahn.JobDefinition
                 retValue = File.Exists(jobDefionitionFile);
                 if (retValue)
                 {
+                    jobDefionitionFile = jobStatusFile = string.Empty;
                     throw new CreateJobDefinitionException(string.Format(JobDefinitionErrors.JobDefExist, newJobDefinition.JobId));
                 }
 
                 retValue = File.Exists(jobStatusFile);
                 if (retValue)
                 {
+                    jobDefionitionFile = jobStatusFile = string.Empty;
                     throw new CreateJobDefinitionException(string.Format(JobDefinitionErrors.JobStatusExist, newJobDefinition.JobId));
                 }
 
