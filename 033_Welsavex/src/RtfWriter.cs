@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Welsavex.Shared.Definitions.Interfaces;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Welsavex
 {
@@ -19,6 +20,7 @@ namespace Welsavex
         private const string _dataStore = "{\\*\\datastore";
         private const string _latentStyles = "{\\*\\latentstyles";
         private const string _generator = "{\\*\\generator";
+        private const string _renumberMark = "\uFFFF";
 
         private Dictionary<int, string> _fontTableValues;
         private string _mergedRtf;
@@ -208,9 +210,10 @@ namespace Welsavex
                 {
                     if (!_fontTableValues.ContainsValue(newFont.Value))
                     {
-                        // The new index is the current count, which matches the next free number
-                        // only while the collected fonts are numbered 0..n-1 without gaps.
+                        // The new index is the first free number from the current count upward.
                         int _updatedFontIndex = _fontTableValues.Count;
+                        while (_fontTableValues.ContainsKey(_updatedFontIndex))
+                            _updatedFontIndex++;
 
                         //  Map existing font to next label while updating name
                         _newFontTableValue = newFont.Value.Replace("{\\f" + newFont.Key, "{\\f" + _updatedFontIndex);
@@ -233,6 +236,7 @@ namespace Welsavex
                 }
             }
 
+            _newRtf = _newRtf.Replace("\\f" + _renumberMark, "\\f");
         }
 
         /// <summary>
@@ -260,12 +264,11 @@ namespace Welsavex
         void UpdateFontReferences(int existingFontNumber, int newFontNumber)
         {
             string _existingValue = "\\f" + existingFontNumber;
-            string _newValue = "\\f" + newFontNumber;
+            string _newValue = "\\f" + _renumberMark + newFontNumber;
 
-            // A plain text replace: renumbering "\f1" also rewrites the start of "\f10", "\f11"
-            // and of any other control word beginning with "\f1", and a later mapping in the same
-            // loop can rewrite references already changed by an earlier one.
-            _newRtf = _newRtf.Replace(_existingValue, _newValue);
+            // Only whole font numbers are replaced; rewritten references carry a mark until
+            // MergeFontTables finishes, so a later mapping cannot rewrite them again.
+            _newRtf = Regex.Replace(_newRtf, Regex.Escape(_existingValue) + "(?![0-9])", _newValue);
         }
 
         /// <summary>
@@ -281,19 +284,22 @@ namespace Welsavex
             int _fromIndex = _fontTable.Length;
             int _startIndex = 0;
             int _endIndex = 0;
+            Regex _fontEntry = new Regex(@"\{\\f(\d+)");
 
             while (_fromIndex < _fontTableString.Length)
             {
-                // Fonts are expected to be numbered from 0 upward without gaps; the scan stops at
-                // the first missing number, so any font after a gap is not collected.
-                _startIndex = _fontTableString.IndexOf("{\\f" + _fontNumber, _fromIndex);
+                // Each font entry is collected under the number written in the table, so gaps in
+                // the numbering are allowed.
+                Match _fontMatch = _fontEntry.Match(_fontTableString, _fromIndex);
+                _startIndex = _fontMatch.Success ? _fontMatch.Index : -1;
                 if (_startIndex == -1)
                 {
                     return;
                 }
+                _fontNumber = int.Parse(_fontMatch.Groups[1].Value);
 
-                int _nextFontNumber = _fontNumber + 1;
-                _endIndex = _fontTableString.IndexOf("{\\f" + _nextFontNumber, _startIndex);
+                Match _nextMatch = _fontEntry.Match(_fontTableString, _startIndex + 1);
+                _endIndex = _nextMatch.Success ? _nextMatch.Index : -1;
                 if (_endIndex == -1)
                 {
                     // The last font ends just before the table's closing brace, so that brace is
