@@ -281,7 +281,7 @@ namespace Welsavex.PdfHandler
                 }
                 // Rescales size by 300 / image DPI; at 300 dpi this is unchanged, at 150 dpi it
                 // doubles.
-                fontSize = fontSize * (300 / _pageImage.DpiX); //Adjust font size, since getFontSize seems to be dependant on the pdf image, which has a x,y 300 dpi value.
+                fontSize = fontSize * (300 / (_dotsPerPointX * _pointsPerInch)); //Adjust font size, since getFontSize seems to be dependant on the pdf image, which has a x,y 300 dpi value.
                 // A minimum of 1 point keeps tiny or zero-width words from producing an unusable
                 // font size.
                 if ( fontSize < 1)
