@@ -82,7 +82,7 @@ namespace App.Imaging
                         // masked types 2 and 3 replace the page.
                         if (FileComparisonRunner.SkipContent)
                         {
-                            if (imageType != 1)
+                            if (imageType == 2 || imageType == 3)
                             {
                                 // Image names are collected before the new image is added, so the
                                 // page's existing images are known when it is rewritten.
