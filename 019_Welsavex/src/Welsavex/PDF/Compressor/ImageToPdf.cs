@@ -46,8 +46,7 @@ namespace Welsavex.PDF.Compressor
 
         /// <summary>
         /// Builds one PDF from many images in the temp folder, then copies it to destination.
-        /// completed holds only the result of the last supported source, so an earlier failure is
-        /// overwritten by a later success.
+        /// completed stays false once any supported source has failed.
         /// </summary>
         internal static bool CreateCompressedPdfFromImages(string[] sources, string destination, string tempFolder, bool isTrial, bool debug)
         {
@@ -63,7 +62,7 @@ namespace Welsavex.PDF.Compressor
             {
                 if (_imageCompressor.SupportedImageToPdfTypes.ToLower().Contains(Path.GetExtension(source).ToLower()))
                 {
-                    completed = AddCompressedImageToPdf(source, tempFolder, isTrial, debug, pdfCreator);
+                    completed = AddCompressedImageToPdf(source, tempFolder, isTrial, debug, pdfCreator) && completed;
                 }
 
             }
