@@ -22,6 +22,8 @@ namespace Program.Tests
         {
             string defDir = Dist.NewTempDir(), statusDir = Dist.NewTempDir();
             Assert.True(new JobDefinitionCreator().CreateJobDefinition(defDir, JobXml("7", "/in", "/out", "mergepdf"), statusDir));
+            Assert.Throws<Welsavex.Autobahn.Common.Exceptions.CreateJobDefinitionException>(() => new JobDefinitionCreator().CreateJobDefinition(defDir, JobXml("7", "/x", "/out", "mergepdf"), statusDir));
+            Assert.True(File.Exists(Path.Combine(defDir, "7.xml")) && File.Exists(Path.Combine(statusDir, "job_status_7.xml")));
 
             Welsavex.Autobahn.Common.JobDefinition def = new Welsavex.Autobahn.Common.JobDefinition();
             Assert.True(def.Load(new JobDefinitionLoader().LoadJobDefinition(defDir, "7")));

@@ -173,6 +173,10 @@ namespace Program.Tests
             Assert.Contains("Compressed PDF/A Compliance Succeeded", o);
             Assert.Contains("pdfaid:part='2'", File.ReadAllText(Path.Combine(dir, "a.pdf")));
             Assert.Equal(255, Compress(dir, "/compressiontype=3 /source=" + Q(dir, "none.pdf") + " /destination=" + Q(dir, "n.pdf"), out o));
+            Directory.CreateDirectory(Path.Combine(dir, "own"));
+            File.WriteAllText(Path.Combine(dir, "own", "keep.txt"), "k");
+            Assert.Equal(255, Dist.Run(Dist.PathOf(Exe), "/tempfolder=" + Q(dir, "own/") + " /compressiontype=3 /mrcq=high /source=\"" + src + "\" /destination=" + Q(dir, "m.pdf"), out o));
+            Assert.True(File.Exists(Path.Combine(dir, "own", "keep.txt")), o);
         }
 
         [Fact]

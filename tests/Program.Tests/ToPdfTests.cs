@@ -99,6 +99,19 @@ namespace Program.Tests
             Assert.Contains("Second page", t);
         }
 
+        /// <summary>Without a target folder or output pattern the outputs go next to the source PDF, under its name.</summary>
+        [Fact]
+        public void Topdf_PdfSourceWithoutTarget_KeepsTheSource()
+        {
+            string d = Dist.NewTempDir(), pdf = TwoPagePdf(d + "/in"), o;
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + pdf, out o), o);
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + pdf + " /Operation=pdftotiff", out o), o);
+            Assert.Equal(3, Tool("tiffinfo", d + "/in/two.tif").Split(new[] { "TIFF Directory" }, System.StringSplitOptions.None).Length);
+            Assert.True(0 == Run("pj/bin/topdf.exe", "/Source=" + pdf + " /Operation=extracttext", out o), o);
+            Assert.Contains("Second page", File.ReadAllText(d + "/in/two.txt"));
+            Assert.Contains("First page", PdfText(pdf));
+        }
+
         [Fact]
         public void Pdfo_TextOfPagesWithSeparator()
         {

@@ -145,13 +145,21 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void MissingSourceOrOutputExitsOne()
+        public void MissingSourceOutputLanguageOrWorkerExitsOne()
         {
             string d = Dist.NewTempDir(), o;
             o = Ocr(1, "/pdf=" + d + "/o.pdf");
             Assert.Contains("No bitmap source folder provided", o);
             o = Ocr(1, "/sourcefile=" + Tiff(d, 1));
             Assert.Contains("No filename provided for any of the supported outputs.", o);
+            Ocr(1, "/sourcefile=" + Tiff(d, 1) + " /language=klingon /pdf=" + d + "/l.pdf");
+            Assert.False(File.Exists(d + "/l.pdf"));
+
+            string copy = Path.Combine(d, "noworker");
+            Directory.CreateDirectory(copy);
+            foreach (string f in Directory.GetFiles(Dist.PathOf("ocr")))
+                if (Path.GetFileName(f) != "libpuma.so") File.Copy(f, Path.Combine(copy, Path.GetFileName(f)));
+            Assert.Equal(1, Dist.Run(Path.Combine(copy, "TorsaNia.exe"), "/sourcefile=" + Tiff(d, 1) + " /pdf=" + d + "/w.pdf", out o, 60000));
         }
 
         /// <summary>Turkish language data is not installed, so the engine fails the page: it is retried on
