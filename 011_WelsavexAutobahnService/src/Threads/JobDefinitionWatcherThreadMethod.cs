@@ -19,6 +19,7 @@ public class JobDefinitionWatcherThreadMethod
     public void Run()
     {
       FileSystemWatcher watcher = new FileSystemWatcher();
+      mWatcher = watcher;
       watcher.Path = mDirectory;
       watcher.IncludeSubdirectories = false;
       watcher.Filter = "*.xml";
@@ -99,6 +100,7 @@ public class JobDefinitionWatcherThreadMethod
     }
 
   string mDirectory = string.Empty;
+  static FileSystemWatcher mWatcher = null;
 
 }   
 }
