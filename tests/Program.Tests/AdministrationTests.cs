@@ -123,6 +123,7 @@ namespace Program.Tests
             Assert.Contains("Job Definition saved.", Admin.Said);
             tabs.SelectedTab = jobs;
             Assert.True(Admin.Until(() => Admin.Find<ListView>(jobs).First().Items.Cast<ListViewItem>().Any(i => i.Text == made), 10));
+            Admin.Pump(1500); // the service takes a new definition up on its next one-second tick
             jobs.SelectJobInJobList(made);
             Admin.Click(jobs, "Run Now");
             JobStatus status = new JobStatus();
