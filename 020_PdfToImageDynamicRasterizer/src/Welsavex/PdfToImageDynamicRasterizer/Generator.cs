@@ -6,21 +6,20 @@ using Welsavex.OCR.Definitions;
 
 namespace Welsavex.PdfToImageDynamicRasterizer
 {
-    public partial class Generator : IPdfToImage
+    public class Generator : IPdfToImage
     {
         #region Initialization
         /// <summary>
-        /// MaxResolution is stored in options.Offset, so its default of 500 is set here and is then
-        /// replaced by the maxResolution argument.
+        /// MaxResolution's default of 500 is set here and is then replaced by the maxResolution
+        /// argument.
         /// </summary>
         public Generator(string source, int startPage, int endPage, int minResolution, int maxResolution, bool includeText, PdfReader r)
         {
-            options.Description = String.Empty;
-            options.Offset = 500;
-            options.Length = 0;
+            options.OwnerPassword = String.Empty;
+            options.MaxResolution = 500;
+            options.PageNumber = 0;
             StartPage = startPage;
             this.endPage = endPage;
-            options.Description = String.Empty;
             MinResolution = minResolution;
             MaxResolution = maxResolution;
             _includeText = includeText;
@@ -38,7 +37,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         public bool CreatePageImage(int pageNumber, string output)
         {
 
-            options.Length = pageNumber;
+            options.PageNumber = pageNumber;
 
             bool success = false;
 
@@ -69,14 +68,14 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                     dpi = Math.Min(MaxResolution, dpi);
                     // Only a return value of 1 counts as success; GeneratePageImage returns 0 on a
                     // password or load error.
-                    success = GeneratePageImage(output, usejbig2 ? outputFullPath : options.ActiveParser.SourceFilePath, TempFolder, dpi, options.ActiveParser.BitsPerComponent, options.Description) == 1;
+                    success = GeneratePageImage(output, usejbig2 ? outputFullPath : options.ActiveParser.SourceFilePath, TempFolder, dpi, options.ActiveParser.BitsPerComponent, options.OwnerPassword) == 1;
                 }
                 else
                 {
                     // When page details cannot be read or text stripping fails, rendering still
                     // goes ahead at a fixed 300 dpi with 24 bits per component, which takes the
                     // colour LZW branch.
-                    success = GeneratePageImage(output, usejbig2 ? outputFullPath : options.ActiveParser.SourceFilePath, TempFolder, 300, 24, options.Description) == 1;
+                    success = GeneratePageImage(output, usejbig2 ? outputFullPath : options.ActiveParser.SourceFilePath, TempFolder, 300, 24, options.OwnerPassword) == 1;
                 }
 
                 if (success)
@@ -131,8 +130,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
 
         public bool ContainsVisibleText(int pageNumber)
         {
-            bool containsText = this.options.ActiveParser.PageContainsVisibleText(pageNumber);
-            return containsText;
+            return this.options.ActiveParser.PageContainsVisibleText(pageNumber);
         }
 
         public bool ContainsHiddenText(int pageNumber)
@@ -152,7 +150,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         {
             get
             {
-                return (iTextSharp.text.pdf.PdfReader)options.ActiveParser.PdfReader;
+                return options.ActiveParser.PdfReader;
             }
         }
 
@@ -188,9 +186,9 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                 }
                 else
                 {
-                    // options.Length holds the page number set at the start of CreatePageImage, so
+                    // options.PageNumber holds the page number set at the start of CreatePageImage, so
                     // only that one page is rasterized from the original source file.
-                    pdfRasterizer = new PdfRasterizer(inputPdf, options.Length, 1);
+                    pdfRasterizer = new PdfRasterizer(inputPdf, options.PageNumber, 1);
                 }
 
 
@@ -337,18 +335,18 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         }
 
         /// <summary>
-        /// TempFolder is kept in options.Name and has no default, so it must be set before
+        /// TempFolder is kept in the options and has no default, so it must be set before
         /// CreatePageImage is called.
         /// </summary>
         public string TempFolder
         {
             get
             {
-                return this.options.Name;
+                return this.options.TempFolder;
             }
             set
             {
-                this.options.Name = value;
+                this.options.TempFolder = value;
             }
         }
 
@@ -388,13 +386,13 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         {
             get
             {
-                // MaxResolution and StartPage are kept in the shared options object, in Offset and
-                // Index, rather than in fields of their own.
-                return this.options.Offset;
+                // MaxResolution and StartPage are kept in the shared options object rather than in
+                // fields of their own.
+                return this.options.MaxResolution;
             }
             set
             {
-                this.options.Offset = value;
+                this.options.MaxResolution = value;
             }
         }
 
@@ -402,19 +400,18 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         {
             get
             {
-                return this.options.Index;
+                return this.options.StartPage;
             }
             set
             {
-                this.options.Index = value;
+                this.options.StartPage = value;
             }
         }
 
         public bool containsJBIG2 { 
             get
             {
-                bool jbig2 = false;
-                return jbig2;
+                return false;
             }
             set
             {
@@ -427,6 +424,6 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         private int endPage;
         private bool usejbig2 = false;
         private Boolean _includeText = false;
-        private PdfUtilities.PdfOperations.ProcessingOptions options = new PdfUtilities.PdfOperations.ProcessingOptions();
+        private ProcessingOptions options = new ProcessingOptions();
     }
 }

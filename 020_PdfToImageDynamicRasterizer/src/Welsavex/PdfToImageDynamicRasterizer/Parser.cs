@@ -327,11 +327,11 @@ namespace Welsavex.PdfToImageDynamicRasterizer
             while (tokens.Count > 0)
             {
                 tokenEnd = ps.Tokeniser.FilePointer;
-                string uu = tokens[tokens.Count - 1].ToString();
+                string operatorName = tokens[tokens.Count - 1].ToString();
 
                 // A Q arms detection. Only a q whose first operand token is "3", seen after a Q,
                 // opens a hidden block.
-                if (uu.Equals("Q"))
+                if (operatorName.Equals("Q"))
                 {
                     untouched = true;
                     hiddenBlock = false;
@@ -341,7 +341,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                 // operator is not copied.
                 segmentEnd = tokenEnd - 2;
 
-                if (uu.Equals("q") && tokens[0].ToString().Equals("3") && untouched)
+                if (operatorName.Equals("q") && tokens[0].ToString().Equals("3") && untouched)
                 {
                     invisibleMode = true;
                     hiddenBlock = true;
@@ -352,7 +352,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                     }
                 }
 
-                if (uu.Equals("Do"))
+                if (operatorName.Equals("Do"))
                 {
                     untouched = false;
                     // Skips one byte past the operator before the next segment starts.
@@ -394,7 +394,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
 
             var b2 = new byte[bytesCopied_noTEXT];
 
-            Array.Copy(remove_text_content as byte[], b2, bytesCopied_noTEXT);
+            Array.Copy(remove_text_content, b2, bytesCopied_noTEXT);
 
 
             TextlessPdf = b2;
