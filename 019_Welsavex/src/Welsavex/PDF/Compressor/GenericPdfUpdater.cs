@@ -230,9 +230,8 @@ namespace Welsavex.PDF.Compressor
         public static double GetHypotenuseAngleInDegreesFrom(double opposite, double adjacent)
         {
             double angleInRadians = Math.Atan2(opposite, adjacent);
-            double pi = 180.0 / Math.PI;
-            double angle = angleInRadians * pi;
-            return angle;
+            double degreesPerRadian = 180.0 / Math.PI;
+            return angleInRadians * degreesPerRadian;
         }
         /// <summary>
         /// handle validations for the Autobahn DX Server keys.

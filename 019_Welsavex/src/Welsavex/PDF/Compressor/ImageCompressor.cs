@@ -126,7 +126,7 @@ namespace Welsavex.PDF.Compressor
         internal int CompressSinglePageImage(string source, string destinationFolder, bool debug)
         {
             // Stays 0 on unknown bit depth, any tool failure, or an exception.
-            int retVal = 0;
+            int retVal = Compression_None;
 
             try
             {
@@ -145,7 +145,7 @@ namespace Welsavex.PDF.Compressor
                     // input's own folder.
                     if (0 == ConvertToJBIG2(source, Path.GetFileNameWithoutExtension(source) + ".jb2"))
                     {
-                        retVal = 1;
+                        retVal = Compression_JBIG2;
                     }
                 }
                 //more than 1bpp!  OK we're MRC time!
@@ -182,11 +182,11 @@ namespace Welsavex.PDF.Compressor
                         // placement falls back to the TIFF text layer.
                         if (0 == ConvertToJBIG2(destinationFolder + Path.GetFileNameWithoutExtension(source) + "_text.tif", Path.GetFileNameWithoutExtension(source) + "_text.jb2"))
                         {
-                            retVal = 3;
+                            retVal = Compression_MRC_Plus_JBIG2;
                         }
                         else  //no jbig2 for the fg - it was too small to make it worthwhile.
                         {
-                            retVal = 2;
+                            retVal = Compression_MRC;
                         }
                     }
                 }

@@ -123,21 +123,21 @@ namespace Welsavex.PDF.Compressor
                 int pageType = _imageCompressor.CompressSinglePageImage(source, tempFolder, debug);
                 switch (pageType)
                 {
-                    case 1:
+                    case ImageCompressor.Compression_JBIG2:
                         // Paths are built with an extra separator after tempFolder, unlike the
                         // TIFF path, which joins tempFolder and the page index directly.
                         pdfCreator.AddPage(source,
                                  tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + ".jb2");
                         break;
 
-                    case 2:
+                    case ImageCompressor.Compression_MRC:
                         pdfCreator.AddPage(source,
                             tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + "_text.tif",
                             tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + "_fg.jpg",
                             tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + "_bg.jpg");
                         break;
 
-                    case 3:
+                    case ImageCompressor.Compression_MRC_Plus_JBIG2:
                         pdfCreator.AddPage(source,
                                tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + "_text.jb2",
                                tempFolder + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(source) + "_fg.jpg",

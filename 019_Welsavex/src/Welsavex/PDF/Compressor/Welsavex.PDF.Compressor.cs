@@ -32,32 +32,32 @@ namespace Welsavex.PDF.Compressor
             int ReturnValue = 0;
 
             // Each item is turned into a path with ToString, so items need not be strings.
-            FileSystemInfo FS1 = new FileInfo(Object1.ToString());
-            var FS2 = new FileInfo(Object2.ToString());
+            FileInfo firstFile = new FileInfo(Object1.ToString());
+            FileInfo secondFile = new FileInfo(Object2.ToString());
 
             switch (SortMethod)
             {
                 case CompareBy.Name:
                     // Only the file name is compared, not the folder, so equal names in different
                     // folders count as equal, whatever their case.
-                    ReturnValue = new CaseInsensitiveComparer().Compare(((FileInfo)FS1).Name, ((FileInfo)FS2).Name);
+                    ReturnValue = new CaseInsensitiveComparer().Compare(firstFile.Name, secondFile.Name);
                     break;
                 case CompareBy.CreationTime:
-                    ReturnValue = DateTime.Compare(((FileInfo)FS1).CreationTime, ((FileInfo)FS2).CreationTime);
+                    ReturnValue = DateTime.Compare(firstFile.CreationTime, secondFile.CreationTime);
                     break;
                 case CompareBy.LastAccessTime:
-                    ReturnValue = DateTime.Compare(((FileInfo)FS1).LastAccessTime, ((FileInfo)FS2).LastAccessTime);
+                    ReturnValue = DateTime.Compare(firstFile.LastAccessTime, secondFile.LastAccessTime);
                     break;
                 case CompareBy.LastWriteTime:
                     // Compares the calendar date first and the time of day only on a tie, so the
                     // two steps give the same order as comparing the full timestamps.
-                    ReturnValue = FS1.LastWriteTime.Date.CompareTo(FS2.LastWriteTime.Date);
+                    ReturnValue = firstFile.LastWriteTime.Date.CompareTo(secondFile.LastWriteTime.Date);
 
                     if (ReturnValue == 0)
-                        ReturnValue = FS1.LastWriteTime.TimeOfDay.CompareTo(FS2.LastWriteTime.TimeOfDay);
+                        ReturnValue = firstFile.LastWriteTime.TimeOfDay.CompareTo(secondFile.LastWriteTime.TimeOfDay);
                     break;
                 case CompareBy.FileSize:
-                    ReturnValue = ((FileInfo)FS1).Length.CompareTo(((FileInfo)FS2).Length);
+                    ReturnValue = firstFile.Length.CompareTo(secondFile.Length);
                     break;
             }
 
