@@ -529,11 +529,11 @@ namespace Welsavex.Autobahn.Administration
             x.LoadXml( xmlJobDetails );
             XmlElement e = x.DocumentElement;
 
-            IEnumerator enmTempation = e.ChildNodes.GetEnumerator();
+            IEnumerator childEnumerator = e.ChildNodes.GetEnumerator();
 
-            while( enmTempation.MoveNext() )
+            while( childEnumerator.MoveNext() )
             {
-                XmlNode n = enmTempation.Current as XmlNode;
+                XmlNode n = childEnumerator.Current as XmlNode;
 
                 jobStepDetails[n.Name] = n.InnerText;
             }

@@ -24,7 +24,7 @@ namespace Welsavex.Autobahn.Administration
 	{
 		#region Public members
 
-		public static bool IsfirstUselyGet = false;
+		public static bool FirstSelectionIsStep = false;
 		// UI Menu Items
 		private const string CmdSave = "Save";
 		private const string CmdAddStep = "Add Step";
@@ -278,8 +278,8 @@ namespace Welsavex.Autobahn.Administration
 
 		private void OnSelectPathEvent(object sender, SelectPathEventArgs args)
 		{
-			OpenFileDialog mop = new OpenFileDialog();
-			Debug.Assert(null != mop);
+			OpenFileDialog openFileDialog = new OpenFileDialog();
+			Debug.Assert(null != openFileDialog);
 
 			FolderBrowserDialog fbd = new FolderBrowserDialog();
 			Debug.Assert(null != fbd);
@@ -375,23 +375,23 @@ namespace Welsavex.Autobahn.Administration
 					break;
 					case SelectPathEventArgs.PathTypeValue.LogFile:
 				{
-					mop.FileName = mJobProperties.LogFile;
-					mop.Filter = "Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
+					openFileDialog.FileName = mJobProperties.LogFile;
+					openFileDialog.Filter = "Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
 					// The extension test is case-sensitive, so ".TXT" selects the All Files
 					// filter.
 					if (".txt" == Path.GetExtension(mJobProperties.LogFile))
 					{
-						mop.FilterIndex = 1;
+						openFileDialog.FilterIndex = 1;
 					}
 					else
 					{
-						mop.FilterIndex = 2;
+						openFileDialog.FilterIndex = 2;
 					}
-					if (DialogResult.OK == mop.ShowDialog())
+					if (DialogResult.OK == openFileDialog.ShowDialog())
 					{
-						if (mop.FileName != mJobProperties.LogFile)
+						if (openFileDialog.FileName != mJobProperties.LogFile)
 						{
-							mJobProperties.LogFile = mop.FileName;
+							mJobProperties.LogFile = openFileDialog.FileName;
 							mChanged = true;
 						}
 					}
@@ -399,13 +399,13 @@ namespace Welsavex.Autobahn.Administration
 					break;
 					case SelectPathEventArgs.PathTypeValue.CSVLogFile:
 				{
-					mop.FileName = mJobProperties.CSVLogFile;
-					mop.Filter = "CSV Files (*.csv)|*.csv";
-					if (DialogResult.OK == mop.ShowDialog())
+					openFileDialog.FileName = mJobProperties.CSVLogFile;
+					openFileDialog.Filter = "CSV Files (*.csv)|*.csv";
+					if (DialogResult.OK == openFileDialog.ShowDialog())
 					{
-						if (mop.FileName != mJobProperties.CSVLogFile)
+						if (openFileDialog.FileName != mJobProperties.CSVLogFile)
 						{
-							mJobProperties.CSVLogFile = mop.FileName;
+							mJobProperties.CSVLogFile = openFileDialog.FileName;
 							mChanged = true;
 						}
 					}
@@ -499,7 +499,7 @@ namespace Welsavex.Autobahn.Administration
 				// Load all Job Steps
 				SetJobSteps(jobDef);
 				ReLoadAllStepTypes(true, mJobStepsTree.TreeHigh, 0);
-				IsfirstUselyGet = true;
+				FirstSelectionIsStep = true;
 				mJobStepsTree.Focus();
 
 				// Refresh the step properties after returning from the job list
@@ -1077,7 +1077,7 @@ namespace Welsavex.Autobahn.Administration
 				{
 					CommonOperation.ShowInfomationMessage("Job Definition saved.");
 				}
-				if ((bool)mIsCreating == true)
+				if (mIsCreating)
 				{
 					// Update Job Properties for Job Tree
 					mIsCreating = false;
@@ -1177,25 +1177,25 @@ namespace Welsavex.Autobahn.Administration
 		/// <param name="stepType"> the step type will be added </param>
 		private void AddStep(StepType stepType)
 		{
-			if (((string)stepType[StepType.Name]).ToString() == "Sharepoint Upload")
+			if ((string)stepType[StepType.Name] == "Sharepoint Upload")
 			{
 				MessageBox.Show("When using Sharepoint Upload set the Job Target folder to be a dummy empty folder.  See the reference guide for more information.", "Autobahn Administration",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
-			if (((string)stepType[StepType.Name]).ToString() == "Sharepoint Download")
+			if ((string)stepType[StepType.Name] == "Sharepoint Download")
 			{
 				MessageBox.Show("When using Sharepoint Download set the Job Source folder to be a dummy empty folder.  See the reference guide for more information.", "Autobahn Administration",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 
-			if (((string)stepType[StepType.Name]).ToString() == "Read Mailbox")
+			if ((string)stepType[StepType.Name] == "Read Mailbox")
 			{
 				MessageBox.Show("When using Read Mailbox set the Job Source folder to be a dummy empty folder.  See the reference guide for more information.", "Autobahn Administration",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 
 
-			if (((string)stepType[StepType.Name]).ToString() == "Send Documents")
+			if ((string)stepType[StepType.Name] == "Send Documents")
 			{
 				MessageBox.Show("When using Send Documents set the Job Target folder to be a dummy empty folder.  See the reference guide for more information.", "Autobahn Administration",
 					MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1227,8 +1227,8 @@ namespace Welsavex.Autobahn.Administration
 
 					// Source and target folder checks in SaveValidation are skipped only when the
 					// root step is one of these two types.
-					if (((string)stepType[StepType.Name]).ToString() == "Send Documents"
-						|| ((string)stepType[StepType.Name]).ToString() == "Read Mailbox")
+					if ((string)stepType[StepType.Name] == "Send Documents"
+						|| (string)stepType[StepType.Name] == "Read Mailbox")
 					{
 						mIsEmail = true;
 					}

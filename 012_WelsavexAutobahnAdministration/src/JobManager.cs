@@ -39,7 +39,7 @@ namespace Welsavex.Autobahn.Administration
         private const string CmdExploreErrors = "Explore Errors";
 
         private const string CmdJobStatusDir = "jobstatusdir";
-        private const string Cmdxml = "*.xml";
+        private const string XmlFileMask = "*.xml";
         private const string CmdNextJobID = "next_job_id";
         private const string CmdJobDefDir = "jobdefdir";
         public const string CmdAutobahnTemp = "autobahntemp";
@@ -864,7 +864,7 @@ namespace Welsavex.Autobahn.Administration
             {
                 if (Directory.Exists(pathJobStatus))
                 {
-                    jobFiles = Directory.GetFiles(pathJobStatus, Cmdxml);
+                    jobFiles = Directory.GetFiles(pathJobStatus, XmlFileMask);
                     // One JobStatus instance is reused for every file, so each Load must fully
                     // replace the previous file's values before they are read.
                     JobStatus jobStatus = new JobStatus();

@@ -1129,7 +1129,7 @@ namespace Welsavex.Autobahn.Administration
             if (null != EditEventHandler)
 			{
 				// Sends the name box as the sender, so handlers can tell which control was edited.
-				EditEventHandler.Invoke((object)mJobName, e);
+				EditEventHandler.Invoke(mJobName, e);
 			}
 			mChanged = true;
 		}

@@ -271,13 +271,13 @@ namespace Welsavex.Autobahn.Administration
         public void mStepsTree_AfterSelect( object sender, TreeViewEventArgs e)
 		{
 			StepSelectedEventArgs args = new StepSelectedEventArgs();
-            if (e.Node.Parent != null || Designer.IsfirstUselyGet)
+            if (e.Node.Parent != null || Designer.FirstSelectionIsStep)
             {
                 //this is not RootNode of TreeView
                 args.SelectionType = StepSelectedEventArgs.SelectionTypeValue.Step;
                 mSelectedStepSequence = e.Node.Index;
                 SetBackColor(false, mSelectedStepSequence);
-                Designer.IsfirstUselyGet = false;
+                Designer.FirstSelectionIsStep = false;
             }
             else
             {

@@ -31,7 +31,7 @@ namespace Welsavex.Autobahn.Administration
         private const string CmdJobStatusDir = "jobstatusdir";
         private const string CmdAutobahnJob = "autobahnjob";
         private const string CmdJobLogFile = "joblogfile";
-        private const string Cmdxml = "*.xml";
+        private const string XmlFileMask = "*.xml";
 
         private RemoteJobExecutiveAgent mAgent;
 
@@ -175,7 +175,7 @@ namespace Welsavex.Autobahn.Administration
 
                 if (Directory.Exists(dir))
                 {
-                    files = Directory.GetFiles(dir, Cmdxml);
+                    files = Directory.GetFiles(dir, XmlFileMask);
 
                     JobStatus jobStatus = new JobStatus();
                     Debug.Assert(null != jobStatus);

@@ -131,8 +131,7 @@ namespace Welsavex.Autobahn.Administration
 
 		private string GetXmlJobDefinition()
 		{
-			string ret = string.Empty;
-			return ret;
+			return string.Empty;
 		}
 
 		private bool SaveValidate()
@@ -229,9 +228,9 @@ namespace Welsavex.Autobahn.Administration
 					//modify the autobahn config file
 				try
 				{
-				Assembly asman = Assembly.GetExecutingAssembly();
+				Assembly assembly = Assembly.GetExecutingAssembly();
 
-				string tempDir = Directory.GetParent(asman.Location).FullName;
+				string tempDir = Directory.GetParent(assembly.Location).FullName;
 				string adminDir=Directory.GetParent(tempDir).FullName;
 
 				adminDir = Path.Combine(adminDir, "config", "Autobahn.config");

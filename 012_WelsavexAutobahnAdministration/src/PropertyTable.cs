@@ -46,7 +46,7 @@ namespace Welsavex.Autobahn.Administration
 			{
 				// A null key is ignored, and setting an existing key replaces its value in place
 				// so that keys stay unique.
-				if(null != (object)key)
+				if(null != key)
 				{
 					if(this.mKeys.Contains(key))
 					{
@@ -81,7 +81,7 @@ namespace Welsavex.Autobahn.Administration
 		protected override void OnSetValue(PropertySpecEventArgs e)
 		{  
 			// Save the property value. 
-			if(null != (object)e.Property.Name)
+			if(null != e.Property.Name)
 			{
 				if(this.mKeys.Contains(e.Property.Name))
 				{

@@ -371,13 +371,13 @@ namespace Welsavex.Autobahn.Administration
 		/// </summary>
 		private String GetXmlJobDefinition()
 		{
-			String rslt = string.Empty;
+			String jobDefinitionXml = string.Empty;
 
 			mJobDef = new JobDefinition();
 			Debug.Assert(null != mJobDef);
 
-			rslt =AdministrationGlobals.GetSharedProperties()[AdministrationGlobals.KeyJobBeingEdited].ToString();
-			mJobDef.Load(rslt);
+			jobDefinitionXml =AdministrationGlobals.GetSharedProperties()[AdministrationGlobals.KeyJobBeingEdited].ToString();
+			mJobDef.Load(jobDefinitionXml);
 
 			#region Save Schedule Values
 
@@ -401,13 +401,13 @@ namespace Welsavex.Autobahn.Administration
 
 			// The serialized definition replaces the shared copy, so other tabs see these schedule
 			// edits.
-			rslt = mJobDef.ToString();
+			jobDefinitionXml = mJobDef.ToString();
 
-			AdministrationGlobals.GetSharedProperties()[AdministrationGlobals.KeyJobBeingEdited] = rslt;
+			AdministrationGlobals.GetSharedProperties()[AdministrationGlobals.KeyJobBeingEdited] = jobDefinitionXml;
 
 			#endregion
 
-			return rslt;
+			return jobDefinitionXml;
 		}
 
 

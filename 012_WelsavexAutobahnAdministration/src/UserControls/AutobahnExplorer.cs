@@ -82,7 +82,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
 		
 		public IAutobahnMenuGroup GetMenuGroup(string groupName)
 		{
-			IAutobahnMenuGroup rslt = null;
+			IAutobahnMenuGroup menuGroup = null;
 
 			foreach(IAutobahnMenuGroup grp in mGroups)
 			{
@@ -90,23 +90,23 @@ namespace Welsavex.Autobahn.Administration.UserControls
 				// case-sensitive. Returns null when no name matches.
 				if(grp.GetName().Equals(groupName))
 				{
-					rslt = grp;
+					menuGroup = grp;
 					break;
 				}
 			}
 
-			return rslt;
+			return menuGroup;
 		}
 
 
 		public IAutobahnMenuGroup GetMenuGroup(int index)
 		{
-			IAutobahnMenuGroup rslt = null;
+			IAutobahnMenuGroup menuGroup = null;
 
 			// An index outside 0..Count-1 throws ArgumentOutOfRangeException from the ArrayList.
-			rslt = (IAutobahnMenuGroup)mGroups[index];
+			menuGroup = (IAutobahnMenuGroup)mGroups[index];
 
-			return rslt;
+			return menuGroup;
 		}
 
 

@@ -985,11 +985,11 @@ namespace Welsavex.Autobahn.Administration.UserControls
                 if (saveFileTxt.ShowDialog() == DialogResult.OK)
                 {
                     FilesGet.path = saveFileTxt.FileName;
-                    XmlDocument xmld = new XmlDocument();
+                    XmlDocument jobDetailsXml = new XmlDocument();
                     // The job text is parsed before saving, so malformed job XML raises an error
                     // instead of being written to disk.
-                    xmld.LoadXml(FilesGet.GetJobDetails(startElement));
-                    xmld.Save(FilesGet.path);
+                    jobDetailsXml.LoadXml(FilesGet.GetJobDetails(startElement));
+                    jobDetailsXml.Save(FilesGet.path);
                 }
             }
             catch (Exception ex)
@@ -1455,9 +1455,9 @@ namespace Welsavex.Autobahn.Administration.UserControls
                 // may keep its previous content.
                 getFields();
                 string jobdetail = FilesGet.GetJobDetails(startElement);
-                XmlDocument xmld = new XmlDocument();
-                xmld.LoadXml(jobdetail);
-                xmld.Save(tempFilePath);
+                XmlDocument jobDetailsXml = new XmlDocument();
+                jobDetailsXml.LoadXml(jobdetail);
+                jobDetailsXml.Save(tempFilePath);
             }
             catch
             {
