@@ -16,7 +16,7 @@ private string mlogFile = string.Empty;
         private static bool debug = false;
 int Count = 0;
 
-        private List<string> finf = new List<string>();
+        private List<string> longPathFiles = new List<string>();
 
         public static bool limitSpecified = false;
 
@@ -398,7 +398,7 @@ int Count = 0;
 
         public string[] LongFiles()
         {
-		return finf.ToArray();
+		return longPathFiles.ToArray();
         }
 
 
@@ -406,7 +406,7 @@ int Count = 0;
         public string CheckFileLength(string sourceFile, JobDefinition jobDef)
         {
             string MaxWinMsg = "The following path lengths have exceeded the maximum path length of 248 set by windows\r\n";
-            string BalahMsg = " because the concatenation of the following file(s) and one of the folders below should not exceed 260 characters. See details below: \r\n";
+            string PathTooLongMsg = " because the concatenation of the following file(s) and one of the folders below should not exceed 260 characters. See details below: \r\n";
 
             string finalMsg = null;
 
@@ -479,7 +479,7 @@ int Count = 0;
             if ((maximum + sourceFile.Length) > 259)
             {
                 fileNameErrorFile += string.Format("\r\nFile: {0}\t Length : {1}\r\n", sourceFile, sourceFile.Length);
-                finf.Add(sourceFile);
+                longPathFiles.Add(sourceFile);
             }
             else
             {
@@ -547,15 +547,15 @@ int Count = 0;
                     if (maxLength > 259)
                     {
                         fileNameErrorFile += string.Format("\r\nFile: {0}\t Length : {1}\r\n", targetFileName, targetFileName.Length);
-                        finf.Add(targetFileName);
+                        longPathFiles.Add(targetFileName);
                     }
                 }
                 }catch(PathTooLongException pe)
                 {
                 fileNameErrorFile += string.Format("\r\nFile: {0}\t Length : {1}\r\n", targetFileName, targetFileName.Length);
-                finf.Add(targetFileName);
+                longPathFiles.Add(targetFileName);
                 if(Count == 0)
-                    finalMsg = BalahMsg + csPathLenght + fileNameErrorFile;
+                    finalMsg = PathTooLongMsg + csPathLenght + fileNameErrorFile;
                 else
                     finalMsg = fileNameErrorFile;
                 AppendToFile(jobDef.JobLogFile, finalMsg);
@@ -571,7 +571,7 @@ int Count = 0;
             if (fileNameErrorFile != string.Empty)
             {
                 if(Count == 0)
-                    finalMsg = BalahMsg + csPathLenght + fileNameErrorFile;
+                    finalMsg = PathTooLongMsg + csPathLenght + fileNameErrorFile;
                 else
                     finalMsg = fileNameErrorFile;
                 AppendToFile(jobDef.JobLogFile, finalMsg);
@@ -705,7 +705,7 @@ int Count = 0;
             try
             {
                 PdfReader p = new PdfReader(pdf);
-                result = (string)p.Info["TORSANIA"];
+                result = p.Info["TORSANIA"];
                 if (!string.IsNullOrEmpty(result))
                     unprocessed = false;
                 AppendToFile(logFile, "FILE:" + pdf + " AF:" + result + ":" + unprocessed);

@@ -131,7 +131,7 @@ namespace Welsavex.Autobahn.Common
 				// Without a step type no value is treated as a password. Keys keep the element
 				// name's case from the XML while the indexer lowercases, so mixed-case tags cannot
 				// be reached through it.
-				if ( node != null && node.NodeType == XmlNodeType.Element )if ( stepType != null && JobStepAttributeValues.GetAttributeTypeTagName(stepType, (string)node.Name) == StepTypeAttribute.Password)
+				if ( node != null && node.NodeType == XmlNodeType.Element )if ( stepType != null && JobStepAttributeValues.GetAttributeTypeTagName(stepType, node.Name) == StepTypeAttribute.Password)
 				{
 					// Password values are stored decrypted and trimmed; WriteElement with a step
 					// type encrypts them again on output.

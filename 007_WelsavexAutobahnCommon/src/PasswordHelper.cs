@@ -10,11 +10,11 @@ namespace Welsavex.Autobahn.Common
             string temp = "";
             int random = 0;
             Random ran = new Random();
-            string ssss = "asdfghjklmnbvcxzqwertyuiop";
+            string scrambleAlphabet = "asdfghjklmnbvcxzqwertyuiop";
             random = ran.Next(15, 25);
             for (int i = 0; i < random; i++)
             {
-                temp = temp + (char)(ssss[i] + 10 - 2);
+                temp = temp + (char)(scrambleAlphabet[i] + 10 - 2);
             }
             temp = temp + "Fr55$%*6ggyju";
             for (int i = 0; i < text.Length; i++)
@@ -27,7 +27,7 @@ namespace Welsavex.Autobahn.Common
             random = ran.Next(15, 25);
             for (int i = 0; i < random; i++)
             {
-                temp = temp + (char)(ssss[i] + 10 - 2);
+                temp = temp + (char)(scrambleAlphabet[i] + 10 - 2);
             }
             return temp;
         }

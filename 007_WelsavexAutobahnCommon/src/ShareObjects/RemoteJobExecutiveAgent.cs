@@ -67,21 +67,21 @@ namespace Welsavex.Autobahn.Common.ShareObjects
 
         public void DeregisterEventHandler(JobExecutionStatusEvent target)
         {
-            IRemoteJobExecutive ie;
+            IRemoteJobExecutive remoteExecutive;
             string uri;
             lock (mLock)
             {
                 mTarget -= target;
-                ie = null;
+                remoteExecutive = null;
                 uri = string.Empty;
                 uri = string.Format("http://{0}:{1}/{2}",
                         mConfig["host"],
                         mConfig["port"],
                         mConfig["remoteObjName"]);
-                ie = (IRemoteJobExecutive)Activator.GetObject(
+                remoteExecutive = (IRemoteJobExecutive)Activator.GetObject(
                         typeof(IRemoteJobExecutive), uri);
-                ie.RemoteObjectEvent -= OnRemoteObjectEvent;
-                ie = null;
+                remoteExecutive.RemoteObjectEvent -= OnRemoteObjectEvent;
+                remoteExecutive = null;
             } // lock
         }
 
@@ -132,7 +132,7 @@ namespace Welsavex.Autobahn.Common.ShareObjects
         {
             try
             {
-                IRemoteJobExecutive ie = null;
+                IRemoteJobExecutive remoteExecutive = null;
                 string uri = string.Empty;
 
                 RegisterChannel();
@@ -142,7 +142,7 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                     mConfig["port"],
                     mConfig["remoteObjName"]);
 
-                ie = (IRemoteJobExecutive)Activator.GetObject(
+                remoteExecutive = (IRemoteJobExecutive)Activator.GetObject(
                     typeof(IRemoteJobExecutive), uri);
 
                 bool apiSource = false;
@@ -151,15 +151,15 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                     apiSource = true;
                     runModel = string.Empty;
                 }
-                if (null != ie)
+                if (null != remoteExecutive)
                 {
                     if (!apiSource)
                     {
-                        ie.RemoteObjectEvent -= OnRemoteObjectEvent;
-                        ie.RemoteObjectEvent += OnRemoteObjectEvent;
+                        remoteExecutive.RemoteObjectEvent -= OnRemoteObjectEvent;
+                        remoteExecutive.RemoteObjectEvent += OnRemoteObjectEvent;
                     }
 
-                    return ie.ExecuteJob(jobId, runModel);
+                    return remoteExecutive.ExecuteJob(jobId, runModel);
                 }
             }
             catch (Exception ex)
@@ -174,7 +174,7 @@ namespace Welsavex.Autobahn.Common.ShareObjects
 
         public bool StopJob(string jobId)
         {
-            IRemoteJobExecutive ie = null;
+            IRemoteJobExecutive remoteExecutive = null;
             string uri = string.Empty;
 
             RegisterChannel();
@@ -183,12 +183,12 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                 mConfig["port"],
                 mConfig["remoteObjName"]);
 
-            ie = (IRemoteJobExecutive)Activator.GetObject(
+            remoteExecutive = (IRemoteJobExecutive)Activator.GetObject(
                 typeof(IRemoteJobExecutive), uri);
 
-            if (null != ie)
+            if (null != remoteExecutive)
             {
-                return ie.StopJob(jobId);
+                return remoteExecutive.StopJob(jobId);
             }
 
             return false;
@@ -202,7 +202,7 @@ namespace Welsavex.Autobahn.Common.ShareObjects
         /// <returns></returns>
         public bool ExecuteTemporaryJob(string jobDef, string runModel)
         {
-            IRemoteJobExecutive ie = null;
+            IRemoteJobExecutive remoteExecutive = null;
             string uri = string.Empty;
 
             RegisterChannel();
@@ -212,7 +212,7 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                 mConfig["port"],
                 mConfig["remoteObjName"]);
 
-            ie = (IRemoteJobExecutive)Activator.GetObject(
+            remoteExecutive = (IRemoteJobExecutive)Activator.GetObject(
                 typeof(IRemoteJobExecutive), uri);
 
             bool apiSource = false;
@@ -221,14 +221,14 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                 apiSource = true;
                 runModel = string.Empty;
             }
-            if (null != ie)
+            if (null != remoteExecutive)
             {
                 if (!apiSource)
                 {
-                    ie.RemoteObjectEvent -= OnRemoteObjectEvent;
-                    ie.RemoteObjectEvent += OnRemoteObjectEvent;
+                    remoteExecutive.RemoteObjectEvent -= OnRemoteObjectEvent;
+                    remoteExecutive.RemoteObjectEvent += OnRemoteObjectEvent;
                 }
-                return ie.ExecuteTemporaryJob(jobDef, runModel);
+                return remoteExecutive.ExecuteTemporaryJob(jobDef, runModel);
             }
 
             return false;
@@ -260,15 +260,15 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                     srvProps["typeFilterLevel"] = "Full";
 
                     // Specify the server-side Soap formatter and sink provider
-                    SoapServerFormatterSinkProvider sssfp = new SoapServerFormatterSinkProvider(
+                    SoapServerFormatterSinkProvider serverSinkProvider = new SoapServerFormatterSinkProvider(
                         srvProps, null);
 
                     // Create the client-side Soap sink provider
-                    SoapClientFormatterSinkProvider sclfp = new SoapClientFormatterSinkProvider();
+                    SoapClientFormatterSinkProvider clientSinkProvider = new SoapClientFormatterSinkProvider();
 
                     try
                     {
-                        mChan = new HttpChannel(props, sclfp, sssfp);
+                        mChan = new HttpChannel(props, clientSinkProvider, serverSinkProvider);
                         Debug.Assert(null != mChan);
 
                         // Register an Http channel with the Soap formatters

@@ -74,7 +74,7 @@ namespace Welsavex.Autobahn.Service.Threads
 		private static  bool debug = false;
 
 
-		public static bool isCompleteSuly = true;
+		public static bool isCompletedSuccessfully = true;
 
 		public String RunModel
 		{
@@ -397,7 +397,7 @@ namespace Welsavex.Autobahn.Service.Threads
                     // 如果当前步骤出错那就断开
                     if (exitCode == JobStatus.Jobstatus.FinishedWithErrors.ToString())
                     {
-                        isCompleteSuly = false;
+                        isCompletedSuccessfully = false;
 
                         if (mJobDefinition.SendEmailOnError.ToUpper() == "TRUE")
                         {
@@ -422,7 +422,7 @@ namespace Welsavex.Autobahn.Service.Threads
                 AppendToFile(mCSVLogFile, mCSVLogContent.TrimEnd(new char[] { }));
 
                 FinishJobExecution(mJobDefinition, exitCode);
-                isCompleteSuly = true;
+                isCompletedSuccessfully = true;
 
             }
             catch (Exception e)
@@ -1206,9 +1206,9 @@ namespace Welsavex.Autobahn.Service.Threads
 
 					jobInput = jobDef.JobInputFile.ToUpper();
 
-					// isCompleteSuly is static, so it is shared by every job thread in the
+					// isCompletedSuccessfully is static, so it is shared by every job thread in the
 					// process.
-					if (isCompleteSuly)
+					if (isCompletedSuccessfully)
 					{
 
 						switch (jobInput)
@@ -1888,12 +1888,12 @@ namespace Welsavex.Autobahn.Service.Threads
 							Debug.Assert(null != outputReader);
 
 							string output = string.Empty;
-							int jobstepim = 0;
+							int jobStepCount = 0;
 
 							
 							try
 							{
-								jobstepim = int.Parse(mJobDefinition.JobSteps);
+								jobStepCount = int.Parse(mJobDefinition.JobSteps);
 							}
 							catch(FormatException e)
 							{
@@ -1933,7 +1933,7 @@ namespace Welsavex.Autobahn.Service.Threads
 								else
 								{
 									AppendToFile(mLogFile, output);
-									NotifyJobStatus(mJobDefinition.JobId, output, jobstepim, mCurrentStepSequence, true, false, JobStatus.Jobstatus.FinishedOK.ToString(), false);
+									NotifyJobStatus(mJobDefinition.JobId, output, jobStepCount, mCurrentStepSequence, true, false, JobStatus.Jobstatus.FinishedOK.ToString(), false);
 									
 									// The stop request set by StopJob is checked after every
 									// output line. On a stop the process tree is killed and the
@@ -2238,11 +2238,11 @@ namespace Welsavex.Autobahn.Service.Threads
 		/// </summary>
 		private void CaptureStepError()
 		{
-			int jobstepim = 0;
+			int jobStepCount = 0;
 
 			try
 			{
-				jobstepim = int.Parse(mJobDefinition.JobSteps);
+				jobStepCount = int.Parse(mJobDefinition.JobSteps);
 			}
 			catch(FormatException e)
 			{
