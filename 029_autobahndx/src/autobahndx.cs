@@ -1672,7 +1672,7 @@ namespace autobahndx
     
                 else
                 {
-                    if (Operation.ToLower() == ((SelectTask)SelectTask.sharepointupload).ToString() || Operation == ((SelectTask)SelectTask.sharepointdownload).ToString())
+                    if (Operation.ToLower() == SelectTask.sharepointupload.ToString() || Operation == SelectTask.sharepointdownload.ToString())
                     {
                         RunSharepointJob();
                     }
@@ -1822,63 +1822,63 @@ namespace autobahndx
             if (!Isparallel)
                 WriteMessage(MessageTypes.PROCESSING, "File", f.FullName, "");
 
-            if (Operation == ((SelectTask)SelectTask.tifftopdf).ToString())
+            if (Operation == SelectTask.tifftopdf.ToString())
             {
                 output = RunTIFFJunction(f.FullName, "-p ");
             }
-            if (Operation == ((SelectTask)SelectTask.mergetifftopdf).ToString())
+            if (Operation == SelectTask.mergetifftopdf.ToString())
             {
                 output = RunTIFFJunction(f.FullName, "-p ");
             }
-            if (Operation == ((SelectTask)SelectTask.ocrimagepdf).ToString())
+            if (Operation == SelectTask.ocrimagepdf.ToString())
             {
                 output =  RunOCRImagePDF(f.FullName, "-p ");
             }
-            if (Operation == ((SelectTask)SelectTask.splittiff).ToString())
+            if (Operation == SelectTask.splittiff.ToString())
             {
                 output =  RunTIFFJunction(f.FullName, "-s ");
             }
-            if (Operation == ((SelectTask)SelectTask.mergetiff).ToString())
+            if (Operation == SelectTask.mergetiff.ToString())
             {
                 output = RunTIFFJunction(TargetFolder, "-m ");
             }
-            if (Operation == ((SelectTask)SelectTask.tiffinfo).ToString())
+            if (Operation == SelectTask.tiffinfo.ToString())
             {
                 output =  RunTIFFJunction(f.FullName, "-i ");
             }
-            if (Operation == ((SelectTask)SelectTask.topdf).ToString())
+            if (Operation == SelectTask.topdf.ToString())
             {
                 output = RunToPDFJunction(f.FullName);
             }
-            if (Operation == ((SelectTask)SelectTask.splitpdf).ToString())
+            if (Operation == SelectTask.splitpdf.ToString())
             {
                 output = RunPDFJunction(f.FullName, "split");
             }
-            if (Operation == ((SelectTask)SelectTask.mergepdf).ToString())
+            if (Operation == SelectTask.mergepdf.ToString())
             {
                 output =  RunPDFJunction(TargetFolder, "merge");
             }
-            if (Operation == ((SelectTask)SelectTask.pdfprops).ToString())
+            if (Operation == SelectTask.pdfprops.ToString())
             {
                 RunSetPDFProperties(f.FullName);
             }
-            if (Operation == ((SelectTask)SelectTask.pdftotiff).ToString())
+            if (Operation == SelectTask.pdftotiff.ToString())
             {
                 RunPDFToTIFFJunction(f.FullName);
             }
-            if (Operation == ((SelectTask)SelectTask.extracttext).ToString())
+            if (Operation == SelectTask.extracttext.ToString())
             {
                 RunExtractTextJunction(f.FullName);
             }
-            if (Operation == ((SelectTask)SelectTask.optimizepdf).ToString())
+            if (Operation == SelectTask.optimizepdf.ToString())
             {
                 output = RunOptimizePDF(f.FullName);
             }
-            if (Operation == ((SelectTask)SelectTask.compresspdf).ToString())
+            if (Operation == SelectTask.compresspdf.ToString())
             {
                 output = RunCompressPDF(f);
             }
-            if (Operation == ((SelectTask)SelectTask.pdftopdfa).ToString())
+            if (Operation == SelectTask.pdftopdfa.ToString())
             {
                 RunPDFtoPDFA(f);
             }
@@ -2904,7 +2904,7 @@ namespace autobahndx
                 output += " /source=\"" + f + "\"";
             if (SourceType != null)
             {
-                if(Operation != ((SelectTask)SelectTask.mergetifftopdf).ToString())
+                if(Operation != SelectTask.mergetifftopdf.ToString())
                     output += " /sourcetype=\"file\"";
                 else
                     output += " /sourcetype=\"folder\"";
@@ -3069,7 +3069,7 @@ namespace autobahndx
                 output += " -f " + quotationmarks + Output + quotationmarks;
             }
 
-            if (Operation == ((SelectTask)SelectTask.splitpdf).ToString())
+            if (Operation == SelectTask.splitpdf.ToString())
             {
                 switch (SplitBy)
                 {
@@ -3942,7 +3942,7 @@ namespace autobahndx
                 }
 
                 string[] arr = locList.ToArray();
-                if (Isparallel && option == ((SelectTask)SelectTask.mergetifftopdf).ToString())
+                if (Isparallel && option == SelectTask.mergetifftopdf.ToString())
                 {
                     ParallelOptions po = new ParallelOptions();
                     po.MaxDegreeOfParallelism = MaxCores;
@@ -4086,9 +4086,6 @@ namespace autobahndx
                 Process processfour = new Process();
 
                 StreamReader output_sr = null;
-                StreamReader output_sr2 = null;
-                StreamReader output_sr3 = null;
-                StreamReader output_sr4 = null;
 
                 process.StartInfo.FileName = execName;
                 process.StartInfo.Arguments = " -4 1-" + Threads + " " + execArgs;

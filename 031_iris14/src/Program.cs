@@ -1409,7 +1409,7 @@ namespace iris14
             int width = newImage.Width;
 
             // The brightness cut-off for the summed bytes, out of a maximum of 765.
-            int bwth = 500;
+            int brightnessThreshold = 500;
 
             for (int y = 0; y < height; ++y)
             {
@@ -1422,11 +1422,11 @@ namespace iris14
                 for (int x = 0; x < width; ++x)
                 {
                     // The three bytes at offsets 1 to 3 of each 4-byte pixel are summed and
-                    // compared with bwth. Three bytes of 255 give 765 and set the bit; three bytes
+                    // compared with brightnessThreshold. Three bytes of 255 give 765 and set the bit; three bytes
                     // of 100 give 300 and leave it clear.
                     tmp = sourceBytes[ptr + 1] + sourceBytes[ptr + 2] + sourceBytes[ptr + 3];
 
-                    if (tmp > bwth)
+                    if (tmp > brightnessThreshold)
                         px += (byte)mask;
 
                     if (mask == 1)
@@ -2558,7 +2558,7 @@ namespace iris14
                 {
                     // Parsing as UInt32 rejects negative input, so -1 keeps meaning "not set". A
                     // value above Int32.MaxValue wraps to negative and also reads as not set.
-                    AdvancedDespeckle = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    AdvancedDespeckle = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("AdvancedDespeckle=" + AdvancedDespeckle);
                 }
                 catch
@@ -2604,7 +2604,7 @@ namespace iris14
             {
                 try
                 {
-                    Brightness = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    Brightness = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("Brightness=" + Brightness);
                 }
                 catch
@@ -2618,7 +2618,7 @@ namespace iris14
             {
                 try
                 {
-                    Contrast = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    Contrast = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("Contrast=" + Contrast);
                 }
                 catch
@@ -2632,7 +2632,7 @@ namespace iris14
             {
                 try
                 {
-                    SmoothingLevel = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    SmoothingLevel = (Int32)Convert.ToUInt32(s);
 
                     if (debug) Console.WriteLine("SmoothingLevel=" + SmoothingLevel);
                 }
@@ -2647,7 +2647,7 @@ namespace iris14
             {
                 try
                 {
-                    Threshold = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    Threshold = (Int32)Convert.ToUInt32(s);
 
                     if (debug) Console.WriteLine("Threshold=" + Threshold);
                 }
@@ -2678,7 +2678,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalCleanX = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalCleanX = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("HorizontalCleanX=" + HorizontalCleanX);
                 }
                 catch
@@ -2692,7 +2692,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalCleanY = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalCleanY = (Int32)Convert.ToUInt32(s);
 
                     if (debug) Console.WriteLine("HorizontalCleanY=" + HorizontalCleanY);
                 }
@@ -2707,7 +2707,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalCleanX = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalCleanX = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalCleanX=" + VerticalCleanX);
                 }
                 catch
@@ -2721,7 +2721,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalCleanY = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalCleanY = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalCleanY=" + VerticalCleanY);
                 }
                 catch
@@ -2735,7 +2735,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalDilate = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalDilate = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("HorizontalDilate=" + HorizontalDilate);
                 }
                 catch
@@ -2749,7 +2749,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalDilate = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalDilate = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalDilate=" + VerticalDilate);
                 }
                 catch
@@ -2763,7 +2763,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalMaxGap = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalMaxGap = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("HorizontalMaxGap=" + HorizontalMaxGap);
                 }
                 catch
@@ -2777,7 +2777,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalMaxGap = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalMaxGap = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalMaxGap=" + VerticalMaxGap);
                 }
                 catch
@@ -2791,7 +2791,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalMaxThickness = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalMaxThickness = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("HorizontalMaxThickness=" + HorizontalMaxThickness);
                 }
                 catch
@@ -2805,7 +2805,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalMaxThickness = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalMaxThickness = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalMaxThickness=" + VerticalMaxThickness);
                 }
                 catch
@@ -2819,7 +2819,7 @@ namespace iris14
             {
                 try
                 {
-                    HorizontalMinLength = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    HorizontalMinLength = (Int32)Convert.ToUInt32(s);
 
                     if (debug) Console.WriteLine("HorizontalMinLength=" + HorizontalMinLength);
                 }
@@ -2834,7 +2834,7 @@ namespace iris14
             {
                 try
                 {
-                    VerticalMinLength = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    VerticalMinLength = (Int32)Convert.ToUInt32(s);
                     if (debug) Console.WriteLine("VerticalMinLength=" + VerticalMinLength);
                 }
                 catch
@@ -2864,7 +2864,7 @@ namespace iris14
             {
                 try
                 {
-                    Interpolation = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    Interpolation = (Int32)Convert.ToUInt32(s);
 
                     if (debug) Console.WriteLine("Interpolation=" + Interpolation);
                 }
@@ -2879,7 +2879,7 @@ namespace iris14
             {
                 try
                 {
-                    int convertedTemp = (Int32)(UInt32)(Convert.ToUInt32(s));
+                    int convertedTemp = (Int32)Convert.ToUInt32(s);
                     // Only modes 0 and 1 are accepted; any other value keeps the default of 1.
                     if (convertedTemp == 0 || convertedTemp == 1)
                     {

@@ -274,11 +274,11 @@ namespace Welsavex
         /// <summary>
         /// Read the fonts of the font table into the dictionary
         /// </summary>
-        /// <param name="wRt"></param>
+        /// <param name="rtf"></param>
         /// <param name="dictionary"></param>
-        void ExtractFonts(string wRt, Dictionary<int, string> dictionary)
+        void ExtractFonts(string rtf, Dictionary<int, string> dictionary)
         {
-            string _fontTableString = FontTable(wRt);
+            string _fontTableString = FontTable(rtf);
 
             int _fontNumber = 0;
             int _fromIndex = _fontTable.Length;

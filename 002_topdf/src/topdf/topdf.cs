@@ -1412,7 +1412,7 @@ namespace topdf
 			}
 		}
 
-		private static void enum1()
+		private static void PrintPaperSizeValues()
 		{
 			Type type = typeof(prnMsoPaperSize);
 			Object t = Activator.CreateInstance(type);

@@ -67,13 +67,13 @@ namespace pdfo
             CommandLine = new Arguments(args);
 
            if(CommandLine["Source"] != null)
-                Source = (String)CommandLine["Source"];
+                Source = CommandLine["Source"];
             if(CommandLine["Output"] != null)
-                Output = (String)CommandLine["Output"];
+                Output = CommandLine["Output"];
             if (CommandLine["Target"] != null)
-                TargetFolder = (String)CommandLine["Target"];
+                TargetFolder = CommandLine["Target"];
             if (CommandLine["PageSep"] != null)
-                PageSep = (String)CommandLine["PageSep"];
+                PageSep = CommandLine["PageSep"];
 
             if (CommandLine["FromPage"] != null)
             {

@@ -129,7 +129,7 @@ namespace TorsaNia.Core
 			{
 				try
 				{
-					PipeMessagingServer.SendMessage((string)CurrentMessage);
+					PipeMessagingServer.SendMessage(CurrentMessage);
 					if (DebugOutput)
 					{
 						Console.WriteLine(CurrentMessage + " sent");

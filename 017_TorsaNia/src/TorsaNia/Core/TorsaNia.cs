@@ -354,14 +354,14 @@ namespace TorsaNia.Core
             // launch.
             OcrProcessSetupTimer = new System.Threading.Timer(ChildProcessInitializationTimeout, null /* no state info */, Timeout.Infinite, Timeout.Infinite);
 
-            int? ae = props.GetInt("ErrorMode");
-            if (ae == null)
+            int? errorMode = props.GetInt("ErrorMode");
+            if (errorMode == null)
             {
-                ae = (int)ErrorModes.NoGpFaultErrorBox;
+                errorMode = (int)ErrorModes.NoGpFaultErrorBox;
             }
             // Windows SetErrorMode flags stop the system from showing blocking error dialogs, for
             // example a fault dialog, which would otherwise stall an unattended run.
-            SetErrorMode((uint)ae);
+            SetErrorMode((uint)errorMode);
 
             if (_isTrial)
             {
