@@ -71,7 +71,8 @@ namespace Program.Tests
             IJob job = new Job(33);
             job.Start();
             JobStatus status = new JobStatus();
-            Assert.True(ServiceHost.Wait(() => status.Load(StatusFile("33")) && status.JobState == JobStateValue.Running, 60));
+            // stopped only once its step runs, so that the kill finds the step's own child process
+            Assert.True(ServiceHost.Wait(() => status.Load(StatusFile("33")) && status.JobState == JobStateValue.Running && ServiceTests.Sleepers() > 0, 60));
             Assert.True(Task.Run(() => job.Stop()).Wait(60000));
             Assert.Equal(JobStateValue.Stopped, job.Jobstatus());
         }

@@ -231,7 +231,7 @@ namespace Program.Tests
             Assert.True(ServiceHost.Wait(() => host.Status("14").JobState == JobStateValue.Stopped, 30));
         }
 
-        static int Sleepers()
+        internal static int Sleepers()
         {
             Process p = Process.Start(new ProcessStartInfo("pgrep", "-f \"sleep 120\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string o = p.StandardOutput.ReadToEnd();
