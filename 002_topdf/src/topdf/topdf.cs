@@ -683,6 +683,14 @@ namespace topdf
 			}
 		}
 
+		/// <summary>
+		/// True when path names the source file itself.
+		/// </summary>
+		private static bool IsSource(string path, FileInfo f)
+		{
+			return string.Equals(Path.GetFullPath(path), f.FullName, StringComparison.OrdinalIgnoreCase);
+		}
+
         /// <summary>
         /// Builds the target path. With no Output pattern it is TargetFolder\name.pdf. With a
         /// pattern, %FILENAME becomes the base name and %EXT the extension with its dot. For
@@ -871,7 +879,7 @@ namespace topdf
 			try
 			{
 				string textFile = OutputFile(f);
-				if (string.Equals(Path.GetFullPath(textFile), f.FullName, StringComparison.OrdinalIgnoreCase))
+				if (IsSource(textFile, f))
 					textFile = Path.ChangeExtension(textFile, ".txt");
 				oPDFProcessor.ExtractText(f.FullName, textFile, null, 0,9999999,null, EasyPDFProcessor.prcCodePage.PRC_CP_UNICODE);
 			}
@@ -897,7 +905,7 @@ namespace topdf
 			else oPDF2Image.TiffCompression = EasyPDFConverter.cnvTiffCompression.CNV_TIFF_COMPRESSION_CCITTFAX4;
 			oPDF2Image.ImageResolution = TIFFResolution;
 			string tiffFile = OutputFile(f);
-			if (string.Equals(Path.GetFullPath(tiffFile), f.FullName, StringComparison.OrdinalIgnoreCase))
+			if (IsSource(tiffFile, f))
 				tiffFile = Path.ChangeExtension(tiffFile, ".tif");
 			oPDF2Image.Convert(f.FullName, tiffFile, "", "", "");
 		}
@@ -1343,7 +1351,7 @@ namespace topdf
 			string FileName = OutputFile(f);
 			try
 			{
-				if (!string.Equals(Path.GetFullPath(FileName), f.FullName, StringComparison.OrdinalIgnoreCase))
+				if (!IsSource(FileName, f))
 					File.Copy(f.FullName, FileName, true);
 				System.Threading.Thread.Sleep(2000);
 			}
