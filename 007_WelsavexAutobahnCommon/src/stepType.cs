@@ -294,7 +294,15 @@ namespace Welsavex.Autobahn.Common
 				{
 					for (int i = 0; i < list.Length; ++i)
 					{
-						stepType = new StepType(file.LoadTextFile(System.IO.Path.GetFileName(list[i]), list[i]));
+						try
+						{
+							stepType = new StepType(file.LoadTextFile(System.IO.Path.GetFileName(list[i]), list[i]));
+						}
+						catch (System.Xml.XmlException)
+						{
+							// A malformed definition is passed over, so it does not hide the others.
+							continue;
+						}
 
 						// Lookup by operation also matches on the step type identifier, so
 						// GetStepTypeByOperation finds a definition by either value. Operation and
@@ -322,9 +330,8 @@ namespace Welsavex.Autobahn.Common
 			}
 			catch (Exception)
 			{
-				// Any failure, including a missing directory, unreadable file, malformed XML or
-				// missing element, is replaced by this exception and the inner exception is not
-				// kept.
+				// Any other failure, including a missing directory, unreadable file or missing
+				// element, is replaced by this exception and the inner exception is not kept.
 				throw new Exception("Error Calling Step Type.");
 			}
 

@@ -41,22 +41,30 @@ namespace Program.Tests
             File.WriteAllText(Path.Combine(Root, "copystep.sh"), "f=\"$1\"; src=$(sed -n 's:.*<source>\\(.*\\)</source>.*:\\1:p' \"$f\"); "
                 + "tgt=$(sed -n 's:.*<target>\\(.*\\)</target>.*:\\1:p' \"$f\"); echo copying; cp -r \"$src\"/. \"$tgt\"/\n");
             StepType("copyfiles", "/bin/sh " + Root + "/copystep.sh %AUTOBAHNTEMP%/%TEMPJOBFILE%");
-            StepType("sleepstep", "/bin/sh -c \"sleep 120\"");
+            StepType("sleepstep", "/bin/sh -c \"" + Sleep + "\"");
             StepType("failstep", "/bin/sh -c \"exit 3\"");
+            // single-thread: a second run while one is busy leaves an overlap mark
+            File.WriteAllText(Path.Combine(Root, "single.sh"), "mkdir " + Root + "/busy || touch " + Root + "/overlap; sleep 4; rmdir " + Root + "/busy\n");
+            StepType("singlestep", "/bin/sh " + Root + "/single.sh", "no");
             Service = Start(Root, Output);
             RemoteJobExecutiveAgent.ConfigureAgent("127.0.0.1", Port, "AutobahnRemoteObject");
             new RemoteJobExecutiveAgent().RegisterEventHandler((s, e) => { lock (Events) Events.Add(e); });
         }
 
-        void StepType(string id, string command)
+        /// <summary>The sleepstep's command, one of this host's own, so that sleeps left by another host's stopped service are not counted.</summary>
+        public string Sleep { get { return "sleep 120." + Port; } }
+
+        void StepType(string id, string command, string multithread = "yes")
         {
             File.WriteAllText(Path.Combine(Root, "steptype", id + ".xml"), "<steptypedefinition><steptype>" + id + "</steptype><stepname>" + id
                 + "</stepname><command>" + command + "</command><operation>" + id + "</operation><wrapper>autobahnjob</wrapper>"
-                + "<multithread>yes</multithread><validinputtype>*</validinputtype><outputtype>*</outputtype><attributes/></steptypedefinition>");
+                + "<multithread>" + multithread + "</multithread><validinputtype>*</validinputtype><outputtype>*</outputtype><attributes/></steptypedefinition>");
         }
 
         public static Process Start(string root, StringBuilder output)
         {
+            int from;
+            lock (output) from = output.Length;
             ProcessStartInfo psi = new ProcessStartInfo("mono-service", "--no-daemon -l:" + root + "/service.lock Autobahn.Service.exe");
             psi.WorkingDirectory = Path.Combine(root, "bin");
             psi.UseShellExecute = false;
@@ -67,7 +75,7 @@ namespace Program.Tests
             p.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
             p.BeginOutputReadLine();
             p.BeginErrorReadLine();
-            Wait(() => { lock (output) return output.ToString().Contains("Service started."); }, 60);
+            Wait(() => { lock (output) return output.ToString(from, output.Length - from).Contains("Service started."); }, 60);
             return p;
         }
 
@@ -172,7 +180,14 @@ namespace Program.Tests
             Process.Start("kill", host.Service.Id.ToString()).WaitForExit();
             Assert.True(host.Service.WaitForExit(30000));
             lock (host.Output) Assert.Contains("[OnStop]", host.Output.ToString());
+            // a malformed step type file leaves the others loaded
+            File.WriteAllText(Path.Combine(host.Root, "steptype", "broken.xml"), "<steptypedefinition>");
+            int restart;
+            lock (host.Output) restart = host.Output.Length;
             host.Service = ServiceHost.Start(host.Root, host.Output);
+            lock (host.Output) output = host.Output.ToString().Substring(restart);
+            foreach (string name in new[] { "copyfiles", "sleepstep", "failstep", "singlestep", "Read Mailbox" })
+                Assert.Contains("\t" + name + "\n", output.Replace("\r", ""));
         }
 
         [Fact]
@@ -195,6 +210,34 @@ namespace Program.Tests
             host.CreateJob("12", "copyfiles", "<scheduletype>onceperday</scheduletype><scheduleat>00:00:00</scheduleat>");
             Assert.True(Exists(host.Root + "/out11/doc.txt", 90));
             Assert.True(Exists(host.Root + "/out12/doc.txt", 90));
+            // a window that crosses midnight and holds now
+            host.CreateJob("18", "copyfiles", Continuous.Replace("00:00:00", DateTime.Now.AddSeconds(-30).ToString("HH:mm:ss"))
+                .Replace("23:59:59", DateTime.Now.AddSeconds(-31).ToString("HH:mm:ss")));
+            Assert.True(Exists(host.Root + "/out18/doc.txt", 90));
+        }
+
+        [Fact]
+        public void SingleThreadStepTypeRunsOneJobAtATime()
+        {
+            host.CreateJob("24", "singlestep");
+            host.CreateJob("25", "singlestep");
+            Assert.True(agent.ExecuteJob("24", "") && agent.ExecuteJob("25", ""));
+            Assert.True(host.Finished("24", 60) && host.Finished("25", 60));
+            Assert.False(File.Exists(host.Root + "/overlap"));
+        }
+
+        [Fact]
+        public void TwoStepJobWithoutWorkFolderDeliversToTheTarget()
+        {
+            Directory.CreateDirectory(host.Root + "/in26");
+            File.WriteAllText(host.Root + "/in26/doc.txt", "hello 26");
+            string xml = host.JobXml("26", "copyfiles").Replace("<JobUseWorkFolder>true", "<JobUseWorkFolder>false"), step = xml.Substring(xml.IndexOf("<jobstep>"));
+            xml = xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("<stepsequence>1", "<stepsequence>2").Replace("/work2<", "/work3<").Replace("/work1<", "/work2<"));
+            Assert.True(new JobDefinitionCreator().CreateJobDefinition(host.Root + "/jobdef", xml, host.Root + "/jobstatus"));
+            Thread.Sleep(3000);
+            Assert.True(agent.ExecuteJob("26", ""));
+            Assert.True(host.Finished("26", 60));
+            Assert.Equal("hello 26", File.ReadAllText(host.Root + "/out26/doc.txt"));
         }
 
         [Fact]
@@ -225,15 +268,15 @@ namespace Program.Tests
         {
             host.CreateJob("14", "sleepstep");
             Assert.True(agent.ExecuteJob("14", ""));
-            Assert.True(ServiceHost.Wait(() => Sleepers() > 0, 30));
+            Assert.True(ServiceHost.Wait(() => Sleepers(host.Sleep) > 0, 30));
             Assert.True(agent.StopJob("14"));
-            Assert.True(ServiceHost.Wait(() => Sleepers() == 0, 30));
+            Assert.True(ServiceHost.Wait(() => Sleepers(host.Sleep) == 0, 30));
             Assert.True(ServiceHost.Wait(() => host.Status("14").JobState == JobStateValue.Stopped, 30));
         }
 
-        internal static int Sleepers()
+        internal static int Sleepers(string command = "sleep 120")
         {
-            Process p = Process.Start(new ProcessStartInfo("pgrep", "-f \"sleep 120\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p = Process.Start(new ProcessStartInfo("pgrep", "-f \"" + command + "$\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string o = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             return o.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length;
@@ -261,6 +304,16 @@ namespace Program.Tests
             Assert.True(ServiceHost.Wait(() => host.Status("16").JobState == JobStateValue.Error && host.Status("17").JobState == JobStateValue.Error, 60));
             Assert.Contains("nosuchfolder", host.Log("16"));
             Assert.Contains("Missing StepType", host.Log("17"));
+        }
+
+        [Fact]
+        public void ADefinitionThatNoLongerLoadsLeavesTheServiceRunning()
+        {
+            host.CreateJob("27", "copyfiles");
+            File.WriteAllText(host.Root + "/jobdef/27.xml", "<autobahnjob>");
+            agent.ExecuteJob("27", "");
+            Thread.Sleep(3000);
+            Assert.False(host.Service.HasExited);
         }
     }
 }

@@ -26,8 +26,8 @@ namespace Welsavex.Autobahn.Service.States
         /// on success, otherwise null.</returns>
         private static Welsavex.Autobahn.Common.StepType LoadStepType(String filePath)
         {
-            // All failures while reading the file end in null with an event log entry, so one
-            // unreadable definition does not stop the others from loading.
+            // All failures while reading or parsing the file end in null with an event log entry,
+            // so one unreadable or malformed definition does not stop the others from loading.
             Welsavex.Autobahn.IO.AutobahnFile f = null;
             StepType stepType = null;
             String contents = String.Empty;
@@ -40,6 +40,7 @@ namespace Welsavex.Autobahn.Service.States
                 // The first argument to LoadTextFile is passed through unchanged as a fixed
                 // string.
                 contents = f.LoadTextFile("LoadStepType184", filePath);
+                stepType = new StepType(contents);
             }
             catch (System.UnauthorizedAccessException e)
             {
@@ -64,10 +65,6 @@ namespace Welsavex.Autobahn.Service.States
                 return null;
             }
 
-            // Construction from the text runs outside the try, so an exception from the StepType
-            // constructor reaches the caller. In LoadAllStepDefinitions it lands in the general
-            // catch and ends the loop.
-            stepType = new StepType(contents);
             Debug.Assert(null != stepType);
 
             return stepType;

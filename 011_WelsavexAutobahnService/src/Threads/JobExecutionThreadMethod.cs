@@ -310,7 +310,8 @@ namespace Welsavex.Autobahn.Service.Threads
                 
                 if (!Check())
                 {
-                    NotifyJobStatus(mJobDefinition.JobId, mErrorMessage, int.Parse(mJobDefinition.JobSteps), mCurrentStepSequence, true, true, JobStatus.Jobstatus.FinishedWithErrors.ToString(), true);
+                    if (null != mJobDefinition)
+                        NotifyJobStatus(mJobDefinition.JobId, mErrorMessage, int.Parse(mJobDefinition.JobSteps), mCurrentStepSequence, true, true, JobStatus.Jobstatus.FinishedWithErrors.ToString(), true);
                     return;
                 }
 
@@ -381,7 +382,7 @@ namespace Welsavex.Autobahn.Service.Threads
                 // using a work folder.
                 if (1 < steps.Length)
                 {
-                    this.JobDefinition.UseWorkFolder = "true";
+                    mJobDefinition.UseWorkFolder = "true";
 
                 }
 
@@ -676,12 +677,15 @@ namespace Welsavex.Autobahn.Service.Threads
 				Console.WriteLine("\tstartTime.TimeOfDay:" + timeFrom.TimeOfDay);
 				Console.WriteLine("\tendTime.TimeOfDay:" + timeTo.TimeOfDay);
 
-				if(now.TimeOfDay < timeFrom.TimeOfDay)
+				// A window that crosses midnight (timeTo moved to the next day) is open from timeFrom
+				// to midnight and from midnight to timeTo.
+				bool sameDay = timeFrom.Date == timeTo.Date;
+				if(now.TimeOfDay < timeFrom.TimeOfDay && (sameDay || now.TimeOfDay > timeTo.TimeOfDay))
 				{
 					return false;
 				}
 
-				if(now.TimeOfDay > timeTo.TimeOfDay)
+				if(now.TimeOfDay > timeTo.TimeOfDay && (sameDay || now.TimeOfDay < timeFrom.TimeOfDay))
 				{
 					return false;
 				}
@@ -1562,47 +1566,44 @@ namespace Welsavex.Autobahn.Service.Threads
 			// Can only run it single thread
 			if(AutobahnBooleanValues.No.ToUpper() == (stepType[StepType.Multithread] as string).ToUpper())
 			{
-				if (stepTypeLimitReached)
+				do
 				{
-					do
+					if(!StepTypeStateSet.Lock())
 					{
-						if(!StepTypeStateSet.Lock())
-						{
-							message = "Failed to call StepTypeStateSet.Lock in JobExecutionThreadMethod.WaitForStepToFinish";
+						message = "Failed to call StepTypeStateSet.Lock in JobExecutionThreadMethod.WaitForStepToFinish";
 
-							try
+						try
+						{
+							mErrorMessage = message;
+							if(string.Empty == mLogFile)
 							{
-								mErrorMessage = message;
-								if(string.Empty == mLogFile)
-								{
-									EventLog.WriteEntry(AutobahnService.SERVICE_NAME, message, EventLogEntryType.Error);
-								}
-								else
-								{
-									AppendToFile(mLogFile, message);
-									NotifyJobStatus(mJobDefinition.JobId, message, int.Parse(mJobDefinition.JobSteps), mCurrentStepSequence, true, true, JobStatus.Jobstatus.FinishedWithErrors.ToString(), true);
-								}
+								EventLog.WriteEntry(AutobahnService.SERVICE_NAME, message, EventLogEntryType.Error);
 							}
-							catch(Exception)
-							{}
-
-							Console.Error.WriteLine(message);
-							return;
+							else
+							{
+								AppendToFile(mLogFile, message);
+								NotifyJobStatus(mJobDefinition.JobId, message, int.Parse(mJobDefinition.JobSteps), mCurrentStepSequence, true, true, JobStatus.Jobstatus.FinishedWithErrors.ToString(), true);
+							}
 						}
+						catch(Exception)
+						{}
 
-						stepTypeLimitReached = 0 < StepTypeStateSet.StepTypeInstanceCount(step.StepType);
-						if(stepTypeLimitReached)
-						{
-							// The lock is released only while waiting. When the count reaches 0
-							// the loop exits still holding the lock, so the instance is added
-							// before any other thread can claim the slot.
-							StepTypeStateSet.Unlock();
-						}
-					} while(stepTypeLimitReached);
+						Console.Error.WriteLine(message);
+						return;
+					}
 
-					StepTypeStateSet.AddStepTypeInstance(step.StepType);
-					StepTypeStateSet.Unlock();
-				}
+					stepTypeLimitReached = 0 < StepTypeStateSet.StepTypeInstanceCount(step.StepType);
+					if(stepTypeLimitReached)
+					{
+						// The lock is released only while waiting. When the count reaches 0
+						// the loop exits still holding the lock, so the instance is added
+						// before any other thread can claim the slot.
+						StepTypeStateSet.Unlock();
+					}
+				} while(stepTypeLimitReached);
+
+				StepTypeStateSet.AddStepTypeInstance(step.StepType);
+				StepTypeStateSet.Unlock();
 			}
 		}
 
