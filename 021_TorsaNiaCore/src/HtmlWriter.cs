@@ -50,11 +50,11 @@ namespace TorsaNia.Core
 		
 		void RemoveDocumentHeader(ref string fileContents)
 		{
-			const string bodyTag = "<body>";
-			// The search for <body> is case-sensitive and must find the tag, unlike the
-			// closing-tag searches, which ignore case.
-			int startIndex = fileContents.IndexOf(bodyTag);
-			fileContents = fileContents.Substring(startIndex + bodyTag.Length);
+			const string bodyTag = "<body";
+			// The body tag is found in any letter case and cut after its closing '>', so a tag
+			// with attributes goes as a whole.
+			int startIndex = fileContents.IndexOf(bodyTag, StringComparison.OrdinalIgnoreCase);
+			fileContents = fileContents.Substring(fileContents.IndexOf('>', startIndex) + 1);
 		}
 		
 		void RemoveDocumentEndMarkers(ref string fileContents)

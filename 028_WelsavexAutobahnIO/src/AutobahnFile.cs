@@ -159,8 +159,9 @@ namespace Welsavex.Autobahn.IO
 		{
 			Mutex resLocker = null;
 
-			// Any error opening or waiting on the mutex, other than an abandoned mutex (which is
-			// then held), starts the loop over, so this call returns only once the mutex is held.
+			// An abandoned mutex is then held. Any other error opening or waiting on the mutex
+			// returns null, so the file operation goes on without the lock instead of retrying
+			// without end.
 			while( true )
 			{
 				try
@@ -173,10 +174,10 @@ namespace Welsavex.Autobahn.IO
 					// The wait still acquired the mutex.
 				}catch( ApplicationException )
 				{
-					continue;
+					return null;
 				}catch( Exception )
 				{
-					continue;
+					return null;
 				}
 				break;
 			}

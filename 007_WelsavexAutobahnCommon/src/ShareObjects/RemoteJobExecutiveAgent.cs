@@ -253,6 +253,10 @@ namespace Welsavex.Autobahn.Common.ShareObjects
                     props = new ListDictionary();
                     Debug.Assert(null != props);
                     props.Add("port", 0);
+                    // The service that calls back runs on this machine (it reads the same settings), so
+                    // the callback channel listens on the loopback address only.
+                    props.Add("bindTo", "127.0.0.1");
+                    props.Add("machineName", "127.0.0.1");
 
                     srvProps = new Hashtable();
                     Debug.Assert(null != srvProps);

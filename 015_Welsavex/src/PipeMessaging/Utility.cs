@@ -4,6 +4,7 @@ using System.IO.Pipes;
 using Welsavex.Communications;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Runtime.Serialization;
 
 namespace PipeMessaging
 {
@@ -46,12 +47,29 @@ namespace PipeMessaging
                 buffer.SetLength(bufferLength);
                 ReadFully(messageStream, buffer.GetBuffer(), bufferLength);     
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new PipeMessageBinder();
                 messageObj = (PipeMessage)binaryFormatter.Deserialize(buffer);
             }
             catch (Exception)
             {
             }
             return messageObj;
+        }
+
+        /// <summary>
+        /// Lets only a PipeMessage, its Outcome and strings or primitive bodies be read from the pipe.
+        /// </summary>
+        sealed class PipeMessageBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == typeof(PipeMessage) || type == typeof(Outcome) || type == typeof(string) || (type != null && type.IsPrimitive))
+                {
+                    return type;
+                }
+                throw new SerializationException(typeName);
+            }
         }
 
         private static void ReadFully(Stream stream, byte[] data, int count)
