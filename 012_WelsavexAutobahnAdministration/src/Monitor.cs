@@ -390,6 +390,12 @@ namespace Welsavex.Autobahn.Administration
         /// </summary>
         private void OnJobExecutionStatusEvent(object sender, JobExecutionStatusEventArgs args)
         {
+            // Service events arrive on a remoting thread, so the list is changed on the UI thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new JobExecutionStatusEvent(OnJobExecutionStatusEvent), sender, args);
+                return;
+            }
             // if there is a matched Running job and execution progress has reached
             // the total steps count, the selected job should be stopped remove the
             // job from the running job list
@@ -407,6 +413,13 @@ namespace Welsavex.Autobahn.Administration
         /// </summary>
         private void listener_Changed(object sender, Autobahn.Common.Events.FileChangeEventArgs args)
         {
+            // File change events arrive on the watcher's thread, so the list is changed on the UI
+            // thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Autobahn.Common.Events.FileChangeEvent(listener_Changed), sender, args);
+                return;
+            }
             JobStatus jobStatus = new JobStatus();
             Debug.Assert(null != jobStatus);
 
@@ -463,6 +476,11 @@ namespace Welsavex.Autobahn.Administration
         /// </summary>
         private void listener_Deleted(object sender, Autobahn.Common.Events.FileChangeEventArgs args)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Autobahn.Common.Events.FileChangeEvent(listener_Deleted), sender, args);
+                return;
+            }
             // A deleted file can't be loaded to learn its ID, so the whole list is rebuilt
             // instead.
             LoadRunningJobsList();

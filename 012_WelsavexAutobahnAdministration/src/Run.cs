@@ -103,6 +103,12 @@ namespace Welsavex.Autobahn.Administration
 
 		private void OnJobExecutionStatusEvent(object sender, JobExecutionStatusEventArgs args)
 		{
+			// Service events arrive on a remoting thread, so the progress is shown on the UI thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new JobExecutionStatusEvent(OnJobExecutionStatusEvent), sender, args);
+				return;
+			}
 			if (mJobID == args.JobID &&  !mJobRun)
 			{
 				if((1 == args.StepSequence)&& (true == args.StepStarted) && (false == mProgressBarInited))

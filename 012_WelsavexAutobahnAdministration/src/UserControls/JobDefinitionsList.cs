@@ -327,9 +327,9 @@ namespace Welsavex.Autobahn.Administration.UserControls
         {
             if (mJobDefinitions.SelectedItems.Count > 0)
             {
+                mSelectedJob = mJobDefinitions.SelectedItems[0].Text;
                 if (jobSelectedEvent != null)
                 {
-                    mSelectedJob = mJobDefinitions.SelectedItems[0].Text;
 
                     JobSelectedEventArgs args = new JobSelectedEventArgs();
                     args.JobID = mJobDefinitions.SelectedItems[0].Text;

@@ -17,7 +17,7 @@ namespace Welsavex.Autobahn.Administration.UserControls
 
         private string folderPath = null;
         private string logPath = null;
-        public static string tempFilePath = string.Empty;
+        public string tempFilePath = string.Empty;
         public static bool isExist = false;
         string startElement = "autobahndxexe_job";
         string property = "pdfprops";
