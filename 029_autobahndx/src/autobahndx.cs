@@ -2996,7 +2996,7 @@ namespace autobahndx
         {
             flags = string.Empty;
             System.IO.FileInfo fi = new FileInfo(f);
-            string FileName = Output.Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
+            string FileName = (Output ?? "%FILENAME.pdf").Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
             FileName = FileName.Replace("%EXT", Path.GetExtension(fi.FullName));
 
             flags = "/source=\"" + f + "\"";
@@ -3409,7 +3409,7 @@ namespace autobahndx
         {
             string f = fi.FullName;
             flags = string.Empty;
-            string FileName = Output.Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
+            string FileName = (Output ?? "%FILENAME.pdf").Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
             FileName = FileName.Replace("%EXT", Path.GetExtension(fi.FullName));
 
             flags = flags + quotationmarks + f + quotationmarks + blank;
@@ -3433,7 +3433,7 @@ namespace autobahndx
             string output = string.Empty;
             string infile = fi.FullName;
             flags = string.Empty;
-            string FileName = Output.Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
+            string FileName = (Output ?? "%FILENAME.pdf").Replace("%FILENAME", Path.GetFileNameWithoutExtension(fi.FullName));
             FileName = FileName.Replace("%EXT", Path.GetExtension(fi.FullName));
             flags = flags + "/destination=" + quotationmarks + Target + Path.DirectorySeparatorChar + FileName + quotationmarks + blank;
             flags = flags + " /source=" + quotationmarks + infile + quotationmarks + blank;
@@ -3611,6 +3611,9 @@ namespace autobahndx
                     process.StartInfo.UseShellExecute = false;
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
+                    // Standard error is drained beside standard output, so a child that writes much to it
+                    // does not block on a full pipe.
+                    process.StandardError.ReadToEndAsync();
                     if (debug) System.Console.WriteLine(execName + " " + execArgs);
                     string output = string.Empty;
                     string error = string.Empty;
@@ -3658,6 +3661,7 @@ namespace autobahndx
                     process.StartInfo.UseShellExecute = false;
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
+                    process.StandardError.ReadToEndAsync();
                     if (debug) System.Console.WriteLine(execName + " " + execArgs);
                     string tempout = string.Empty;
 
@@ -3726,6 +3730,7 @@ namespace autobahndx
                     process.StartInfo.UseShellExecute = false;
                     process.StartInfo.RedirectStandardError = true;
                     process.Start();
+                    process.StandardError.ReadToEndAsync();
                     if (debug) System.Console.WriteLine(execName + " " + execArgs);
                     string output = string.Empty;
                     using (StreamReader output_sr = process.StandardOutput)
@@ -4095,6 +4100,7 @@ namespace autobahndx
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardError = true;
                 process.Start();
+                process.StandardError.ReadToEndAsync();
                 output_sr = process.StandardOutput;
                 System.Console.WriteLine(execName + " " + process.StartInfo.Arguments);
 
@@ -4106,6 +4112,7 @@ namespace autobahndx
                 processsec.StartInfo.UseShellExecute = false;
                 processsec.StartInfo.RedirectStandardError = true;
                 processsec.Start();
+                processsec.StandardError.ReadToEndAsync();
                 processsec.OutputDataReceived += new DataReceivedEventHandler(OutputHandler2);
                 processsec.BeginOutputReadLine();
                 System.Console.WriteLine(execName + " " + processsec.StartInfo.Arguments);
@@ -4119,6 +4126,7 @@ namespace autobahndx
                     processthr.StartInfo.UseShellExecute = false;
                     processthr.StartInfo.RedirectStandardError = true;
                     processthr.Start();
+                    processthr.StandardError.ReadToEndAsync();
                     processthr.OutputDataReceived += new DataReceivedEventHandler(OutputHandler3);
                     processthr.BeginOutputReadLine();
                     System.Console.WriteLine(execName + " " + processthr.StartInfo.Arguments);
@@ -4133,6 +4141,7 @@ namespace autobahndx
                     processfour.StartInfo.UseShellExecute = false;
                     processfour.StartInfo.RedirectStandardError = true;
                     processfour.Start();
+                    processfour.StandardError.ReadToEndAsync();
                     processfour.OutputDataReceived += new DataReceivedEventHandler(OutputHandler4);
                     processfour.BeginOutputReadLine();
                     System.Console.WriteLine(execName + " " + processfour.StartInfo.Arguments);
@@ -4207,6 +4216,7 @@ namespace autobahndx
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardError = true;
                 process.Start();
+                process.StandardError.ReadToEndAsync();
                 output_sr = process.StandardOutput;
 
                 while (true)

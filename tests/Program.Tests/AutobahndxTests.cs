@@ -110,6 +110,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ToolWritingMuchToStandardError_DoesNotHang()
+        {
+            // an install root whose tiffjunction writes 300 KB to standard error
+            string d = Dist.NewTempDir(), o;
+            if (Dist.Tool("cp", "-al " + Dist.PathOf("bin") + " " + d + "/bin", null, out o) != 0)
+                Dist.Tool("cp", "-a " + Dist.PathOf("bin") + " " + d + "/bin", null, out o);
+            Directory.CreateDirectory(d + "/tj/bin");
+            File.WriteAllText(d + "/tj/bin/tiffjunction.exe", "#!/bin/sh\nhead -c 300000 /dev/zero | tr '\\0' e >&2\n");
+            Dist.Tool("chmod", "+x " + d + "/tj/bin/tiffjunction.exe", null, out o);
+            Adx.Tiff(d + "/a.tif", "A");
+            Dist.Run(d + "/bin/autobahndx.exe", "/Operation=tifftopdf /SourceType=file /Source=" + d + "/a.tif /Target=" + d + "/out", out o, 60000);
+            Assert.Contains("Exit Code : 0", o);
+        }
+
+        [Fact]
         public void SampleProgram_RunsAutobahndxOnTheSampleTiff()
         {
             string o;

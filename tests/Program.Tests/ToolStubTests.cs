@@ -90,6 +90,9 @@ namespace Program.Tests
             Assert.Contains("Tester", info);
             Assert.Contains("print:yes copy:no", info);
             Assert.Contains("/PageLayout /OneColumn", Adx.Tool("qpdf", "--decrypt --qdf " + d + "/out/doc_p.pdf -"));
+            // without /Output the file keeps its name
+            Run("/Operation=pdfprops /SourceType=file /Source=" + d + "/doc.pdf /Target=" + d + "/def /Title=Plain");
+            Assert.Contains("Plain", Adx.Tool("pdfinfo", d + "/def/doc.pdf"));
         }
 
         [Fact]
