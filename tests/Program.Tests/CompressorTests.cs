@@ -28,6 +28,15 @@ namespace Program.Tests
 
         static string Q(string dir, string name) { return "\"" + Path.Combine(dir, name) + "\""; }
 
+        /// <summary>A PDF of one letter page with these XObjects and content, and the objects they name (no xref: the reader rebuilds it).</summary>
+        static string OnePage(string path, string xObjects, string content, string objects)
+        {
+            File.WriteAllText(path, "%PDF-1.4\n1 0 obj <</Type/Catalog/Pages 2 0 R>> endobj\n2 0 obj <</Type/Pages/Kids[3 0 R]/Count 1>> endobj\n"
+                + "3 0 obj <</Type/Page/Parent 2 0 R/MediaBox[0 0 612 792]/Resources<</XObject<<" + xObjects + ">>>>/Contents 9 0 R>> endobj\n" + objects
+                + "9 0 obj <</Length " + content.Length + ">> stream\n" + content + "\nendstream endobj\ntrailer <</Root 1 0 R>>\n%%EOF\n");
+            return path;
+        }
+
         static int Compress(string dir, string args, out string output)
         {
             return Dist.Run(Dist.PathOf(Exe), args + " /tempfolder=" + Q(dir, "tmp/"), out output, 300000);
@@ -188,6 +197,8 @@ namespace Program.Tests
             Assert.Equal("/JBIG2Decode", Images(Path.Combine(dir, "out", "s_c.pdf"))[0]);
             Assert.True(0 == Dist.Run(adx, "/Operation=pdftopdfa" + args + "a.pdf", out o, 300000), o);
             Assert.Contains("pdfaid:part='2'", File.ReadAllText(Path.Combine(dir, "out", "s_a.pdf")));
+            Assert.True(0 == Dist.Run(adx, "/Operation=pdftopdfa /SourceType=file /Source=\"" + src + "\" /Target=" + Q(dir, "def"), out o, 300000), o);
+            Assert.True(File.Exists(Path.Combine(dir, "def", "s.pdf")), o);
         }
 
         [Fact]
@@ -207,12 +218,28 @@ namespace Program.Tests
             string dir = Dist.NewTempDir(), src = Scanned(dir), tif = Path.Combine(dir, "p2.tif");
             Generator g = new Generator(src, 1, 2, 100, 100, false) { TempFolder = dir };
             Assert.True(g.CreatePageImage(2, tif));
+            // a page whose content the text stripper cannot parse is rendered from the source
+            string bad = OnePage(Path.Combine(dir, "bad.pdf"), "/I 4 0 R", "q 612 0 0 792 0 0 cm /I Do Q << 1 2 >>",
+                "4 0 obj <</Type/XObject/Subtype/Image/Width 8/Height 8/BitsPerComponent 8/ColorSpace/DeviceGray/Length 64>> stream\n" + new string('x', 64) + "\nendstream endobj\n");
+            Assert.True(new Generator(bad, 1, 1, 100, 100, false) { TempFolder = dir }.CreatePageImage(1, tif));
             Assert.True(g.ContainsVisibleText(2));
             Assert.Equal(2, g.PageCount);
             string multi = Generator.ConvertToTiff(src, "", "CCITT_Group4", 150);
             Assert.Equal(2, Regex.Matches(Tool("tiffinfo", "\"" + multi + "\""), "TIFF Directory").Count);
             File.Delete(multi);
             Assert.Equal("", Generator.ConvertToTiff(Path.Combine(dir, "none.pdf"), "", "lzw", 150));
+        }
+
+        [Fact]
+        public void ParserTakesTheResolutionOfAnImageInsideAForm()
+        {
+            // a 2550x3300 image drawn by a form XObject whose /Length is an indirect object
+            string pdf = OnePage(Path.Combine(Dist.NewTempDir(), "form.pdf"), "/F 4 0 R", "/F Do",
+                "4 0 obj <</Type/XObject/Subtype/Form/BBox[0 0 612 792]/Resources<</XObject<</I 5 0 R>>>>/Length 6 0 R>> stream\n/I Do\nendstream endobj\n"
+                + "6 0 obj 5 endobj\n5 0 obj <</Type/XObject/Subtype/Image/Width 2550/Height 3300/BitsPerComponent 1/ColorSpace/DeviceGray/Length 1>> stream\nx\nendstream endobj\n");
+            Parser parser = new Parser(pdf, new PdfReader(pdf));
+            parser.GetPageDetails(1);
+            Assert.Equal(300, parser.PageDpi);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace App.Imaging
 			state.Stamper = new PdfStamper(state.Reader, new FileStream(outputPath, FileMode.Create), '2');
 			if (!FileComparisonRunner.UseRecursion && !FileComparisonRunner.ShowProgress)
 			{
-				FileComparer.Utilities.CompressAndClose<PdfStamper>(state.Stamper, 397, 468);
+				state.Stamper.SetFullCompression();
 			}
 			// Starts from the last page.
 			CurrentPage = state.Reader.NumberOfPages;

@@ -51,10 +51,9 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                 if (success && !_includeText)
                 {
                     success = options.ActiveParser.StripPdfText(outputFullPath, pageNumber, this.StartPage);
-                    // Once set, usejbig2 is never cleared, so every later page on this instance
-                    // also renders from a stripped temporary file and uses the whole-document
-                    // rasterizer constructor, even when text is kept.
-                    usejbig2 = true;
+                    // Set for each page: only a page whose stripped file was written renders from
+                    // it; a failed strip renders the page from the original source.
+                    usejbig2 = success;
                 }
                 int dpi;
 
@@ -208,10 +207,11 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                 }
 
                 ImageSize imageSize;
-                // The image size comes from the first page of whatever file is loaded, so with a
-                // stripped file or a single-page rasterizer it matches the page being rendered.
-                float width = (float)inputPdf.Pages[0].Width;
-                float height = (float)inputPdf.Pages[0].Height;
+                // The image size comes from the page being rendered: the only page of a stripped
+                // file, or the page of that number in the source.
+                InputPdfPage page = inputPdf.Pages[usejbig2 ? 0 : options.PageNumber - 1];
+                float width = (float)page.Width;
+                float height = (float)page.Height;
 
 
                 // The width and height are in points, so at 300 dpi a 612x792 point page yields

@@ -133,7 +133,7 @@ namespace Welsavex.PdfToImageDynamicRasterizer
             int count = 0;
 
             PdfObject resources = PdfReader.GetPdfObjectRelease(page.Get(PdfName.Resources));
-            PdfObject xObject = PdfReader.GetPdfObjectRelease(((PdfDictionary)resources).Get(PdfName.Xobject));
+            PdfObject xObject = PdfReader.GetPdfObjectRelease((resources as PdfDictionary)?.Get(PdfName.Xobject));
 
             if (xObject is PdfDictionary)
             {
@@ -145,9 +145,9 @@ namespace Welsavex.PdfToImageDynamicRasterizer
         }
 
         /// <summary>
-        /// Only indirectly referenced entries are examined. Nested Form and Group objects are
-        /// walked for their effect on PageDpi and BitsPerComponent, but their image count is not
-        /// added to this level's total.
+        /// Only indirectly referenced entries are examined. The XObjects in the resources of nested
+        /// Form and Group objects are walked for their effect on PageDpi and BitsPerComponent, but
+        /// their image count is not added to this level's total.
         /// </summary>
         private int CountImages(PdfDictionary resources)
         {
@@ -223,11 +223,11 @@ namespace Welsavex.PdfToImageDynamicRasterizer
                     }
                     else if (PdfName.Form.Equals((PdfName)subtype))
                     {
-                        CountImages((PdfDictionary)obj);
+                        ParseResources((PdfDictionary)obj);
                     }
                     else if (PdfName.Group.Equals((PdfName)subtype))
                     {
-                        CountImages((PdfDictionary)obj);
+                        ParseResources((PdfDictionary)obj);
                     }
 
 
