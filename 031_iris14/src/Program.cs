@@ -55,6 +55,7 @@ namespace iris14
         private static String SourceType = "file";
         private static String Target = null;
         private static String Output = null;
+        private static String OutputPrefix = "";
         private static String OutputType = "pdf";
         private static String ResourcesFolder = ".\\resource";
         private static Boolean AutoRotate = false;
@@ -373,6 +374,7 @@ namespace iris14
 
                     if (Operation != "mergetifftopdf")
                     {
+                        OutputPrefix = Path.GetFileNameWithoutExtension(fi.Name) + "_";
                         OutputFile();
                         // Each file gets a fresh Format2 so pages do not carry into the next
                         // output. In "mergetifftopdf" mode the same object keeps collecting pages
@@ -2109,8 +2111,9 @@ namespace iris14
         private static void OutputFile()
         {
             // Output is a base name. Each format adds its own extension unless Output already ends
-            // with it.
-            string outputFilePathWithoutExtension = Target + Path.DirectorySeparatorChar + Output;
+            // with it. In folder mode each file's output starts with that file's name, so the files
+            // do not overwrite each other's output.
+            string outputFilePathWithoutExtension = Target + Path.DirectorySeparatorChar + OutputPrefix + Output;
 
             // OutputType is matched by substring, so one value such as "pdf,docx,txt" produces
             // several files from the same pages.

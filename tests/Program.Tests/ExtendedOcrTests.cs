@@ -183,7 +183,8 @@ static class H
             Tiff(Path.Combine(src, "b.tif"), "", "Other file");
             Assert.True(Licensed("/operation=tifftopdf /source=" + src + " /sourcetype=folder /target=" + dir + " /output=out /outputtype=txt", out o) == 0, o);
             Assert.Equal(2, Regex.Matches(o, "Creating txt").Count);
-            Assert.Contains(" file", File.ReadAllText(Path.Combine(dir, "out.txt")));
+            Assert.Contains("First", File.ReadAllText(Path.Combine(dir, "a_out.txt")));
+            Assert.Contains("Other", File.ReadAllText(Path.Combine(dir, "b_out.txt")));
         }
 
         [Fact]
@@ -195,7 +196,7 @@ static class H
             File.WriteAllBytes(Path.Combine(src, "bad.tif"), File.ReadAllBytes(Path.Combine(src, "good.tif")).Take(100).ToArray());
             Assert.True(Licensed("/operation=tifftopdf /source=" + src + " /sourcetype=folder /target=" + dir + " /output=out /outputtype=txt /onerrorcontinue=true", out o) == 0, o);
             Assert.Contains("bad.tif is not a valid image file", o);
-            Assert.Contains("Good page", File.ReadAllText(Path.Combine(dir, "out.txt")));
+            Assert.Contains("Good page", File.ReadAllText(Path.Combine(dir, "good_out.txt")));
         }
     }
 }
