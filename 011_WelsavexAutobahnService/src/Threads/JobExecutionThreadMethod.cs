@@ -1506,36 +1506,6 @@ namespace Welsavex.Autobahn.Service.Threads
 		{
 			bool stepTypeLimitReached = false;
 			string message;
-			if(!StepTypeStateSet.Lock())
-			{message = "[StepTypeStateSet] Failed to call StepTypeStateSet.Lock in JobExecutionThreadMethod.WaitForStepToFinish";
-
-				try
-				{
-					mErrorMessage = message;
-					if(string.Empty == mLogFile)
-					{
-						EventLog.WriteEntry(AutobahnService.SERVICE_NAME, message, EventLogEntryType.Error);
-					}
-					else
-					{
-						AppendToFile(mLogFile, message);
-						NotifyJobStatus(mJobDefinition.JobId, message, int.Parse(mJobDefinition.JobSteps), mCurrentStepSequence, true, true, JobStatus.Jobstatus.FinishedWithErrors.ToString(), true);
-					}
-				}
-				catch(Exception)
-				{}
-
-				Console.Error.WriteLine("[Error]");
-				Console.Error.WriteLine("\t" + message);
-                
-				return;
-			}
-
-			// The first count is only a quick look. The count is taken again inside the loop under
-			// the lock.
-			stepTypeLimitReached = 0 < StepTypeStateSet.StepTypeInstanceCount(step.StepType);
-			StepTypeStateSet.Unlock();
-
 			StepType stepType;
 			stepType = StepDefinitionSet.Get(step.StepType);
 
