@@ -2516,7 +2516,7 @@ namespace autobahndx
                     Console.WriteLine("\nIMPORTANT NOTE : MRC Compression cannot be used in conjunction with Native Image PDF Processing \nChange the PDF Image method from Auto or Native to \"Convert to TIFF\" to enable MRC compression.");
                     MRC = false;
                 }
-                if (Threads > 1 && Operation.ToLower() == "ocrimagepdf" && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
+                if (Threads > 1 && Operation.ToLower() == "ocrimagepdf" && ExtractImages != null && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
                 {
                     Console.WriteLine("\nIMPORTANT NOTE : Multi-threading cannot be used in conjunction with Native Image PDF Processing \nChange the PDF Image method from Auto or Native to \"Convert to TIFF\" to allow multi-threaded processing of Image PDFs\nThe job has been limited to a single thread.\n");
                     Threads = 1;
@@ -2684,12 +2684,12 @@ namespace autobahndx
 
             if (OcrEngine == 0 && (AdvancedFlags == null || (AdvancedFlags != null && !AdvancedFlags.Contains("extendedocr"))))
             {
-                if (Operation.ToLower() == "ocrimagepdf" && MRC && Operation.ToLower() == "ocrimagepdf" && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
+                if (Operation.ToLower() == "ocrimagepdf" && MRC && Operation.ToLower() == "ocrimagepdf" && ExtractImages != null && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
                 {
                     Console.WriteLine("\nIMPORTANT NOTE : MRC Compression cannot be used in conjunction with Auto or Native Image PDF Processing \nChange the PDF Image method from Auto or Native to \"Convert to TIFF\" to enable MRC compression.");
                     MRC = false;
                 }
-                if (Threads > 1 && Operation.ToLower() == "ocrimagepdf" && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
+                if (Threads > 1 && Operation.ToLower() == "ocrimagepdf" && ExtractImages != null && (ExtractImages.ToLower() == "auto" || ExtractImages.ToLower() == "native"))
                 {
                     Console.WriteLine("\nIMPORTANT NOTE : Multi-threading cannot be used in conjunction with Auto or Native Image PDF Processing \nChange the PDF Image method from Auto or Native to \"Convert to TIFF\" to allow multi-threaded processing of Image PDFs\nThe job has been limited to a single thread.\n");
                     Threads = 1;
@@ -3189,11 +3189,11 @@ namespace autobahndx
                 }
                 if (NonFullScreenPageModeUseOutline != null)
                 {
-                    output += (PageLayoutSinglePage + comma);
+                    output += (NonFullScreenPageModeUseOutline + comma);
                 }
                 if (NonFullScreenPageModeUseThumbs != null)
                 {
-                    output += (PageLayoutSinglePage + comma);
+                    output += (NonFullScreenPageModeUseThumbs + comma);
                 }
                 output += quotationmarks;
             }
@@ -3295,8 +3295,8 @@ namespace autobahndx
             if (ImageDownsizeResolution != -1)
                 output += " /ImageDownsizeResolution=" + ImageDownsizeResolution;
             output += " /ImageDownsizing=" + ImageDownsizing;
-            if (ImageDownsizeResolution != -1)
-                output += " /ImageDownsizeResolution=" + ImageDownsizeResolution;
+            if (ImageJPEGQuality != -1)
+                output += " /ImageJPEGQuality=" + ImageJPEGQuality;
             output += " /ImageCompression=" + ImageCompression;
             output += " /FontEmbedAsType0=" + FontEmbedAsType0;
             output += " /FontEmbedding=" + FontEmbedding;
@@ -3566,11 +3566,11 @@ namespace autobahndx
                 }
                 if (NonFullScreenPageModeUseOutline != null)
                 {
-                    flags = flags + (PageLayoutSinglePage + comma);
+                    flags = flags + (NonFullScreenPageModeUseOutline + comma);
                 }
                 if (NonFullScreenPageModeUseThumbs != null)
                 {
-                    flags = flags + (PageLayoutSinglePage + comma);
+                    flags = flags + (NonFullScreenPageModeUseThumbs + comma);
                 }
                 flags += quotationmarks;
             }

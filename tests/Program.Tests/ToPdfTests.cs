@@ -137,6 +137,12 @@ namespace Program.Tests
             Assert.Contains("Second page", File.ReadAllText(d + "/opt/two.txt"));
             Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=extracttext /SourceType=folder /Source=" + d + "/in /Target=" + d + "/txt /FromPage=2", out o), o);
             Assert.DoesNotContain("First", File.ReadAllText(d + "/txt/two.txt"));
+            // an image at JPEG quality 5 takes less room than at the default quality
+            Directory.CreateDirectory(d + "/img");
+            Tool("convert", "-size 300x300 xc: +noise Random " + d + "/img/n.png");
+            Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=topdf /SourceType=folder /Source=" + d + "/img /Target=" + d + "/q5 /ImageJPEGQuality=5", out o), o);
+            Assert.True(0 == Run("bin/autobahndx.exe", "/Operation=topdf /SourceType=folder /Source=" + d + "/img /Target=" + d + "/q", out o), o);
+            Assert.True(new FileInfo(d + "/q5/n.pdf").Length * 2 < new FileInfo(d + "/q/n.pdf").Length);
         }
     }
 }

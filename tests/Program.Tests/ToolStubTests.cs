@@ -63,6 +63,9 @@ namespace Program.Tests
             Assert.DoesNotContain("INVOICE", Adx.Tool("pdftotext", d + "/scan.pdf -"));
             Run("/Operation=ocrimagepdf /SourceType=file /Source=" + d + "/scan.pdf /Target=" + d + "/out /Output=%FILENAME.pdf /OCR=true");
             Assert.Contains("INVOICE", Adx.Tool("pdftotext", d + "/out/scan.pdf -"));
+            // MRC and threads without an image method
+            Run("/Operation=ocrimagepdf /SourceType=file /Source=" + d + "/scan.pdf /Target=" + d + "/mrc /Output=%FILENAME.pdf /OCR=true /MRC=true /Threads=2");
+            Assert.Contains("INVOICE", Adx.Tool("pdftotext", d + "/mrc/scan.pdf -"));
         }
 
         [Fact]

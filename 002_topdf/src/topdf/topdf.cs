@@ -383,8 +383,8 @@ namespace topdf
 					ImageDownsizeResolution = Convert.ToInt32(CommandLine["ImageDownsizeResolution"]);
 				if(CommandLine["ImageDownsizing"]!=null)
 					ImageDownsizing = Convert.ToBoolean(CommandLine["ImageDownsizing"]);
-				if(CommandLine["ImageDownsizeResolution"]!=null)
-					ImageDownsizeResolution = Convert.ToInt32(CommandLine["ImageDownsizeResolution"]);
+				if(CommandLine["ImageJPEGQuality"]!=null)
+					ImageJPEGQuality = Convert.ToInt32(CommandLine["ImageJPEGQuality"]);
 				if(CommandLine["ImageCompression"]!=null)
 					SetImageCompression(CommandLine["ImageCompression"]);
 				if(CommandLine["FontEmbedAsType0"]!=null)
