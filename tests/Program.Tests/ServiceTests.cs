@@ -46,6 +46,7 @@ namespace Program.Tests
             // single-thread: a second run while one is busy leaves an overlap mark
             File.WriteAllText(Path.Combine(Root, "single.sh"), "mkdir " + Root + "/busy || touch " + Root + "/overlap; sleep 4; rmdir " + Root + "/busy\n");
             StepType("singlestep", "/bin/sh " + Root + "/single.sh", "no");
+            StepType("badsingle", "nospace", "no");
             Service = Start(Root, Output);
             RemoteJobExecutiveAgent.ConfigureAgent("127.0.0.1", Port, "AutobahnRemoteObject");
             new RemoteJobExecutiveAgent().RegisterEventHandler((s, e) => { lock (Events) Events.Add(e); });
@@ -117,11 +118,12 @@ namespace Program.Tests
                 + w + "/work2</target><errors>" + w + "/errors</errors></stepdetails><attributevalues></attributevalues></jobstep></autobahnjob>";
         }
 
-        public void CreateJob(string id, string stepType, string extra = "", string source = null)
+        public void CreateJob(string id, string stepType, string extra = "", string source = null, Func<string, string> edit = null)
         {
             Directory.CreateDirectory(Root + "/in" + id);
             File.WriteAllText(Root + "/in" + id + "/doc.txt", "hello " + id);
-            Assert.True(new JobDefinitionCreator().CreateJobDefinition(Root + "/jobdef", JobXml(id, stepType, extra, source), Root + "/jobstatus"));
+            string xml = JobXml(id, stepType, extra, source);
+            Assert.True(new JobDefinitionCreator().CreateJobDefinition(Root + "/jobdef", edit == null ? xml : edit(xml), Root + "/jobstatus"));
             Thread.Sleep(3000);
         }
 
@@ -304,6 +306,32 @@ namespace Program.Tests
             Assert.True(ServiceHost.Wait(() => host.Status("16").JobState == JobStateValue.Error && host.Status("17").JobState == JobStateValue.Error, 60));
             Assert.Contains("nosuchfolder", host.Log("16"));
             Assert.Contains("Missing StepType", host.Log("17"));
+        }
+
+        [Fact]
+        public void AStepFailingBeforeItsProgramReleasesItsSingleThreadSlot()
+        {
+            host.CreateJob("34", "badsingle");
+            host.CreateJob("35", "badsingle");
+            Assert.True(agent.ExecuteJob("34", ""));
+            Assert.True(ServiceHost.Wait(() => host.Log("34").Contains("Invalid StepType"), 60));
+            Assert.True(agent.ExecuteJob("35", ""));
+            Assert.True(ServiceHost.Wait(() => host.Log("35").Contains("Invalid StepType"), 60));
+        }
+
+        [Fact]
+        public void ATreeSourceIsArchivedUnderItsNewNamesAfterAFailedJob()
+        {
+            host.CreateJob("28", "failstep");
+            Directory.CreateDirectory(host.Root + "/in29/sub");
+            File.WriteAllText(host.Root + "/in29/sub/deep.txt", "deep");
+            host.CreateJob("29", "copyfiles", "", null, x => x.Replace(">folder</jobsourcetype>", ">tree</jobsourcetype>").Replace(">%FILENAME%.%EXT%<", ">old_%FILENAME%.%EXT%<"));
+            Assert.True(agent.ExecuteJob("28", ""));
+            Assert.True(ServiceHost.Wait(() => host.Status("28").JobState == JobStateValue.Error, 60));
+            Assert.True(agent.ExecuteJob("29", ""));
+            Assert.True(host.Finished("29", 60));
+            Assert.True(Exists(host.Root + "/work/Archive/29/old_doc.txt", 10), host.Log("29"));
+            Assert.True(File.Exists(host.Root + "/work/Archive/29/sub/old_deep.txt"), host.Log("29"));
         }
 
         [Fact]

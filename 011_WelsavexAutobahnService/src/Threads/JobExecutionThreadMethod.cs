@@ -74,7 +74,7 @@ namespace Welsavex.Autobahn.Service.Threads
 		private static  bool debug = false;
 
 
-		public static bool isCompletedSuccessfully = true;
+		public bool isCompletedSuccessfully = true;
 
 		public String RunModel
 		{
@@ -883,8 +883,6 @@ namespace Welsavex.Autobahn.Service.Threads
 			// If the Autobahn service is stopping, we should stop this thread
 			if(AutobahnService.IsStopping())
 			{
-				StopJobExecution(JobStatus.Jobstatus.FinishedWithErrors.ToString());
-
 				exceptionMessage = string.Format("Stopping Job {0} because the Autobahn service is being stopped", jobDef.JobId);
 
 				try
@@ -908,6 +906,9 @@ namespace Welsavex.Autobahn.Service.Threads
 
 				}
 
+				// A job that starts while the service stops is stopped here, before its steps.
+				mStopFlag = true;
+				StopJobExecution(JobStatus.Jobstatus.FinishedWithErrors.ToString());
 				return;
 			}
 
@@ -1210,8 +1211,6 @@ namespace Welsavex.Autobahn.Service.Threads
 
 					jobInput = jobDef.JobInputFile.ToUpper();
 
-					// isCompletedSuccessfully is static, so it is shared by every job thread in the
-					// process.
 					if (isCompletedSuccessfully)
 					{
 
@@ -2067,7 +2066,7 @@ namespace Welsavex.Autobahn.Service.Threads
 		/// </summary>
 		private void FinishStepExecution(JobStep step, string tempStepFile, string exitCode)
 		{
-			if(RunModel.ToUpper().IndexOf("DEBUG") < 0)
+			if(RunModel.ToUpper().IndexOf("DEBUG") < 0 && string.Empty != tempStepFile)
 			{
 				File.Delete(tempStepFile);
 			}
@@ -3055,7 +3054,7 @@ namespace Welsavex.Autobahn.Service.Threads
                 {
                     if (!File.Exists(aimPath + Path.GetFileName(file)))
                     {
-                        File.Copy(file, rename(aimPath + Path.GetFileName(file), renType), true);
+                        File.Copy(file, aimPath + rename(Path.GetFileName(file), renType), true);
                     }
                 }
             }
