@@ -10,7 +10,6 @@ using Welsavex.Autobahn.Administration;
 using Welsavex.Autobahn.Administration.UserControls;
 using Welsavex.Autobahn.Common;
 using Welsavex.Autobahn.Common.ShareObjects;
-using Welsavex.Autobahn.JobDefinition;
 using Xunit;
 
 namespace Program.Tests
@@ -239,12 +238,11 @@ namespace Program.Tests
         public void RunShowsProgressAndStops()
         {
             // a job of two steps: copyfiles prints a line, then sleepstep runs until stopped
-            Directory.CreateDirectory(host.Root + "/in7600");
-            File.WriteAllText(host.Root + "/in7600/doc.txt", "hello");
-            string xml = host.JobXml("7600", "copyfiles"), step = xml.Substring(xml.IndexOf("<jobstep>"));
-            xml = xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("copyfiles", "sleepstep").Replace("<stepsequence>1", "<stepsequence>2"));
-            new JobDefinitionCreator().CreateJobDefinition(host.Root + "/jobdef", xml, host.Root + "/jobstatus");
-            Thread.Sleep(3000);
+            host.CreateJob("7600", "copyfiles", "", null, xml =>
+            {
+                string step = xml.Substring(xml.IndexOf("<jobstep>"));
+                return xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("copyfiles", "sleepstep").Replace("<stepsequence>1", "<stepsequence>2"));
+            });
             InAdmin("RunTasks");
             Assert.True(ServiceHost.Wait(() => JobStateValue.Stopped == host.Status("7600").JobState, 60));
         }

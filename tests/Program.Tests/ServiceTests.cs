@@ -231,12 +231,12 @@ namespace Program.Tests
         [Fact]
         public void TwoStepJobWithoutWorkFolderDeliversToTheTarget()
         {
-            Directory.CreateDirectory(host.Root + "/in26");
-            File.WriteAllText(host.Root + "/in26/doc.txt", "hello 26");
-            string xml = host.JobXml("26", "copyfiles").Replace("<JobUseWorkFolder>true", "<JobUseWorkFolder>false"), step = xml.Substring(xml.IndexOf("<jobstep>"));
-            xml = xml.Replace("<jobsteps>1", "<jobsteps>2").Replace("</autobahnjob>", step.Replace("<stepsequence>1", "<stepsequence>2").Replace("/work2<", "/work3<").Replace("/work1<", "/work2<"));
-            Assert.True(new JobDefinitionCreator().CreateJobDefinition(host.Root + "/jobdef", xml, host.Root + "/jobstatus"));
-            Thread.Sleep(3000);
+            host.CreateJob("26", "copyfiles", "", null, xml =>
+            {
+                string step = xml.Substring(xml.IndexOf("<jobstep>"));
+                return xml.Replace("<JobUseWorkFolder>true", "<JobUseWorkFolder>false").Replace("<jobsteps>1", "<jobsteps>2")
+                    .Replace("</autobahnjob>", step.Replace("<stepsequence>1", "<stepsequence>2").Replace("/work2<", "/work3<").Replace("/work1<", "/work2<"));
+            });
             Assert.True(agent.ExecuteJob("26", ""));
             Assert.True(host.Finished("26", 60));
             Assert.Equal("hello 26", File.ReadAllText(host.Root + "/out26/doc.txt"));
